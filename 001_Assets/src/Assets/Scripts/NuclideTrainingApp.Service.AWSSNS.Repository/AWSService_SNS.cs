@@ -1,0 +1,11 @@
+using System;
+using JetBrains.Annotations;
+
+namespace Zallabex.TrainingApp.Utilities
+{
+    public class AWSService_SNS:IDisposable
+    {
+        [CanBeNull] private IDisposable _subscriptionForAwsCredentials;
+        public void Dispose() => _subscriptionForAwsCredentials?.Dispose();
+    }
+}

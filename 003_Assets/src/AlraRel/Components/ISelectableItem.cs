@@ -1,0 +1,7 @@
+namespace Zallabex.ALRAREL.Components
+{
+    public interface ISelectableItem
+    {
+        void Select();
+    }
+}

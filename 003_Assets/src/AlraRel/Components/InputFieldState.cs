@@ -1,0 +1,8 @@
+namespace Zallabex.ALRAREL.Components
+{
+    public enum InputFieldState
+    {
+        Idle,
+        Focused
+    }
+}

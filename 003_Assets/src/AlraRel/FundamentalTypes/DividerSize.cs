@@ -1,0 +1,10 @@
+namespace Zallabex.ALRAREL
+{
+    internal enum DividerSize
+    {
+        Small,
+        Medium,
+        Large,
+        ExtraLarge
+    }
+}

@@ -1,0 +1,10 @@
+namespace Zallabex.ALRAREL
+{
+    public enum ScreenCorner
+    {
+        TopRight,
+        BottomRight,
+        BottomLeft,
+        TopLeft
+    }
+}

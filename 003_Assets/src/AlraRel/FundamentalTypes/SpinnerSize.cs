@@ -1,0 +1,8 @@
+namespace Zallabex.ALRAREL
+{
+    internal enum SpinnerSize
+    {
+        Large,
+        Small
+    }
+}

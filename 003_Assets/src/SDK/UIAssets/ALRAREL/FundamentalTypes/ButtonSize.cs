@@ -1,0 +1,9 @@
+namespace Zallabex.ALRAREL
+{
+    public enum ButtonSize
+    {
+        Small,
+        Medium,
+        Large
+    }
+}

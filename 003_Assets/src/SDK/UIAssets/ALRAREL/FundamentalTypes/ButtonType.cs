@@ -1,0 +1,9 @@
+namespace Zallabex.ALRAREL
+{
+    public enum ButtonType
+    {
+        Primary,
+        Secondary,
+        Tertiary
+    }
+}

@@ -1,0 +1,12 @@
+namespace Zallabex.ALRAREL
+{
+    public enum FontOpacity
+    {
+        White,
+        Highlight,
+        Primary,
+        Secondary,
+        Disabled,
+        DisabledWhite
+    }
+}

@@ -1,0 +1,9 @@
+namespace Zallabex.ALRAREL
+{
+    public enum FunctionalColor
+    {
+        FunctionalRed,
+        FunctionalYellow,
+        FunctionalGreen
+    }
+}

@@ -1,0 +1,7 @@
+namespace Zallabex.ALRAREL
+{
+    public interface IFundamentals : IColorsAndTypography, IThemeProvider
+    {
+        int Scale { get; }
+    }
+}

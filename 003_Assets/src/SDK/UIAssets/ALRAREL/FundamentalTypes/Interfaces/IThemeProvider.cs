@@ -1,0 +1,11 @@
+using System;
+
+namespace Zallabex.ALRAREL
+{
+    public interface IThemeProvider
+    {
+        event Action ThemeChanged;
+
+        Theme Theme { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Zallabex.ALRAREL
+{
+    public enum Theme
+    {
+        Light,
+        Dark
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Zallabex.ALRAREL.Components
+{
+    [ExecuteInEditMode, RequireComponent(typeof(RectTransform))]
+    public sealed class FixedButtonSize : MonoBehaviour { }
+}

@@ -1,0 +1,8 @@
+namespace ALRAREL
+{
+    public enum SchemeType
+    {
+        LIGHT,
+        DARK
+    }
+}

@@ -1,0 +1,7 @@
+namespace Zallabex.TrainingApp.Utilities
+{
+    internal sealed class APNSNotificationsService
+    {
+
+    }
+}

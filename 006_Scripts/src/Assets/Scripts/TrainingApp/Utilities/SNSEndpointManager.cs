@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Zallabex.TrainingApp.Utilities
+{
+    internal sealed class SNSEndpointManager : MonoBehaviour
+    {
+   
+    }
+}

@@ -1,0 +1,7 @@
+namespace Zallabex.TrainingApp.Content.Biplanar.Simulation.Controller
+{
+    [System.Serializable]
+    internal sealed class BiplaneManualMovementSetting : ManualMovementSettingBase<BiplaneManualMovement>
+    {
+    }
+}

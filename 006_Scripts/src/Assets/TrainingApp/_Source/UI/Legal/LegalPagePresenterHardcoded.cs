@@ -1,0 +1,131 @@
+#nullable enable
+using System;
+
+using JetBrains.Annotations;
+
+using Zallabex.TrainingApp.Domain;
+
+using UniRx;
+
+namespace Zallabex.TrainingApp.UI.Legal
+{
+    public sealed class LegalPagePresenterHardcoded : IDisposable
+    {
+        [NotNull] private readonly IRepository<LegalPage> _legalRepository;
+        private readonly ILegalPageViewHardcoded _view;
+        [NotNull] private readonly IDisposable _selectionSubscription;
+        private readonly ISessionProvider _currentSession;
+
+        [NotNull]
+        public string DataConsentKey { get; set; } = "data consent";
+        [CanBeNull] private IDisposable _buildSubscription;
+
+        internal LegalPagePresenterHardcoded([NotNull] ILegalPageViewHardcoded view,
+                                    [NotNull] IObservable<LegalPage> pageSelection,
+                                    [NotNull] ISessionProvider sessionProvider,
+                                    [NotNull] ILegalPagesReloadEvent reloadEvent,
+                                    [NotNull] IRepository<LegalPage> repository)
+        {
+            if (pageSelection == null)
+            {
+                throw new ArgumentNullException(nameof(pageSelection));
+            }
+
+            if (reloadEvent == null)
+            {
+                throw new ArgumentNullException(nameof(reloadEvent));
+            }
+
+            _currentSession = sessionProvider ?? throw new ArgumentNullException(nameof(sessionProvider));
+            _view = view ?? throw new ArgumentNullException(nameof(view));
+            _view.HeaderSelected += HandleHeaderSelection;
+            _view.Accepted += HandleAccepted;
+            _view.Rejected += HandleRejected;
+            _view.AcceptedTermsOfUse += HandleAcceptedTermsOfUse;
+            _legalRepository = repository ?? throw new ArgumentNullException(nameof(repository));
+            _selectionSubscription = pageSelection.Subscribe(HandlePageSelection);
+            reloadEvent.ReloadTriggered += HandleReloadTriggered;
+        }
+
+        public void Dispose()
+        {
+            _selectionSubscription.Dispose();
+            _buildSubscription?.Dispose();
+            _buildSubscription = null;
+        }
+
+        private void HandleRejected()
+        {
+            _currentSession.CurrentSession.UserInformation.ChangeConsent(DataConsent.PreviouslyRejected);
+            _view.SetButtonState(false, true);
+        }
+
+        private void HandleAccepted()
+        {
+            _currentSession.CurrentSession.UserInformation.ChangeConsent(DataConsent.Accepted);
+            _view.SetButtonState(true, false);
+        }
+
+        private void HandleAcceptedTermsOfUse()
+        {
+            _currentSession.CurrentSession.UserInformation.ChangeTermsOfUseConsent(TermsOfUse.Accepted);
+            _view.SetAcceptButtonState(false);
+        }
+
+        private void HandleHeaderSelection([NotNull] string key)
+        {
+            if (key == DataConsentKey)
+            {
+                _view.ShowButtons();
+            }
+            else
+            {
+                _view.HideButtons();
+            }
+
+            _view.Show();
+        }
+
+        private void HandlePageSelection([NotNull] LegalPage page)
+        {
+            HandleHeaderSelection(page.Key);
+        }
+
+        private void HandleReloadTriggered()
+        {
+            _buildSubscription?.Dispose();
+            _buildSubscription = null;
+            ReloadPages();
+        }
+
+        private void ReloadPages()
+        {
+            _buildSubscription = _legalRepository.GetAll().ObserveOnMainThread()
+                .Subscribe(CreateLegalPage);
+        }
+
+
+        private void CreateLegalPage([NotNull] LegalPage page)
+        {
+            var currentDataConsent = _currentSession.CurrentSession.UserInformation.DataConsent;
+            if (_currentSession.CurrentSession.UserInformation.TermsOfUse == TermsOfUse.Accepted)
+            {
+                _view.SetAcceptButtonState(false);
+            }
+            else
+            {
+                _view.SetAcceptButtonState(true);
+
+            }
+         
+            if (currentDataConsent == DataConsent.Accepted)
+            {
+                _view.SetButtonState(true, false);
+            }
+            else if (currentDataConsent == DataConsent.PreviouslyRejected)
+            {
+                _view.SetButtonState(false, true);
+            }
+        }
+    }
+}

@@ -1,0 +1,37 @@
+namespace Zallabex.TrainingApp.Content.Biplanar.Simulation.Devices
+{
+    public enum BiplaneSystemPosition
+    {
+        LeftSide,
+        HeadSide,
+        HeadSideBiplane,
+        PatientTransfer,
+        Home,
+        AutoAdjust,
+        SwitchCardAngio,
+        ReturnToHome,
+        Lao45degree,
+        SwitchBiplaneLeftLateral,
+        PlaneAHeadSide,
+        PlaneALeftLateral,
+        Dyna3DAcquisition,
+        Switch9sDynaCTSineSpinDevice,
+        SwitchBiplaneISOCenter4sDSAHeadTwinSpin,
+        FluroscopyGuidance,
+        SineSpinRao110ToLao110,
+        PlaneALao110Degrees,
+        SineSpinLao110ToRao110,
+        BiplaneLao100Degrees,
+        BiplaneRao100Degrees,
+        Biplane60sDCTHeadPerfusion,
+        Biplane10xRao100Lao100,
+        PlaneA40PlaneB50Degrees,
+        PlaneARao110Degrees,
+        Rao100ToLao100,
+        LAO90Degrees,
+        Lao100ToRao100,
+        RightSide,
+        DetectorPortrait,
+        DetectorLandscape
+    }
+}

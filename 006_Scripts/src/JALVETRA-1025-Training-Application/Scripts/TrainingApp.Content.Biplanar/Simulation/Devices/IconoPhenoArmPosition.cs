@@ -1,0 +1,9 @@
+namespace Zallabex.TrainingApp.Content.Biplanar.Simulation.Devices
+{
+    internal enum IconoPhenoArmPosition
+    {
+        LeftSide,
+        HeadSide,
+        Invalid
+    }
+}

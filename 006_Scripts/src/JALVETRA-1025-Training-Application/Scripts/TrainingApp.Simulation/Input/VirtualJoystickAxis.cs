@@ -1,0 +1,12 @@
+using JetBrains.Annotations;
+
+namespace Zallabex.TrainingApp.Simulation.Input
+{
+    public enum VirtualJoystickAxis
+    {
+        X,
+        Y,
+        [UsedImplicitly]
+        Z
+    }
+}

@@ -1,0 +1,11 @@
+namespace Zallabex.TrainingApp.UI.Workflows
+{
+    internal interface IWorkflowOverviewTabItem
+    {
+        #region Properties
+
+        bool Selected { get; }
+
+        #endregion
+    }
+}

@@ -1,0 +1,8 @@
+namespace Zallabex.TrainingApp.UI.Equipment
+{
+    public interface ISecondaryNavigationLock
+    {
+        void LockNavigation();
+        void UnlockNavigation();
+    }
+}

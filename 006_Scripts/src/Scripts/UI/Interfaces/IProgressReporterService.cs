@@ -1,0 +1,15 @@
+using System;
+using JetBrains.Annotations;
+
+namespace Zallabex.TrainingApp.UI
+{
+    public interface IProgressReporterService
+    {
+        #region Public Methods
+
+        [NotNull]
+        IObserver<float> StartReporting();
+
+        #endregion
+    }
+}

@@ -1,0 +1,7 @@
+namespace Zallabex.TrainingApp.UI
+{
+    public interface ISuspendable
+    {
+        void Suspend();
+    }
+}

@@ -1,0 +1,11 @@
+namespace Zallabex.TrainingApp.UI
+{
+    internal interface IUserMenuToggleCommand
+    {
+        #region Methods
+
+        void Invoke();
+
+        #endregion
+    }
+}

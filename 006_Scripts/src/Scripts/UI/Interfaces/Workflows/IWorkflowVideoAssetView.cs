@@ -1,0 +1,13 @@
+using JetBrains.Annotations;
+
+namespace Zallabex.TrainingApp.UI.Workflows
+{
+    internal interface IWorkflowVideoAssetView : IWorkflowAssetView
+    {
+        #region Public Methods
+
+        void ShowVideo([NotNull] IVideoClipSlice slice);
+
+        #endregion
+    }
+}

@@ -1,0 +1,9 @@
+namespace Zallabex.TrainingApp.UI
+{
+    public enum TextInfoType
+    {
+        LinkText,
+        LinkId,
+        LicenseText
+    }
+}

@@ -1,0 +1,28 @@
+using JetBrains.Annotations;
+using System;
+using UniRx;
+using Zallabex.TrainingApp.Domain;
+
+namespace Zallabex.TrainingApp.UI
+{
+    internal sealed class UserInformationPresenter : IDisposable
+    {
+        [NotNull]
+        private readonly ISubject<IUserSession> _sessions;
+        [NotNull]
+        private readonly IDisposable _subscription;
+        [NotNull]
+        private readonly IUserInformationView _view;
+
+        public void Dispose() { _subscription.Dispose(); }
+
+        private void HandleSessionChange([NotNull] IUserSession session)
+        {
+            IUserInformation info = session.UserInformation;
+
+            _view.SetEMail(info.EMail);
+            _view.SetOrganization( info.Organization );
+            _view.SetUserName(info.FullName);
+        }
+    }
+}

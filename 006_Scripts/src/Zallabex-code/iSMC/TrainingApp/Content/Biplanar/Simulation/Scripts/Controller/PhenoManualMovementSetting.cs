@@ -1,0 +1,10 @@
+using System;
+
+namespace Zallabex.TrainingApp.Content.Biplanar.Simulation.Controller
+{
+    /// <inheritdoc cref="IconoSystemControllerBase"/>
+    [Serializable]
+    internal sealed class PhenoManualMovementSetting : ManualMovementSettingBase<PhenoManualMovement>
+    {
+    }
+}

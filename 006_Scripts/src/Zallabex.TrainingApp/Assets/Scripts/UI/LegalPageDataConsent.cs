@@ -1,0 +1,36 @@
+using Zallabex.TrainingApp.Domain;
+using UnityEngine;
+using UnityEngine.UI;
+using Zenject;
+
+namespace Zallabex.TrainingApp.UI
+{
+    internal class LegalPageDataConsent : MonoBehaviour
+    {
+
+        [SerializeField]
+        private Button _acceptButton;
+        [SerializeField]
+        private Button _declineButton;
+
+        private IUserSession _session;
+        
+        void UpdateButtons()
+        {           
+            _acceptButton.interactable = _session.UserInformation.DataConsent != DataConsent.Accepted;
+            _declineButton.interactable = _session.UserInformation.DataConsent != DataConsent.Declined;            
+        }
+        
+        void DeclineConsent()
+        {
+            _session.UserInformation.ChangeConsent(DataConsent.Declined);
+            UpdateButtons();
+        }
+
+        void AcceptConsent()
+        {
+            _session.UserInformation.ChangeConsent(DataConsent.Accepted);
+            UpdateButtons();
+        }        
+    }
+}

@@ -1,0 +1,9 @@
+using Zallabex.TrainingApp.Data;
+
+namespace Zallabex.TrainingApp.UI
+{
+    public interface ICacheEntity
+    {
+        CachedData GetCachedData();
+    }
+}

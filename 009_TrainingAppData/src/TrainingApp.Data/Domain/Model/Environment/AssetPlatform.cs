@@ -1,0 +1,9 @@
+namespace Zallabex.TrainingApp.Data
+{
+    public enum AssetPlatform
+    {
+        iOS,
+        Android,
+        Universal
+    }
+}

@@ -1,0 +1,8 @@
+namespace Zallabex.TrainingApp.Data.Equipment
+{
+    using JetBrains.Annotations;
+
+    internal sealed class VirtualAxisData : AxisDataBase
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Zallabex.TrainingApp.Data.SitePlanner
+{
+    public enum Accessibility
+    {
+        Private,
+        Public,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Zallabex.TrainingApp.Data.SitePlanner
+{
+    public enum Quality
+    {
+        High,
+        Medium,
+        Low
+    }
+}

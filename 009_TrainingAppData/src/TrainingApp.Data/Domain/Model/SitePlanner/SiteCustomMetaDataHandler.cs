@@ -1,0 +1,9 @@
+namespace Zallabex.TrainingApp.Data.SitePlanner
+{
+    using Newtonsoft.Json;
+
+    public interface ISiteCustomMetaDataHandler
+    {
+        BusinessUnit ParseCustomMetaDataForSite(object customMetaDataJSON);
+    }
+}

@@ -1,0 +1,11 @@
+namespace Zallabex.TrainingApp.Data
+{
+    public interface IValTokens
+    {
+        IValTokenProvider GetValTokenProviderForCurrentSiteplannerType();
+
+        void RequestValTokenForAllTokenTypes();
+
+        void RequestValTokenForPublicToken();
+    }
+}

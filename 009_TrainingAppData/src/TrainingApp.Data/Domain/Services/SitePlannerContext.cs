@@ -1,0 +1,10 @@
+namespace Zallabex.TrainingApp.Data
+{
+    public enum SitePlannerContext
+    {
+        CustomerArea,
+        SampleSites,
+        LatestProducts,
+        ShowCaseSites,
+    }
+}

@@ -1,0 +1,13 @@
+namespace Zallabex.TrainingApp.Data.Equipment
+{
+    public sealed class ProductTranslationsDownloadService : IFragmentDownloadService<ContentWithVersion<DeviceOverviewData, DeviceVersionData>>
+    {
+
+        #region IDataDownloadService
+
+        public float EstimatedEffort => 0.1f;
+
+        
+        #endregion
+    }
+}

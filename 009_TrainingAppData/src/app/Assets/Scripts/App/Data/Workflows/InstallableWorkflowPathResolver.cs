@@ -1,0 +1,9 @@
+namespace Zallabex.TrainingApp.Data.Workflows
+{
+    public sealed class InstallableWorkflowPathResolver : InstallableEntityPathResolverBase<InstallableWorkflow>
+    {
+        public InstallableWorkflowPathResolver() : base("workflows")
+        {
+        }
+    }
+}

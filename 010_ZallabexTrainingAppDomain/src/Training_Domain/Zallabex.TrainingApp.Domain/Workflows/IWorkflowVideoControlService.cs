@@ -1,0 +1,11 @@
+namespace Zallabex.TrainingApp.Domain.Workflows
+{
+    public interface IWorkflowVideoControlService
+    {
+        void PlayPauseToggle(bool value);
+        
+        void SeekTo(float value);
+        
+        float GetCurrentSeekPosition();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Zallabex.TrainingApp.Domain.Workflows
+{
+    public enum InstructionListType
+    {
+        Numeric
+    }
+}

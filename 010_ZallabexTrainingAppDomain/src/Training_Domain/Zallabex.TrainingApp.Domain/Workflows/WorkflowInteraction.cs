@@ -1,0 +1,12 @@
+namespace Zallabex.TrainingApp.Domain.Workflows
+{
+    public enum WorkflowInteraction
+    {
+        Idle,
+        Hotspot,
+        Scrubber,
+        VideoControl,
+        Continue,
+        Simulation
+    }
+}

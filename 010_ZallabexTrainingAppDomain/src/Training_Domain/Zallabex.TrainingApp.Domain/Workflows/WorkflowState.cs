@@ -1,0 +1,8 @@
+namespace Zallabex.TrainingApp.Domain.Workflows
+{
+    public enum WorkflowState
+    {
+        Regular,
+        Assessment
+    }
+}

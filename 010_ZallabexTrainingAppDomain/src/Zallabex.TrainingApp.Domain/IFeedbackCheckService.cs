@@ -1,0 +1,11 @@
+using System;
+using JetBrains.Annotations;
+
+namespace Zallabex.TrainingApp.Domain
+{
+    public interface IFeedbackCheckService
+    {
+        [NotNull]
+        IObservable<bool> CanProvideFeedback();
+    }
+}

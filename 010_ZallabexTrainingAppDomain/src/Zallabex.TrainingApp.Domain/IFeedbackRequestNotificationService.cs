@@ -1,0 +1,9 @@
+using System;
+
+namespace Zallabex.TrainingApp.Domain
+{
+    public interface IFeedbackRequestNotificationService
+    {
+        event Action FeedbackRequested;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Zallabex.TrainingApp.Domain
+{
+    public interface IFeedbackRequestService
+    {
+        void GatherFeedback();
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Zallabex.TrainingApp.Domain
+{
+    public interface ILegalPagesReloadEvent
+    {
+        event Action ReloadTriggered;
+    }
+}

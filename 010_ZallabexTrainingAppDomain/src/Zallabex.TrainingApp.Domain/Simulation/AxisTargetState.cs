@@ -1,0 +1,9 @@
+namespace Zallabex.TrainingApp.Domain.Simulation
+{
+    public enum AxisTargetState
+    {
+        NoTarget,
+        NotReached,
+        Reached
+    }
+}

@@ -1,0 +1,9 @@
+using JetBrains.Annotations;
+
+namespace Zallabex.TrainingApp.Domain.Simulation
+{
+    public interface IAxisTargetStateListener
+    {
+        void UpdateTargetState([NotNull] string device, AxisTargetState state);
+    }
+}

@@ -1,0 +1,9 @@
+using JetBrains.Annotations;
+
+namespace Zallabex.TrainingApp.Domain.Workflows
+{
+    public interface IHotspotHoldReceiver
+    {
+        void HoldingHotspot([NotNull] WorkflowHotspotBase hotspot);
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Zallabex.TrainingApp.Domain.Workflows
+{
+    public interface IWorkflowScrubberNotificationService
+    {
+        event Action<float> Seeked;
+    }
+}
