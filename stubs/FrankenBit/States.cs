@@ -12,15 +12,15 @@ namespace FrankenBit.Utilities
 
         public Action Exit { get; set; }
 
-        public Action<float> Update { get; set; }
-
         bool IState.Completed => Completed?.Invoke() ?? true;
 
         void IState.Enter() => Enter?.Invoke();
 
         void IState.Exit() => Exit?.Invoke();
 
-        void IState.Update(float deltaTime) => Update?.Invoke(deltaTime);
+        void IState.Update(float deltaTime)
+        {
+        }
     }
 
     /// <summary>Completes when the given number of seconds has been passed to Update since it was entered.</summary>
