@@ -5,6 +5,7 @@ namespace UniRx
     using System.Collections.Generic;
     using System.Linq;
     using System.Reactive.Threading.Tasks;
+    using System.Runtime.CompilerServices;
     using System.Threading.Tasks;
     using Rx = System.Reactive.Linq.Observable;
 
@@ -72,6 +73,9 @@ namespace UniRx
 
         /// <summary>Blocks until the source completes and returns its last value.</summary>
         public static T Wait<T>(this IObservable<T> source) => Rx.Wait(source);
+
+        /// <summary>Awaiting a sequence gives its last value once it completes (the continuation runs as a task's would).</summary>
+        public static TaskAwaiter<T> GetAwaiter<T>(this IObservable<T> source) => source.ToTask().GetAwaiter();
 
         // Combining
 
