@@ -6,7 +6,7 @@ namespace FrankenBit.Utilities
     /// <summary>A state made of delegates; without a Completed delegate it completes at once.</summary>
     public sealed class ActionState : IState
     {
-        public new Func<bool> Completed { get; set; }
+        public Func<bool> Completed { get; set; }
 
         public Action Enter { get; set; }
 
