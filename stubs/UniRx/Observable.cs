@@ -37,6 +37,9 @@ namespace UniRx
         /// <summary>Passes on the task's result, or its error, where the task completes.</summary>
         public static IObservable<T> ToObservable<T>(this Task<T> task) => TaskObservableExtensions.ToObservable(task);
 
+        public static IObservable<Unit> ToObservable(this Task task) =>
+            Rx.Select(TaskObservableExtensions.ToObservable(task), _ => Unit.Default);
+
         // Filtering and projection
 
         public static IObservable<T> Where<T>(this IObservable<T> source, Func<T, bool> predicate) => Rx.Where(source, predicate);
