@@ -1,0 +1,146 @@
+// Stand-in for UnityEngine's Canvas, CanvasGroup, Animator, AudioSource, AudioClip and AssetBundle (Unity engine):
+// state holders. A root screen-space-overlay Canvas spans the screen; Animator keeps its parameters and current state;
+// AssetBundle assets load through Resources' registrations under "AssetBundles/<bundle file name>/<asset name>".
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+
+    [RequireComponent(typeof(RectTransform))]
+    public sealed class Canvas : Behaviour
+    {
+        [SerializeField] private RenderMode m_RenderMode;
+        [SerializeField] private Camera m_Camera;
+        [SerializeField] private int m_SortingOrder;
+        [SerializeField] private bool m_OverrideSorting;
+
+        public RenderMode renderMode { get => m_RenderMode; set { m_RenderMode = value; FitScreen(); } }
+        public Camera worldCamera { get => m_Camera; set => m_Camera = value; }
+        public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
+        public bool overrideSorting { get => m_OverrideSorting; set => m_OverrideSorting = value; }
+        public float scaleFactor { get; set; } = 1f;
+        public bool isRootCanvas => transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null;
+        public Canvas rootCanvas
+        {
+            get
+            {
+                var root = this;
+                for (var t = transform.parent; t != null; t = t.parent)
+                    if (t.GetComponent<Canvas>() is Canvas c) root = c;
+                return root;
+            }
+        }
+
+        private void OnEnable() => FitScreen();
+
+        private void FitScreen()
+        {
+            if (m_RenderMode == RenderMode.WorldSpace || !isRootCanvas || !(transform is RectTransform rt)) return;
+            rt.anchorMin = rt.anchorMax = rt.pivot = new Vector2(0.5f, 0.5f);
+            rt.sizeDelta = new Vector2(Screen.width, Screen.height) / scaleFactor;
+            rt.localScale = new Vector3(scaleFactor, scaleFactor, scaleFactor);
+            rt.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+        }
+    }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        [SerializeField] private float m_Alpha = 1f;
+        [SerializeField] private bool m_Interactable = true;
+        [SerializeField] private bool m_BlocksRaycasts = true;
+        [SerializeField] private bool m_IgnoreParentGroups;
+
+        public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
+        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
+        public bool blocksRaycasts { get => m_BlocksRaycasts; set => m_BlocksRaycasts = value; }
+        public bool ignoreParentGroups { get => m_IgnoreParentGroups; set => m_IgnoreParentGroups = value; }
+    }
+
+    public class Animator : Behaviour
+    {
+        private readonly Dictionary<int, object> m_Parameters = new Dictionary<int, object>();
+        private readonly HashSet<int> m_Triggers = new HashSet<int>();
+
+        public float speed { get; set; } = 1f;
+        private int m_State;
+
+        public static int StringToHash(string name)
+        {
+            unchecked
+            {
+                var hash = (int)2166136261;
+                foreach (var c in name) hash = (hash ^ c) * 16777619;
+                return hash;
+            }
+        }
+
+        public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
+        public void SetBool(int id, bool value) => m_Parameters[id] = value;
+        public bool GetBool(string name) => GetBool(StringToHash(name));
+        public bool GetBool(int id) => m_Parameters.TryGetValue(id, out var v) && v is bool b && b;
+        public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
+        public void SetFloat(int id, float value) => m_Parameters[id] = value;
+        public float GetFloat(string name) => m_Parameters.TryGetValue(StringToHash(name), out var v) && v is float f ? f : 0f;
+        public void SetInteger(string name, int value) => m_Parameters[StringToHash(name)] = value;
+        public int GetInteger(string name) => m_Parameters.TryGetValue(StringToHash(name), out var v) && v is int i ? i : 0;
+        public void SetTrigger(string name) => SetTrigger(StringToHash(name));
+        public void SetTrigger(int id) => m_Triggers.Add(id);
+        public void ResetTrigger(string name) => m_Triggers.Remove(StringToHash(name));
+        public void Play(string stateName) => m_State = StringToHash(stateName);
+        public void Play(string stateName, int layer) => Play(stateName);
+    }
+
+    public sealed class AudioClip : Object
+    {
+        public float length { get; set; }
+    }
+
+    public sealed class AudioSource : Behaviour
+    {
+        [SerializeField] private AudioClip m_Clip;
+        [SerializeField] private float m_Volume = 1f;
+        [SerializeField] private bool m_Loop;
+        [SerializeField] private bool m_PlayOnAwake = true;
+
+        public AudioClip clip { get => m_Clip; set => m_Clip = value; }
+        public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
+        public bool loop { get => m_Loop; set => m_Loop = value; }
+        public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
+        public bool isPlaying { get; private set; }
+
+        public void Play() => isPlaying = m_Clip != null;
+        public void Stop() => isPlaying = false;
+        public void PlayOneShot(AudioClip clip) { }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
+    }
+
+    public sealed class AssetBundle : Object
+    {
+        private AssetBundle() { }
+
+        public static AssetBundleCreateRequest LoadFromFileAsync(string path)
+        {
+            var request = new AssetBundleCreateRequest
+            {
+                assetBundle = File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path) } : null
+            };
+            if (request.assetBundle == null) Debug.LogError($"Unable to open archive file: {path}");
+            request.Complete();
+            return request;
+        }
+
+        public static AssetBundle LoadFromFile(string path) => LoadFromFileAsync(path).assetBundle;
+
+        public T LoadAsset<T>(string name) where T : Object => Resources.Load<T>($"AssetBundles/{this.name}/{name}");
+
+        public void Unload(bool unloadAllLoadedObjects) => Destroy(this);
+    }
+
+    public sealed class AssetBundleCreateRequest : AsyncOperation
+    {
+        public AssetBundle assetBundle { get; internal set; }
+    }
+}

@@ -1,0 +1,42 @@
+// Stand-in for UnityEngine's Debug, LogType and UnityEngine.Assertions.Assert (Unity engine): log messages go to
+// stderr and to Application.logMessageReceived (where tests can capture them).
+using System;
+
+namespace UnityEngine
+{
+    public enum LogType { Error, Assert, Warning, Log, Exception }
+
+    public static class Debug
+    {
+        public static bool isDebugBuild => true;
+
+        public static void Log(object message) => Write(LogType.Log, message);
+        public static void Log(object message, Object context) => Write(LogType.Log, message);
+        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
+        public static void LogWarning(object message) => Write(LogType.Warning, message);
+        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
+        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
+        public static void LogError(object message) => Write(LogType.Error, message);
+        public static void LogError(object message, Object context) => Write(LogType.Error, message);
+        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
+        public static void LogException(Exception exception) => LogException(exception, null);
+        public static void LogException(Exception exception, Object context) =>
+            Application.Log(LogType.Exception, $"{exception.GetType().Name}: {exception.Message}", exception.StackTrace ?? "");
+        public static void LogAssertion(object message) => Write(LogType.Assert, message);
+        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
+        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
+
+        private static void Write(LogType type, object message) => Application.Log(type, message?.ToString() ?? "Null", "");
+    }
+}
+
+namespace UnityEngine.Assertions
+{
+    public static class Assert
+    {
+        public static void IsTrue(bool condition, string message = null)
+        {
+            if (!condition) Debug.LogAssertion(message ?? "Assertion failure. Value was False");
+        }
+    }
+}
