@@ -58,6 +58,7 @@ namespace UnityEngine
             Lifecycle.RunStarts();
             Lifecycle.RunUpdates(i => i.Update);
             AsyncOperation.PollAll(FrameTime);
+            s_Context.WaitForPosts(FrameTime);
             s_Context.Drain();
             Coroutines.Resume(LoopPhase.Update);
             Coroutines.RunInvokes();
@@ -151,7 +152,7 @@ namespace UnityEngine
 
         // Fills the unset serialized fields of the object's components (and their children's, `depth` levels down) as a scene
         // would have held them: a Component or GameObject field gets a child object named after the field carrying that
-        // component; a ScriptableObject field gets the shared asset read from SettingsFolder (see SerializedFields.cs).
+        // component (a field whose name contains "prefab" gets a prefab asset instead); a ScriptableObject field gets the shared asset read from SettingsFolder (see SerializedFields.cs).
         public static void FillSerializedFields(GameObject gameObject, int depth = 3) => SerializedFields.Fill(gameObject, depth);
 
         // The folder of the settings assets, one <TypeName>.json per ScriptableObject type (default ./settings).
@@ -179,11 +180,27 @@ namespace UnityEngine
     }
 
     // Unity's main-thread SynchronizationContext: async/await continuations posted from any thread run in the player loop.
+    // While `async void` methods started in the loop are unfinished, a frame waits (at most one frame step of real time)
+    // for their continuations, as a real frame would take that long.
     internal sealed class UnitySynchronizationContext : SynchronizationContext
     {
         private readonly ConcurrentQueue<(SendOrPostCallback callback, object state)> m_Queue = new ConcurrentQueue<(SendOrPostCallback, object)>();
+        private readonly SemaphoreSlim m_Posted = new SemaphoreSlim(0);
+        private int m_Running;
 
-        public override void Post(SendOrPostCallback d, object state) => m_Queue.Enqueue((d, state));
+        public override void Post(SendOrPostCallback d, object state)
+        {
+            m_Queue.Enqueue((d, state));
+            m_Posted.Release();
+        }
+
+        public override void OperationStarted() => Interlocked.Increment(ref m_Running);
+        public override void OperationCompleted() => Interlocked.Decrement(ref m_Running);
+
+        internal void WaitForPosts(float seconds)
+        {
+            if (Volatile.Read(ref m_Running) > 0 && m_Queue.IsEmpty) m_Posted.Wait(TimeSpan.FromSeconds(seconds));
+        }
 
         public override void Send(SendOrPostCallback d, object state) => d(state);
 
@@ -191,6 +208,7 @@ namespace UnityEngine
 
         internal void Drain()
         {
+            while (m_Posted.CurrentCount > 0) m_Posted.Wait(0);
             var count = m_Queue.Count;
             while (count-- > 0 && m_Queue.TryDequeue(out var item))
             {
@@ -205,6 +223,10 @@ namespace UnityEngine
             }
         }
 
-        internal void Clear() => m_Queue.Clear();
+        internal void Clear()
+        {
+            m_Queue.Clear();
+            m_Running = 0;
+        }
     }
 }

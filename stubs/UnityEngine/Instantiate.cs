@@ -105,7 +105,9 @@ namespace UnityEngine
             }
             var type = value.GetType();
             if (type.IsValueType) return value;
-            var newObject = Activator.CreateInstance(type, true);
+            var newObject = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true)
+                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             CopyFields(value, newObject, map);
             return newObject;
         }

@@ -98,7 +98,7 @@ namespace UnityEngine
                 if (!includeInactive && !go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) found.Add(go);
                 foreach (var c in go.m_Components)
-                    if (type.IsInstanceOfType(c) && !c.m_Destroyed && (includeInactive || c.IsEnabled)) found.Add(c);
+                    if (type.IsInstanceOfType(c) && !c.m_Destroyed) found.Add(c);
             }
             return found;
         }

@@ -1,6 +1,6 @@
 // Unity's serialization rules for the stand-in (NOT Unity API): which fields Unity serializes, the defaults its
 // deserializer leaves in them, and the host's helper that fills a built object's fields as a scene would have held
-// them. Settings assets: a ScriptableObject field of type T is filled from <SettingsFolder>/<T's class name>.json
+// them (a field named "...prefab..." gets a prefab asset instead of a child). Settings assets: a ScriptableObject field of type T is filled from <SettingsFolder>/<T's class name>.json
 // (JsonUtility rules), one shared asset per type, named after the type.
 using System;
 using System.Collections;
@@ -103,12 +103,21 @@ namespace UnityEngine
                 else if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
                 {
                     if ((value as Object) || depth <= 0) continue;
-                    var child = new GameObject(ObjectName(field.Name));
-                    if (type == typeof(RectTransform) || owner.transform is RectTransform) child.AddComponent<RectTransform>();
-                    child.transform.SetParent(owner.transform, false);
-                    var filled = type == typeof(GameObject) ? child : (Object)(child.GetComponent(type) ?? child.AddComponent(type));
-                    field.SetValue(target, filled);
-                    Fill(child, depth - 1);
+                    var isPrefab = field.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+                    if (isPrefab) Lifecycle.AssetDepth++;
+                    try
+                    {
+                        var child = new GameObject(ObjectName(field.Name));
+                        if (type == typeof(RectTransform) || owner.transform is RectTransform) child.AddComponent<RectTransform>();
+                        if (!isPrefab) child.transform.SetParent(owner.transform, false);
+                        var filled = type == typeof(GameObject) ? child : (Object)(child.GetComponent(type) ?? child.AddComponent(type));
+                        field.SetValue(target, filled);
+                        Fill(child, depth - 1);
+                    }
+                    finally
+                    {
+                        if (isPrefab) Lifecycle.AssetDepth--;
+                    }
                 }
                 else if (value != null && nesting > 0 && !type.IsValueType && UnitySerialization.IsPlainSerializable(type) && !(value is UnityEventBase))
                 {

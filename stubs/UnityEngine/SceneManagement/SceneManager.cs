@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
@@ -22,9 +23,9 @@ namespace UnityEngine.SceneManagement
         private static SceneData s_Building;
         private static SceneData s_DontDestroyOnLoad;
 
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
-        public static event Action<Scene, Scene> activeSceneChanged;
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+        public static event UnityAction<Scene> sceneUnloaded;
+        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         public static int sceneCount => s_Scenes.Count;
         public static int sceneCountInBuildSettings => s_BuildOrder.Count;
