@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public enum ColorSpace { Uninitialized = -1, Gamma = 0, Linear = 1 }
     public enum CursorMode { Auto, ForceSoftware }
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public class Camera : Behaviour
     {
@@ -23,7 +22,6 @@ namespace UnityEngine
         [SerializeField] private float m_Depth;
         [SerializeField] private int m_CullingMask = -1;
         [SerializeField] private Color m_BackgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-        [SerializeField] private CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
         [SerializeField] private RenderTexture m_TargetTexture;
         [SerializeField] private Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
 
@@ -40,7 +38,6 @@ namespace UnityEngine
         public float depth { get => m_Depth; set => m_Depth = value; }
         public int cullingMask { get => m_CullingMask; set => m_CullingMask = value; }
         public Color backgroundColor { get => m_BackgroundColor; set => m_BackgroundColor = value; }
-        public CameraClearFlags clearFlags { get => m_ClearFlags; set => m_ClearFlags = value; }
         public RenderTexture targetTexture { get => m_TargetTexture; set => m_TargetTexture = value; }
         public Rect rect { get => m_Rect; set => m_Rect = value; }
 
@@ -60,7 +57,6 @@ namespace UnityEngine
             m_Depth = other.m_Depth;
             m_CullingMask = other.m_CullingMask;
             m_BackgroundColor = other.m_BackgroundColor;
-            m_ClearFlags = other.m_ClearFlags;
             m_TargetTexture = other.m_TargetTexture;
             m_Rect = other.m_Rect;
             transform.SetPositionAndRotation(other.transform.position, other.transform.rotation);

@@ -15,25 +15,12 @@ namespace UnityEngine
         [SerializeField] private RenderMode m_RenderMode;
         [SerializeField] private Camera m_Camera;
         [SerializeField] private int m_SortingOrder;
-        [SerializeField] private bool m_OverrideSorting;
 
         public RenderMode renderMode { get => m_RenderMode; set { m_RenderMode = value; FitScreen(); } }
         public Camera worldCamera { get => m_Camera; set => m_Camera = value; }
         public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
-        public bool overrideSorting { get => m_OverrideSorting; set => m_OverrideSorting = value; }
         public float scaleFactor { get; set; } = 1f;
         public bool isRootCanvas => transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null;
-        public Canvas rootCanvas
-        {
-            get
-            {
-                var root = this;
-                for (var t = transform.parent; t != null; t = t.parent)
-                    if (t.GetComponent<Canvas>() is Canvas c) root = c;
-                return root;
-            }
-        }
-
         private void OnEnable() => FitScreen();
 
         private void FitScreen()
@@ -51,12 +38,10 @@ namespace UnityEngine
         [SerializeField] private float m_Alpha = 1f;
         [SerializeField] private bool m_Interactable = true;
         [SerializeField] private bool m_BlocksRaycasts = true;
-        [SerializeField] private bool m_IgnoreParentGroups;
 
         public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
         public bool blocksRaycasts { get => m_BlocksRaycasts; set => m_BlocksRaycasts = value; }
-        public bool ignoreParentGroups { get => m_IgnoreParentGroups; set => m_IgnoreParentGroups = value; }
     }
 
     public class Animator : Behaviour
@@ -79,16 +64,10 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
         public void SetBool(int id, bool value) => m_Parameters[id] = value;
-        public bool GetBool(string name) => GetBool(StringToHash(name));
-        public bool GetBool(int id) => m_Parameters.TryGetValue(id, out var v) && v is bool b && b;
         public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
         public void SetFloat(int id, float value) => m_Parameters[id] = value;
-        public float GetFloat(string name) => m_Parameters.TryGetValue(StringToHash(name), out var v) && v is float f ? f : 0f;
-        public void SetInteger(string name, int value) => m_Parameters[StringToHash(name)] = value;
-        public int GetInteger(string name) => m_Parameters.TryGetValue(StringToHash(name), out var v) && v is int i ? i : 0;
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public void SetTrigger(int id) => m_Triggers.Add(id);
-        public void ResetTrigger(string name) => m_Triggers.Remove(StringToHash(name));
         public void Play(string stateName) => m_State = StringToHash(stateName);
         public void Play(string stateName, int layer) => Play(stateName);
     }
@@ -131,8 +110,6 @@ namespace UnityEngine
             request.Complete();
             return request;
         }
-
-        public static AssetBundle LoadFromFile(string path) => LoadFromFileAsync(path).assetBundle;
 
         public T LoadAsset<T>(string name) where T : Object => Resources.Load<T>($"AssetBundles/{this.name}/{name}");
 

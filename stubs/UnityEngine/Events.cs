@@ -20,7 +20,6 @@ namespace UnityEngine.Events
         protected void AddDelegate(Delegate call) => Listeners.Add(call);
         protected void RemoveDelegate(Delegate call) => Listeners.RemoveAll(d => d.Equals(call));
         public void RemoveAllListeners() => Listeners.Clear();
-        public int GetPersistentEventCount() => 0;
 
         protected void InvokeAll<T>(Action<T> invoke) where T : Delegate
         {

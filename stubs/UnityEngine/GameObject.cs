@@ -36,7 +36,6 @@ namespace UnityEngine
         public Transform transform => m_Transform;
         public GameObject gameObject => this;
         public int layer { get; set; }
-        public bool isStatic { get; set; }
 
         public string tag
         {
@@ -149,8 +148,6 @@ namespace UnityEngine
         public Component GetComponent(string type) => m_Components.FirstOrDefault(c => c.GetType().Name == type && !c.m_Destroyed);
 
         public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
-
-        public bool TryGetComponent(Type type, out Component component) => (component = GetComponent(type)) != null;
 
         public T[] GetComponents<T>() => m_Components.Where(c => !c.m_Destroyed).OfType<T>().ToArray();
         public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }

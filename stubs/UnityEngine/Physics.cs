@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's physics queries (Unity engine): Collider, BoxCollider, MeshCollider (its mesh's box),
-// Rigidbody (state only), LayerMask, RaycastHit and Physics.Raycast/OverlapBox/CheckBox, which test the enabled colliders
+// Rigidbody (no dynamics), LayerMask, RaycastHit and Physics.Raycast/OverlapBox/CheckBox, which test the enabled colliders
 // of active objects as oriented boxes in world space (separating-axis test), so overlapping parts really collide.
 using System;
 using System.Collections.Generic;
@@ -36,8 +36,6 @@ namespace UnityEngine
             return s_Names.Count - 1;
         }
 
-        public static string LayerToName(int layer) => layer >= 0 && layer < s_Names.Count ? s_Names[layer] : "";
-
         public static int GetMask(params string[] layerNames) =>
             layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (mask, layer) => mask | (1 << layer));
     }
@@ -49,7 +47,6 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     public class Collider : Component
@@ -59,7 +56,6 @@ namespace UnityEngine
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         public Bounds bounds => Renderer.WorldBounds(transform, LocalBox);
 
         internal virtual Bounds LocalBox => new Bounds(Vector3.zero, Vector3.zero);
@@ -90,7 +86,6 @@ namespace UnityEngine
     {
         [SerializeField] private Mesh m_SharedMesh;
         public Mesh sharedMesh { get => m_SharedMesh; set => m_SharedMesh = value; }
-        public bool convex { get; set; }
 
         internal override Bounds LocalBox => m_SharedMesh != null ? m_SharedMesh.bounds : new Bounds(Vector3.zero, Vector3.zero);
     }
@@ -99,12 +94,6 @@ namespace UnityEngine
     {
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
-        public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-        public void MovePosition(Vector3 position) => transform.position = position;
-        public void MoveRotation(Quaternion rot) => transform.rotation = rot;
     }
 
     public static class Physics

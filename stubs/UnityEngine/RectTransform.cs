@@ -7,7 +7,6 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         public enum Axis { Horizontal, Vertical }
-        public enum Edge { Left, Right, Top, Bottom }
 
         private Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         private Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
@@ -27,12 +26,6 @@ namespace UnityEngine
         {
             get => m_AnchoredPosition;
             set { m_AnchoredPosition = value; Changed(); }
-        }
-
-        public Vector3 anchoredPosition3D
-        {
-            get => new Vector3(m_AnchoredPosition.x, m_AnchoredPosition.y, m_PositionZ);
-            set { m_AnchoredPosition = value; m_PositionZ = value.z; Changed(); }
         }
 
         public Vector2 offsetMin

@@ -9,8 +9,6 @@ using System.IO.Compression;
 namespace UnityEngine
 {
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
     public class Texture : Object
@@ -20,8 +18,6 @@ namespace UnityEngine
 
         public virtual int width { get => m_Width; set => m_Width = value; }
         public virtual int height { get => m_Height; set => m_Height = value; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     public sealed class Texture2D : Texture
@@ -56,15 +52,6 @@ namespace UnityEngine
             m_Pixels = new Color32[w * h];
             m_Png = data.Length > 8 && data[0] == 0x89 && data[1] == (byte)'P' ? (byte[])data.Clone() : null;
             return true;
-        }
-
-        public Color GetPixel(int x, int y) => m_Pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= width || y >= height) return;
-            m_Pixels[y * width + x] = color;
-            m_Png = null;
         }
 
         public void Apply() { }
@@ -236,7 +223,6 @@ namespace UnityEngine
         public Color GetColor(string name) => m_Properties.TryGetValue(Shader.PropertyToID(name), out var v) ? (Color)v : Color.white;
         public void SetFloat(string name, float value) => m_Properties[Shader.PropertyToID(name)] = value;
         public void SetFloat(int nameID, float value) => m_Properties[nameID] = value;
-        public float GetFloat(string name) => m_Properties.TryGetValue(Shader.PropertyToID(name), out var v) ? (float)v : 0f;
         public void SetInt(string name, int value) => m_Properties[Shader.PropertyToID(name)] = value;
     }
 
@@ -257,7 +243,6 @@ namespace UnityEngine
         }
 
         public void SetTriangles(int[] triangles, int submesh) => m_SubMeshes[submesh] = (int[])triangles.Clone();
-        public int[] GetTriangles(int submesh) => (int[])m_SubMeshes[submesh].Clone();
         public void RecalculateNormals() { }
 
         public Bounds bounds
@@ -286,7 +271,6 @@ namespace UnityEngine
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public int sortingOrder { get; set; }
-        public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
 
         public Material material
         {
@@ -295,8 +279,6 @@ namespace UnityEngine
         }
 
         public Material sharedMaterial { get => material; set => material = value; }
-        public Material[] materials { get => m_Materials; set => m_Materials = value ?? Array.Empty<Material>(); }
-        public Material[] sharedMaterials { get => m_Materials; set => materials = value; }
 
         public Bounds bounds
         {
@@ -339,14 +321,9 @@ namespace UnityEngine
             set => Array.Resize(ref m_Positions, value);
         }
 
-        public bool useWorldSpace { get; set; } = true;
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
 
-        public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
-        public Vector3 GetPosition(int index) => m_Positions[index];
         public void SetPositions(Vector3[] positions) => m_Positions = (Vector3[])positions.Clone();
     }
 }

@@ -21,15 +21,11 @@ namespace UnityEngine
         public static Color white => new Color(1f, 1f, 1f, 1f);
         public static Color black => new Color(0f, 0f, 0f, 1f);
         public static Color yellow => new Color(1f, 0.921568632f, 0.0156862754f, 1f);
-        public static Color cyan => new Color(0f, 1f, 1f, 1f);
         public static Color magenta => new Color(1f, 0f, 1f, 1f);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
-        public static Color grey => gray;
         public static Color clear => new Color(0f, 0f, 0f, 0f);
 
         public Color linear => new Color(Mathf.GammaToLinearSpace(r), Mathf.GammaToLinearSpace(g), Mathf.GammaToLinearSpace(b), a);
-        public Color gamma => new Color(Mathf.LinearToGammaSpace(r), Mathf.LinearToGammaSpace(g), Mathf.LinearToGammaSpace(b), a);
-        public float grayscale => 0.299f * r + 0.587f * g + 0.114f * b;
 
         public float this[int index]
         {
@@ -61,33 +57,6 @@ namespace UnityEngine
         public static bool operator !=(Color a, Color b) => !(a == b);
         public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
         public static implicit operator Color(Vector4 v) => new Color(v.x, v.y, v.z, v.w);
-
-        public static void RGBToHSV(Color rgb, out float H, out float S, out float V)
-        {
-            float max = MathF.Max(rgb.r, MathF.Max(rgb.g, rgb.b)), min = MathF.Min(rgb.r, MathF.Min(rgb.g, rgb.b));
-            var d = max - min;
-            V = max;
-            S = max > 0f ? d / max : 0f;
-            if (d <= 0f) { H = 0f; return; }
-            if (max == rgb.r) H = (rgb.g - rgb.b) / d / 6f;
-            else if (max == rgb.g) H = (2f + (rgb.b - rgb.r) / d) / 6f;
-            else H = (4f + (rgb.r - rgb.g) / d) / 6f;
-            if (H < 0f) H += 1f;
-        }
-
-        public static Color HSVToRGB(float H, float S, float V)
-        {
-            if (S <= 0f) return new Color(V, V, V);
-            var h = (H - MathF.Floor(H)) * 6f;
-            var i = (int)MathF.Floor(h);
-            var f = h - i;
-            float p = V * (1f - S), q = V * (1f - S * f), t = V * (1f - S * (1f - f));
-            return i switch
-            {
-                0 => new Color(V, t, p), 1 => new Color(q, V, p), 2 => new Color(p, V, t),
-                3 => new Color(p, q, V), 4 => new Color(t, p, V), _ => new Color(V, p, q)
-            };
-        }
 
         public bool Equals(Color other) => r == other.r && g == other.g && b == other.b && a == other.a;
         public override bool Equals(object other) => other is Color c && Equals(c);

@@ -35,13 +35,6 @@ namespace UnityEngine
         public int length => m_Keys.Count;
         public Keyframe this[int index] => m_Keys[index];
 
-        public int AddKey(float time, float value)
-        {
-            m_Keys.Add(new Keyframe(time, value));
-            m_Keys.Sort((a, b) => a.time.CompareTo(b.time));
-            return m_Keys.FindIndex(k => k.time == time);
-        }
-
         public float Evaluate(float time)
         {
             if (m_Keys.Count == 0) return 0f;
@@ -65,8 +58,6 @@ namespace UnityEngine
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
         }
 
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-            new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
     }
 
     [Serializable]

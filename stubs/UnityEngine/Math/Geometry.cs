@@ -16,7 +16,6 @@ namespace UnityEngine
         public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
 
         public static Rect zero => new Rect(0f, 0f, 0f, 0f);
-        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) => new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
 
         public float x { get => m_XMin; set => m_XMin = value; }
         public float y { get => m_YMin; set => m_YMin = value; }
@@ -89,31 +88,6 @@ namespace UnityEngine
 
         public Vector3 ClosestPoint(Vector3 p) => Vector3.Max(min, Vector3.Min(max, p));
 
-        public bool IntersectRay(Ray ray) => IntersectRay(ray, out _);
-
-        public bool IntersectRay(Ray ray, out float distance)
-        {
-            // slab test
-            float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-            Vector3 lo = min, hi = max;
-            for (var i = 0; i < 3; i++)
-            {
-                var o = ray.origin[i];
-                var d = ray.direction[i];
-                if (MathF.Abs(d) < 1E-12f)
-                {
-                    if (o < lo[i] || o > hi[i]) { distance = 0f; return false; }
-                    continue;
-                }
-                float t1 = (lo[i] - o) / d, t2 = (hi[i] - o) / d;
-                if (t1 > t2) (t1, t2) = (t2, t1);
-                tmin = MathF.Max(tmin, t1);
-                tmax = MathF.Min(tmax, t2);
-            }
-            distance = tmin < 0f ? 0f : tmin;
-            return tmax >= MathF.Max(tmin, 0f);
-        }
-
         public static bool operator ==(Bounds a, Bounds b) => a.center == b.center && a.extents == b.extents;
         public static bool operator !=(Bounds a, Bounds b) => !(a == b);
         public bool Equals(Bounds other) => m_Center.Equals(other.m_Center) && m_Extents.Equals(other.m_Extents);
@@ -147,7 +121,6 @@ namespace UnityEngine
         public float distance { get => m_Distance; set => m_Distance = value; }
         public float GetDistanceToPoint(Vector3 point) => Vector3.Dot(m_Normal, point) + m_Distance;
         public bool GetSide(Vector3 point) => GetDistanceToPoint(point) > 0f;
-        public Vector3 ClosestPointOnPlane(Vector3 point) => point - m_Normal * GetDistanceToPoint(point);
 
         public bool Raycast(Ray ray, out float enter)
         {
