@@ -135,24 +135,11 @@ namespace UnityEngine
             string temporaryCachePath = null) =>
             Application.SetFolders(persistentDataPath, streamingAssetsPath, dataPath, temporaryCachePath);
 
-        // Delays Awake/OnEnable of everything created inside `build` until it returns, as a scene or a prefab copy is awoken
-        // only once all its objects and fields are in place.
-        public static void Build(Action build)
-        {
-            Lifecycle.BeginDefer();
-            try
-            {
-                build();
-            }
-            finally
-            {
-                Lifecycle.EndDefer();
-            }
-        }
-
-        // Fills the unset serialized fields of the object's components (and their children's, `depth` levels down) as a scene
-        // would have held them: a Component or GameObject field gets a child object named after the field carrying that
-        // component (a field whose name contains "prefab" gets a prefab asset instead); a ScriptableObject field gets the shared asset read from SettingsFolder (see SerializedFields.cs).
+        // Fills the unset serialized fields of the object's components (and their children's, `depth` levels down) as a
+        // scene would have held them: a Component or GameObject field gets a child object named after the field carrying
+        // that component (a field whose name contains "prefab" gets a prefab asset instead); a ScriptableObject field gets
+        // the shared asset read from SettingsFolder (see SerializedFields.cs). Call it inside a scene builder, so that
+        // Awake sees the filled fields.
         public static void FillSerializedFields(GameObject gameObject, int depth = 3) => SerializedFields.Fill(gameObject, depth);
 
         // The folder of the settings assets, one <TypeName>.json per ScriptableObject type (default ./settings).
@@ -161,9 +148,6 @@ namespace UnityEngine
             get => SerializedFields.SettingsFolder;
             set => SerializedFields.SettingsFolder = value;
         }
-
-        // Reads <SettingsFolder>/<name>.json as an asset of the given ScriptableObject type (null if there is no such file).
-        public static ScriptableObject LoadSettingsAsset(Type type, string name) => SerializedFields.LoadAsset(type, name);
 
         // Input the next frame sees: the pointer (screen pixels, origin bottom-left) and its buttons; the fingers on
         // the screen (finger id = index; phases and deltas are worked out frame to frame); named axes (kept until changed).

@@ -24,13 +24,13 @@ namespace UnityEngine
                 copy.name = original.name + "(Clone)";
                 if (copy is ScriptableObject so)
                 {
-                    CopyFields(original, so, new Dictionary<Object, Object>());
+                    CopyFields(original, so, new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance));
                     Lifecycle.AwakeAsset(so);
                 }
                 return copy;
             }
 
-            var map = new Dictionary<Object, Object>();
+            var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject root;
             Lifecycle.BeginDefer();
             try

@@ -45,6 +45,7 @@ namespace UnityEngine
         private static readonly List<Component> s_Updatables = new List<Component>();
         private static readonly List<(Object obj, float time)> s_PendingDestroy = new List<(Object, float)>();
         private static readonly List<GameObject> s_Deferred = new List<GameObject>();
+        private static readonly HashSet<GameObject> s_DeferredSet = new HashSet<GameObject>(ReferenceEqualityComparer.Instance);
         private static int s_DeferDepth;
         internal static int AssetDepth;
 
@@ -83,7 +84,15 @@ namespace UnityEngine
         internal static void Register(GameObject go)
         {
             s_GameObjects.Add(go);
-            if (s_DeferDepth > 0) s_Deferred.Add(go);
+            Defer(go);
+        }
+
+        // while deferring, remembers the object for EndDefer; true if deferring
+        private static bool Defer(GameObject go)
+        {
+            if (s_DeferDepth == 0) return false;
+            if (s_DeferredSet.Add(go)) s_Deferred.Add(go);
+            return true;
         }
 
         internal static IEnumerable<GameObject> AllGameObjects() => s_GameObjects.Where(go => !go.m_IsAsset && !go.m_Destroyed).ToArray();
@@ -114,6 +123,7 @@ namespace UnityEngine
             if (--s_DeferDepth > 0) return;
             var batch = s_Deferred.ToArray();
             s_Deferred.Clear();
+            s_DeferredSet.Clear();
             foreach (var go in batch)
                 if (!go.m_Destroyed && go.activeInHierarchy) Activate(go);
         }
@@ -128,12 +138,12 @@ namespace UnityEngine
         {
             if (ScriptInfo.Get(c.GetType()).Updates) s_Updatables.Add(c);
             var go = c.m_GameObject;
-            if (!go.m_IsAsset && s_DeferDepth == 0 && go.activeInHierarchy) AwakeAndEnable(c);
+            if (!go.m_IsAsset && !Defer(go) && go.activeInHierarchy) AwakeAndEnable(c);
         }
 
         internal static void Activate(GameObject go)
         {
-            if (go.m_IsAsset || s_DeferDepth > 0) return;
+            if (go.m_IsAsset || Defer(go)) return;
             foreach (var c in go.m_Components.ToArray())
             {
                 if (!go.activeInHierarchy) return;
@@ -180,7 +190,7 @@ namespace UnityEngine
         internal static void OnEnabledChanged(Behaviour b)
         {
             var go = b.m_GameObject;
-            if (go == null || go.m_IsAsset || s_DeferDepth > 0 || b.m_Destroyed) return;
+            if (go == null || go.m_IsAsset || b.m_Destroyed || Defer(go)) return;
             if (!b.enabled) Disable(b);
             else if (go.activeInHierarchy) AwakeAndEnable(b);
         }
@@ -282,6 +292,7 @@ namespace UnityEngine
             s_GameObjects.Clear();
             s_Updatables.Clear();
             s_Deferred.Clear();
+            s_DeferredSet.Clear();
             s_DeferDepth = 0;
             AssetDepth = 0;
         }

@@ -1,9 +1,10 @@
 // Unity's serialization rules for the stand-in (NOT Unity API): which fields Unity serializes, the defaults its
 // deserializer leaves in them, and the host's helper that fills a built object's fields as a scene would have held
-// them (a field named "...prefab..." gets a prefab asset instead of a child). Settings assets: a ScriptableObject field of type T is filled from <SettingsFolder>/<T's class name>.json
-// (JsonUtility rules), one shared asset per type, named after the type.
+// them (a field named "...prefab..." gets a prefab asset instead of a child).
+// Settings assets, one rule: a ScriptableObject field of type T is filled from <SettingsFolder>/<T's class name>.json
+// (JsonUtility rules), one shared asset per type, named after the type; Resources.Load<T>("any/path/Name") of a
+// ScriptableObject type reads <SettingsFolder>/Name.json.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

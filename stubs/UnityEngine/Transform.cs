@@ -177,7 +177,7 @@ namespace UnityEngine
             Vector3 worldPosition = position, scale = lossyScale;
             var worldRotation = rotation;
             var go = gameObject;
-            var wasActive = go.activeInHierarchy;
+            var wasActive = go.activeInHierarchy && !go.m_IsAsset;
             var oldParent = m_Parent;
 
             if (oldParent != null) oldParent.m_Children.Remove(this);
@@ -207,7 +207,7 @@ namespace UnityEngine
             Lifecycle.SendMessage(parent, "OnTransformChildrenChanged");
             Lifecycle.SendMessage(this, "OnTransformParentChanged");
 
-            var isActive = go.activeInHierarchy;
+            var isActive = go.activeInHierarchy && !go.m_IsAsset;
             if (isActive && !wasActive) Lifecycle.Activate(go);
             else if (!isActive && wasActive) Lifecycle.Deactivate(go);
         }
