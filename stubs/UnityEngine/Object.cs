@@ -21,8 +21,6 @@ namespace UnityEngine
         HideAndDontSave = 61
     }
 
-    public enum FindObjectsInactive { Exclude, Include }
-
     public class Object
     {
         private static int s_NextInstanceId;

@@ -84,7 +84,8 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
-            var name = sceneName == null ? null : System.IO.Path.GetFileNameWithoutExtension(sceneName);
+            var name = sceneName;
+            if (name != null && !s_Builders.ContainsKey(name) && name.EndsWith(".unity")) name = System.IO.Path.GetFileNameWithoutExtension(name);
             if (name == null || !s_Builders.ContainsKey(name))
             {
                 Debug.LogError($"Scene '{sceneName}' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
