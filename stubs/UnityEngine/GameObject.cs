@@ -164,8 +164,8 @@ namespace UnityEngine
 
         private IEnumerable<GameObject> SelfAndAncestors(bool includeInactive)
         {
-            for (var t = m_Transform; t != null; t = t.parent)
-                if (includeInactive || t.gameObject.activeInHierarchy) yield return t.gameObject;
+            if (!includeInactive && !activeInHierarchy) yield break;
+            for (var t = m_Transform; t != null; t = t.parent) yield return t.gameObject;
         }
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
