@@ -57,6 +57,9 @@ namespace UniRx
         public static IObservable<TR> SelectMany<T, TR>(this IObservable<T> source, IObservable<TR> other) =>
             Rx.SelectMany(source, other);
 
+        public static IObservable<IGroupedObservable<TKey, T>> GroupBy<T, TKey>(this IObservable<T> source, Func<T, TKey> keySelector) =>
+            Rx.Select(Rx.GroupBy(source, keySelector), g => (IGroupedObservable<TKey, T>)new Grouped<TKey, T>(g));
+
         public static IObservable<T> TakeWhile<T>(this IObservable<T> source, Func<T, bool> predicate) => Rx.TakeWhile(source, predicate);
 
         public static IObservable<T> DefaultIfEmpty<T>(this IObservable<T> source) => Rx.DefaultIfEmpty(source);
@@ -64,6 +67,8 @@ namespace UniRx
         public static IObservable<T> DefaultIfEmpty<T>(this IObservable<T> source, T defaultValue) => Rx.DefaultIfEmpty(source, defaultValue);
 
         // Elements and aggregates (asynchronous, as in UniRx)
+
+        public static IObservable<T> Single<T>(this IObservable<T> source) => Rx.SingleAsync(source);
 
         public static IObservable<T> Single<T>(this IObservable<T> source, Func<T, bool> predicate) => Rx.SingleAsync(source, predicate);
 
@@ -126,5 +131,21 @@ namespace UniRx
         /// <summary>Replays every value to each subscriber once connected.</summary>
         public static IConnectableObservable<T> Replay<T>(this IObservable<T> source) =>
             source.Multicast(new ReplaySubject<T>(int.MaxValue));
+    }
+
+    public interface IGroupedObservable<out TKey, out TElement> : IObservable<TElement>
+    {
+        TKey Key { get; }
+    }
+
+    internal sealed class Grouped<TKey, T> : IGroupedObservable<TKey, T>
+    {
+        private readonly System.Reactive.Linq.IGroupedObservable<TKey, T> _group;
+
+        internal Grouped(System.Reactive.Linq.IGroupedObservable<TKey, T> group) => _group = group;
+
+        public TKey Key => _group.Key;
+
+        public IDisposable Subscribe(IObserver<T> observer) => _group.Subscribe(observer);
     }
 }

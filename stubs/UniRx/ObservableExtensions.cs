@@ -15,6 +15,9 @@ namespace UniRx
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action onCompleted) =>
             Rx.Subscribe(source, onNext, onCompleted);
 
+        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError) =>
+            Rx.Subscribe(source, onNext, onError);
+
         public static IDisposable Subscribe<T>(
             this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Action onCompleted) =>
             Rx.Subscribe(source, onNext, onError, onCompleted);

@@ -1,7 +1,6 @@
 using System;
 using UniRx;
 using JetBrains.Annotations;
-using Zallabex.TrainingApp.Domain.Workflows.Navigation;
 
 namespace Zallabex.TrainingApp.Domain.Workflows
 {

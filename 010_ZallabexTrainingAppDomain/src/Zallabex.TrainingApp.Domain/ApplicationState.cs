@@ -13,6 +13,10 @@ namespace Zallabex.TrainingApp.Domain
         /// <summary>
         /// The application is connected to the backend.
         /// </summary>
-        Online = 1
+        Online = 1,
+        /// <summary>
+        /// The user is not authenticated yet: the backend's lists are not to be trusted.
+        /// </summary>
+        Authentication = 2
     }
 }

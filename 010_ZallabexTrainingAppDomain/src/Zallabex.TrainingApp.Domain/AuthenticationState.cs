@@ -18,6 +18,14 @@ namespace Zallabex.TrainingApp.Domain
         /// <summary>
         /// The session is in offline mode.
         /// </summary>
-        Offline = 2
+        Offline = 2,
+        /// <summary>
+        /// The session needs a second factor before it is authenticated.
+        /// </summary>
+        Unverified = 3,
+        /// <summary>
+        /// The session is authenticated but has no content assigned.
+        /// </summary>
+        AuthenticatedWithoutContent = 4
     }
 }

@@ -33,6 +33,10 @@ namespace Zallabex.TrainingApp.Domain
         /// <summary>
         /// An unknown error occurred.
         /// </summary>
-        UnknownError = 5
+        UnknownError = 5,
+        /// <summary>
+        /// The user has to confirm the login with a second factor.
+        /// </summary>
+        MFARequired = 6
     }
 }

@@ -10,5 +10,7 @@ namespace Zallabex.TrainingApp.Domain.Workflows
         Equipment = 2,
         WorkflowGuides = 3,
         SitePlanner = 4,
+        SampleSiteSelection = 5,
+        TechnicianTraining = 6,
     }
 }

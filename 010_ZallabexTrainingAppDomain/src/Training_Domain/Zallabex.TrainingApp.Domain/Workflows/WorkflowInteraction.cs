@@ -7,6 +7,11 @@ namespace Zallabex.TrainingApp.Domain.Workflows
         Scrubber,
         VideoControl,
         Continue,
-        Simulation
+        Simulation,
+        AssessmentOnly,
+        AssessmentWithFeedback,
+        Observation,
+        Navigation,
+        Confirmation
     }
 }

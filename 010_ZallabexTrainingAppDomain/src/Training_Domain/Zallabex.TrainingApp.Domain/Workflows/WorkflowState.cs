@@ -3,6 +3,7 @@ namespace Zallabex.TrainingApp.Domain.Workflows
     public enum WorkflowState
     {
         Regular,
-        Assessment
+        Assessment,
+        BusyLoading
     }
 }

@@ -1,4 +1,3 @@
-using Zallabex.Common.Composition;
 using Zallabex.Common.Localization;
 using JetBrains.Annotations;
 using System;

@@ -1,0 +1,9 @@
+using JetBrains.Annotations;
+
+namespace Zallabex.Common.Localization
+{
+    public interface IUniqueTranslationKeyProvider : ITranslationKeyProvider
+    {
+        bool IsDuplicate([NotNull] ITranslation translation);
+    }
+}
