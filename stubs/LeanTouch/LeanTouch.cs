@@ -12,17 +12,14 @@ namespace Lean.Touch
     public sealed class LeanFinger
     {
         public int Index;
-        public float Age;
         public bool Set;
         public bool LastSet;
         public bool StartedOverGui;
-        public Vector2 StartScreenPosition;
         public Vector2 LastScreenPosition;
         public Vector2 ScreenPosition;
 
         public bool Down => Set && !LastSet;
         public bool Up => !Set && LastSet;
-        public Vector2 ScreenDelta => ScreenPosition - LastScreenPosition;
     }
 
     public class LeanTouch : MonoBehaviour
@@ -48,7 +45,6 @@ namespace Lean.Touch
                 finger.LastSet = true;
                 finger.Set = false;
                 finger.LastScreenPosition = finger.ScreenPosition;
-                finger.Age += Time.unscaledDeltaTime;
             }
 
             if (Input.touchCount > 0)
@@ -78,7 +74,7 @@ namespace Lean.Touch
             var finger = Fingers.Find(f => f.Index == index);
             if (finger == null)
             {
-                finger = new LeanFinger { Index = index, StartScreenPosition = position, LastScreenPosition = position };
+                finger = new LeanFinger { Index = index, LastScreenPosition = position };
                 Fingers.Add(finger);
             }
             finger.Set = true;

@@ -31,17 +31,13 @@ namespace TriLibCore
     public interface IContextualizedError
     {
         Exception GetInnerException();
-        object GetContext();
     }
 
     internal sealed class ContextualizedError : Exception, IContextualizedError
     {
-        private readonly AssetLoaderContext m_Context;
-
-        public ContextualizedError(Exception inner, AssetLoaderContext context) : base(inner.Message, inner) { m_Context = context; }
+        public ContextualizedError(Exception inner) : base(inner.Message, inner) { }
 
         public Exception GetInnerException() => InnerException;
-        public object GetContext() => m_Context;
     }
 
     public static class AssetLoader
@@ -75,7 +71,7 @@ namespace TriLibCore
             {
                 if (error != null)
                 {
-                    onError?.Invoke(new ContextualizedError(error, context));
+                    onError?.Invoke(new ContextualizedError(error));
                     return;
                 }
                 context.RootGameObject = Build(Path.GetFileNameWithoutExtension(path), groups, wrapperGameObject);
