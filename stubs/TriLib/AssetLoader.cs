@@ -58,8 +58,7 @@ namespace TriLibCore
             {
                 if (!File.Exists(path)) throw new FileNotFoundException($"Model file not found: {path}", path);
                 if (string.Equals(Path.GetExtension(path), ".obj", StringComparison.OrdinalIgnoreCase)) groups = ObjGroup.Read(path);
-                else if (context.Options.ShowLoadingWarnings)
-                    Debug.LogWarning($"TriLib stand-in reads .obj files only; '{path}' loads without geometry.");
+                else Debug.LogWarning($"TriLib stand-in reads .obj files only; '{path}' loads without geometry.");
             }
             catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is FormatException || e is OverflowException || e is ArgumentException)
             {
