@@ -1,4 +1,3 @@
-using System;
 using UniRx;
 
 namespace Zallabex.TrainingApp.Domain.Workflows
@@ -15,7 +14,6 @@ namespace Zallabex.TrainingApp.Domain.Workflows
 
             if (phase == null)
             {
-                OnStepCountChanged();
                 return;
             }
 
