@@ -13,7 +13,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        private static readonly UnitySynchronizationContext s_Context = new UnitySynchronizationContext();
+        internal static readonly UnitySynchronizationContext s_Context = new UnitySynchronizationContext();
 
         // Unscaled seconds one frame advances the game clock by.
         public static float FrameTime { get; set; } = 1f / 60f;
