@@ -9,15 +9,14 @@ namespace TrainingApp.Tests
     [Collection("Engine")]
     public sealed class TimeTrackingTests
     {
-        private readonly WorkflowBed _bed = new WorkflowBed(new[] { new[] { "a" } }, new[] { new[] { "b" } });
+        private readonly WorkflowBed _bed = new WorkflowBed(new[] { new[] { "a", "b" }, new[] { "c" } }, new[] { new[] { "d" } });
 
         [Fact]
         public void FinishingCountsTheStoredTimeAndTheUnpausedTimeSince()
         {
             _bed.Times["p0"] = 5f;
             var tracking = _bed.Resolve<ITimeTrackingService>();
-            _bed.Resolve<IEntitySelector<WorkflowPhase>>().Select(_bed.Phases[0]);
-            Engine.RunFrame();
+            _bed.Reopen(0, WorkflowProgressOption.Continue);
 
             Engine.RunFor(2);
             tracking.Pause();
@@ -30,18 +29,15 @@ namespace TrainingApp.Tests
         }
 
         [Fact]
-        public void LeavingAPhaseStoresItsTime()
+        public void ARestartedPhaseCountsFromNoughtAndLeavingItStoresItsTime()
         {
             _bed.Times["p0"] = 5f;
-            var phases = _bed.Resolve<IEntitySelector<WorkflowPhase>>();
-            _bed.Resolve<ITimeTrackingService>();
-            phases.Select(_bed.Phases[0]);
-            Engine.RunFrame();
+            _bed.Reopen(0, WorkflowProgressOption.Restart);
 
             Engine.RunFor(2);
-            phases.Select(_bed.Phases[1]);
+            _bed.Resolve<IEntitySelector<WorkflowPhase>>().Select(_bed.Phases[1]);
 
-            Assert.Equal(7f, _bed.Times["p0"], 0.05f);
+            Assert.Equal(2f, _bed.Times["p0"], 0.05f);
         }
     }
 }

@@ -27,6 +27,7 @@ namespace TrainingApp.Tests
         internal readonly Dictionary<string, float> Times = new Dictionary<string, float>();
         internal readonly Dictionary<string, float> Scores = new Dictionary<string, float>();
         private readonly Dictionary<WorkflowPhase, WorkflowStep[]> _steps = new Dictionary<WorkflowPhase, WorkflowStep[]>();
+        private PhaseContinuationRequest _request;
 
         internal WorkflowBed(Func<string, WorkflowAssetBase> asset, params string[][][] phases)
         {
@@ -43,8 +44,11 @@ namespace TrainingApp.Tests
             }
 
             Bind();
+            Resolve<ITimeTrackingService>();
             Resolve<ICurrentEntityProvider<WorkflowPhase>>().Changed += p => Resolve<IWorkflowSubStepService>().HandlePhaseChange(p);
             Resolve<IAssessmentService>();
+            Resolve<WorkflowSubStepNavigationControlService>();
+            Requests.ResponseRequested += r => _request = r;
             Resolve<IEntitySelector<InstallableWorkflow>>().Select(Workflow);
         }
 
@@ -58,7 +62,19 @@ namespace TrainingApp.Tests
 
         internal WorkflowSubStepNavigationControlService Navigation => Resolve<WorkflowSubStepNavigationControlService>();
 
+        internal IUserRequestNotificationService<PhaseContinuationRequest, WorkflowProgressOption> Requests =>
+            Resolve<IUserRequestNotificationService<PhaseContinuationRequest, WorkflowProgressOption>>();
+
         internal T Resolve<T>() => Container.Resolve<T>();
+
+        /// <summary>Opens a phase left at its second sub-step, answering the question whether to continue there.</summary>
+        internal void Reopen(int phase, WorkflowProgressOption answer)
+        {
+            Progress[Phases[phase].Key] = new WorkflowProgress($"p{phase}s0", "b");
+            Open(phase);
+            Requests.SubmitResponse(_request, answer);
+            Engine.RunFrame();
+        }
 
         internal void Open(int phase, WorkflowState state = WorkflowState.Regular)
         {

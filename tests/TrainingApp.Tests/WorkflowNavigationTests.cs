@@ -45,20 +45,13 @@ namespace TrainingApp.Tests
         [Theory]
         [InlineData(WorkflowProgressOption.Continue, "b", 7f)]
         [InlineData(WorkflowProgressOption.Restart, "a", 0f)]
-        public void AStartedPhaseContinuesWhereItWasLeftOrRestartsWithItsTime(WorkflowProgressOption option, string subStep, float time)
+        public void AStartedPhaseContinuesWhereItWasLeftOrRestartsWithItsTime(WorkflowProgressOption answer, string subStep, float time)
         {
-            _bed.Progress["p0"] = new WorkflowProgress("p0s0", "b");
             _bed.Times["p0"] = 7f;
-            var requests = _bed.Resolve<Zallabex.TrainingApp.Domain.IUserRequestNotificationService<PhaseContinuationRequest, WorkflowProgressOption>>();
-            PhaseContinuationRequest asked = null;
-            requests.ResponseRequested += r => asked = r;
 
-            _bed.Open(0);
-            requests.SubmitResponse(asked, option);
-            UnityEngine.Engine.RunFrame();
+            _bed.Reopen(0, answer);
 
-            Assert.Equal(subStep, _bed.SubStep);
-            Assert.Equal(time, _bed.Times["p0"]);
+            Assert.Equal((subStep, time), (_bed.SubStep, _bed.Times["p0"]));
         }
 
         [Fact]

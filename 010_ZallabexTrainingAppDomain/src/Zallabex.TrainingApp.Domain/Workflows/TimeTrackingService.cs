@@ -57,6 +57,7 @@ namespace Zallabex.TrainingApp.Domain.Workflows
         public void Reset()
         {
             StoreTracking(0f);
+            _stopped = false;
             ResetPause();
             _startTime = Time.time;
         }
