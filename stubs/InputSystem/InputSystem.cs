@@ -55,11 +55,11 @@ namespace UnityEngine.InputSystem
             if (m_Phase == InputActionPhase.Waiting)
             {
                 m_Phase = InputActionPhase.Started;
-                started?.Invoke(new CallbackContext(this, interaction, m_Phase));
+                started?.Invoke(new CallbackContext(this, interaction));
             }
             m_Phase = InputActionPhase.Performed;
             m_PerformedFrame = Time.frameCount;
-            performed?.Invoke(new CallbackContext(this, interaction, m_Phase));
+            performed?.Invoke(new CallbackContext(this, interaction));
             return true;
         }
 
@@ -69,7 +69,7 @@ namespace UnityEngine.InputSystem
             if (m_Phase != InputActionPhase.Started && m_Phase != InputActionPhase.Performed) return false;
             m_Value = null;
             m_Phase = InputActionPhase.Waiting;
-            canceled?.Invoke(new CallbackContext(this, interaction, InputActionPhase.Canceled));
+            canceled?.Invoke(new CallbackContext(this, interaction));
             return true;
         }
 
@@ -77,18 +77,14 @@ namespace UnityEngine.InputSystem
 
         public readonly struct CallbackContext
         {
-            internal CallbackContext(InputAction action, IInputInteraction interaction, InputActionPhase phase)
+            internal CallbackContext(InputAction action, IInputInteraction interaction)
             {
                 this.action = action;
                 this.interaction = interaction;
-                this.phase = phase;
             }
 
             public InputAction action { get; }
             public IInputInteraction interaction { get; }
-            public InputActionPhase phase { get; }
-            public bool performed => phase == InputActionPhase.Performed;
-            public bool canceled => phase == InputActionPhase.Canceled;
             public TValue ReadValue<TValue>() where TValue : struct => action.ReadValue<TValue>();
         }
     }
@@ -104,7 +100,6 @@ namespace UnityEngine.InputSystem
 
         public string name => m_Name;
         public IReadOnlyList<InputAction> actions => m_Actions;
-        public bool enabled => m_Actions.Any(a => a.enabled);
 
         public InputAction AddAction(string name)
         {
@@ -130,8 +125,6 @@ namespace UnityEngine.InputSystem
     public class InputActionAsset : ScriptableObject
     {
         [SerializeField] private List<InputActionMap> m_ActionMaps = new List<InputActionMap>();
-
-        public IReadOnlyList<InputActionMap> actionMaps => m_ActionMaps;
 
         public InputActionMap AddActionMap(string name)
         {
@@ -168,7 +161,6 @@ namespace UnityEngine.InputSystem
         [SerializeField] private string m_ActionId;
         [NonSerialized] private InputAction m_Action;
 
-        public InputActionAsset asset => m_Asset;
         public InputAction action => m_Action ??= m_Asset != null && !string.IsNullOrEmpty(m_ActionId) ? m_Asset.FindAction(m_ActionId) : null;
 
         public void Set(InputActionAsset asset, string mapName, string actionName)

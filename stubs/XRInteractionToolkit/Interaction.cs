@@ -40,14 +40,12 @@ namespace UnityEngine.XR.Interaction.Toolkit
     {
         public IXRSelectInteractor interactorObject { get; set; }
         public IXRSelectInteractable interactableObject { get; set; }
-        public XRInteractionManager manager { get; set; }
     }
 
     public class SelectExitEventArgs
     {
         public IXRSelectInteractor interactorObject { get; set; }
         public IXRSelectInteractable interactableObject { get; set; }
-        public XRInteractionManager manager { get; set; }
         public bool isCanceled { get; set; }
     }
 
@@ -55,14 +53,12 @@ namespace UnityEngine.XR.Interaction.Toolkit
     {
         public XRBaseInteractor interactorObject { get; set; }
         public XRBaseInteractable interactable { get; set; }
-        public XRInteractionManager manager { get; set; }
     }
 
     public class HoverExitEventArgs
     {
         public XRBaseInteractor interactorObject { get; set; }
         public XRBaseInteractable interactable { get; set; }
-        public XRInteractionManager manager { get; set; }
         public bool isCanceled { get; set; }
     }
 
@@ -79,7 +75,7 @@ namespace UnityEngine.XR.Interaction.Toolkit
                 return false;
             i.m_Selected.Add(t);
             t.m_Selecting.Add(i);
-            var args = new SelectEnterEventArgs { interactorObject = i, interactableObject = t, manager = this };
+            var args = new SelectEnterEventArgs { interactorObject = i, interactableObject = t };
             i.selectEntered.Invoke(args);
             t.OnSelectEntered(args);
             return true;
@@ -91,7 +87,7 @@ namespace UnityEngine.XR.Interaction.Toolkit
         {
             if (!(interactor is XRBaseInteractor i) || !(interactable is XRBaseInteractable t) || !i.m_Selected.Remove(t)) return false;
             t.m_Selecting.Remove(i);
-            var args = new SelectExitEventArgs { interactorObject = i, interactableObject = t, manager = this, isCanceled = canceled };
+            var args = new SelectExitEventArgs { interactorObject = i, interactableObject = t, isCanceled = canceled };
             i.selectExited.Invoke(args);
             t.OnSelectExited(args);
             return true;
@@ -102,7 +98,7 @@ namespace UnityEngine.XR.Interaction.Toolkit
             if (!CanInteract(interactor, interactable) || interactor.m_Hovered.Contains(interactable)) return false;
             interactor.m_Hovered.Add(interactable);
             interactable.m_Hovering.Add(interactor);
-            var args = new HoverEnterEventArgs { interactorObject = interactor, interactable = interactable, manager = this };
+            var args = new HoverEnterEventArgs { interactorObject = interactor, interactable = interactable };
             interactor.hoverEntered.Invoke(args);
             interactable.hoverEntered.Invoke(args);
             return true;
@@ -114,7 +110,7 @@ namespace UnityEngine.XR.Interaction.Toolkit
         {
             if (interactor == null || interactable == null || !interactor.m_Hovered.Remove(interactable)) return false;
             interactable.m_Hovering.Remove(interactor);
-            var args = new HoverExitEventArgs { interactorObject = interactor, interactable = interactable, manager = this, isCanceled = canceled };
+            var args = new HoverExitEventArgs { interactorObject = interactor, interactable = interactable, isCanceled = canceled };
             interactor.hoverExited.Invoke(args);
             interactable.hoverExited.Invoke(args);
             return true;
@@ -165,7 +161,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
         public bool hasSelection => m_Selected.Count > 0;
         public IXRSelectInteractable firstInteractableSelected => hasSelection ? m_Selected[0] : null;
         public List<IXRSelectInteractable> interactablesSelected => m_Selected;
-        public List<XRBaseInteractable> interactablesHovered => m_Hovered;
 
         protected virtual void OnEnable()
         {
@@ -204,7 +199,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
         public bool isSelected => m_Selecting.Count > 0;
         public bool isHovered => m_Hovering.Count > 0;
         public List<IXRSelectInteractor> interactorsSelecting => m_Selecting;
-        public List<XRBaseInteractor> interactorsHovering => m_Hovering;
 
         // Unset, the colliders are those on this object and below it.
         protected virtual void Awake()

@@ -5,7 +5,6 @@
 // transform). The snap turn provider turns the origin around the camera when its actions read left/right (turnAmount) or
 // back (180, when enableTurnAround), then waits debounceTime; as in XRI it enables only its direct actions, a referenced
 // action is enabled with its asset.
-using System;
 using UnityEngine.InputSystem;
 using Unity.XR.CoreUtils;
 
@@ -17,7 +16,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
     {
         public Vector3 destinationPosition;
         public Quaternion destinationRotation;
-        public float requestTime;
         public MatchOrientation matchOrientation;
     }
 
@@ -33,9 +31,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
     {
         [SerializeField] private LocomotionSystem m_System;
 
-        public event Action<LocomotionSystem> beginLocomotion;
-        public event Action<LocomotionSystem> endLocomotion;
-
         public LocomotionSystem system { get => m_System ? m_System : (m_System = FindObjectOfType<LocomotionSystem>()); set => m_System = value; }
 
         protected bool CanBeginLocomotion() => system != null && !system.busy;
@@ -44,7 +39,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
         {
             if (!CanBeginLocomotion()) return false;
             system.busy = true;
-            beginLocomotion?.Invoke(system);
             return true;
         }
 
@@ -52,7 +46,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
         {
             if (system == null || !system.busy) return false;
             system.busy = false;
-            endLocomotion?.Invoke(system);
             return true;
         }
     }
@@ -108,7 +101,7 @@ namespace UnityEngine.XR.Interaction.Toolkit
         {
             base.OnSelectExited(args);
             if (args.isCanceled || teleportationProvider == null) return;
-            var request = new TeleportRequest { matchOrientation = m_MatchOrientation, requestTime = Time.time };
+            var request = new TeleportRequest { matchOrientation = m_MatchOrientation };
             if (GenerateTeleportRequest(args.interactorObject, ref request)) teleportationProvider.QueueTeleportRequest(request);
         }
     }

@@ -14,7 +14,6 @@ namespace UnityEngine.XR.Management
         public virtual bool Start() => true;
         public virtual bool Stop() => true;
         public virtual bool Deinitialize() => true;
-        public abstract T GetLoadedSubsystem<T>() where T : class;
     }
 
     public class XRSimulationLoader : XRLoader
@@ -45,17 +44,13 @@ namespace UnityEngine.XR.Management
             m_Display = null;
             return true;
         }
-
-        public override T GetLoadedSubsystem<T>() => m_Display as T;
     }
 
     public sealed class XRManagerSettings : ScriptableObject
     {
         [SerializeField] private List<XRLoader> m_Loaders = new List<XRLoader>();
-        [SerializeField] private bool m_AutomaticLoading = true;
         [SerializeField] private bool m_AutomaticRunning = true;
 
-        public bool automaticLoading { get => m_AutomaticLoading; set => m_AutomaticLoading = value; }
         public bool automaticRunning { get => m_AutomaticRunning; set => m_AutomaticRunning = value; }
         public IReadOnlyList<XRLoader> activeLoaders => m_Loaders;
         public XRLoader activeLoader { get; private set; }
