@@ -1,9 +1,11 @@
 // Stand-in for the XR Interaction Toolkit 2.x controllers and controller interactors (UnityEngine.XR.Interaction.Toolkit):
 // a controller keeps its model, model parent (created on Awake when unset, as XRI does) and the last haptic impulse sent
 // to it (lastHapticImpulse, NOT XRI API); the ray interactor casts a straight ray from its transform along its forward
-// through Physics (whatever the lineType), valid when the hit collider belongs to an interactable it may interact with.
+// through Physics (whatever the lineType), valid when the hit collider belongs to an interactable it may interact with,
+// and hits no UI.
 // The line visual holds its settings; nothing is drawn.
 using System.Linq;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.XR.Interaction.Toolkit
 {
@@ -87,6 +89,13 @@ namespace UnityEngine.XR.Interaction.Toolkit
             isValidTarget = found && FindObjectsOfType<XRBaseInteractable>()
                 .Any(i => i.isActiveAndEnabled && (i.interactionLayers & interactionLayers) != 0 && i.Owns(hit.collider));
             return found;
+        }
+
+        // Tracked devices raycast no UI here.
+        public bool TryGetCurrentUIRaycastResult(out RaycastResult raycastResult)
+        {
+            raycastResult = default;
+            return false;
         }
     }
 
