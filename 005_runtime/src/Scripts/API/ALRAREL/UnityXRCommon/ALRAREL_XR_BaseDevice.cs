@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using LanlaDor;
+using static ALRAREL.LanlaDor;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.XR;

@@ -1,0 +1,6 @@
+namespace ALRAREL
+{
+    public interface I_ALRAREL_XR_NaveMeshTeleportationArea : I_ALRAREL_XR_Element
+    {
+    }
+}
