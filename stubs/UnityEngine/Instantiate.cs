@@ -105,9 +105,7 @@ namespace UnityEngine
             }
             var type = value.GetType();
             if (type.IsValueType) return value;
-            var newObject = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                ? Activator.CreateInstance(type, true)
-                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            var newObject = UnitySerialization.Create(type);
             CopyFields(value, newObject, map);
             return newObject;
         }

@@ -45,8 +45,13 @@ namespace UnityEngine
         internal static bool IsPlainSerializable(Type type) =>
             type.IsDefined(typeof(SerializableAttribute), false) && !type.IsAbstract && !type.IsPrimitive && !type.IsEnum
             && type != typeof(string) && !typeof(Delegate).IsAssignableFrom(type) && !typeof(Object).IsAssignableFrom(type)
-            && !(type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
-            && (type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null);
+            && !(type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>));
+
+        // as Unity builds them: by the parameterless constructor, else without running one
+        internal static object Create(Type type) =>
+            type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true)
+                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
     }
 
     // What Unity's deserializer leaves in serialized fields: strings "", empty lists and arrays, serializable classes built.
@@ -70,7 +75,7 @@ namespace UnityEngine
                 else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) field.SetValue(target, Activator.CreateInstance(type));
                 else if (!type.IsValueType && UnitySerialization.IsPlainSerializable(type))
                 {
-                    value = Activator.CreateInstance(type, true);
+                    value = UnitySerialization.Create(type);
                     Apply(value, depth - 1);
                     field.SetValue(target, value);
                 }
