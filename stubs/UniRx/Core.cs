@@ -64,11 +64,10 @@ namespace UniRx
     public static class Scheduler
     {
         /// <summary>
-        /// Where UniRx's time-based operators (Interval, Timeout) and Observable.Start run: the main thread. It is a
-        /// virtual-time scheduler that only moves when advanced, so runs are repeatable; the player loop advances it
-        /// by each frame's time, or puts a scheduler of its own here.
+        /// Where UniRx's time-based operators (Interval, Timeout) and Observable.Start run: the main thread, on the
+        /// player loop's game time (see <see cref="MainThreadScheduler"/>); a test may put a scheduler of its own here.
         /// </summary>
-        public static IScheduler MainThread { get; set; } = new HistoricalScheduler(DateTimeOffset.UnixEpoch);
+        public static IScheduler MainThread { get; set; } = new MainThreadScheduler();
     }
 
     /// <summary>Subscribers subscribe to the subject; Connect subscribes the subject to the source, once until disposed.</summary>

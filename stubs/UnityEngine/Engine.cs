@@ -1,7 +1,7 @@
 // The host's hook into the Unity stand-in (NOT Unity API): runs the player loop frame by frame with a fixed time
 // step, registers scene builders and Resources prefabs, sets the app's folders, and resets everything for tests.
-// Frame order: time advance, pending scene loads, Start, FixedUpdate steps (+ WaitForFixedUpdate), Update,
-// finished async operations, posted async/await continuations, coroutines (null, WaitForSeconds, AsyncOperation, ...),
+// Frame order: time advance, pending scene loads, Start, FixedUpdate steps (+ WaitForFixedUpdate), Update, the package
+// replacements' main-thread work (MainThread.cs: UniRx, DOTween, AsyncAwaitUtil), finished async operations, posted async/await continuations, coroutines (null, WaitForSeconds, AsyncOperation, ...),
 // Invoke, LateUpdate, Camera.onPreRender, WaitForEndOfFrame, then objects destroyed with Destroy.
 using System;
 using System.Collections.Concurrent;
@@ -57,6 +57,7 @@ namespace UnityEngine
 
             Lifecycle.RunStarts();
             Lifecycle.RunUpdates(i => i.Update);
+            MainThread.Update();
             AsyncOperation.PollAll(FrameTime);
             s_Context.WaitForPosts(FrameTime);
             s_Context.Drain();
@@ -106,6 +107,7 @@ namespace UnityEngine
             Time.Reset();
             Random.InitState(0);
             s_Context.Clear();
+            MainThread.Reset();
         }
 
         public static void RegisterSceneBuilder(string sceneName, Action<Scene> build) => SceneManager.RegisterBuilder(sceneName, build);

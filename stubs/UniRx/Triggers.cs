@@ -1,0 +1,37 @@
+// Stand-in for UniRx.Triggers (Reactive Extensions for Unity): a component's Update and OnTriggerExit messages as
+// observables, raised by trigger components added to its GameObject; they complete when that component is destroyed.
+namespace UniRx.Triggers
+{
+    using System;
+    using UnityEngine;
+
+    public static class ObservableTriggerExtensions
+    {
+        public static IObservable<Unit> UpdateAsObservable(this Component component) =>
+            component == null ? Observable.Empty<Unit>() : Trigger<ObservableUpdateTrigger>(component).Updates;
+
+        public static IObservable<Collider> OnTriggerExitAsObservable(this Component component) =>
+            component == null ? Observable.Empty<Collider>() : Trigger<ObservableTriggerTrigger>(component).Exits;
+
+        private static T Trigger<T>(Component component) where T : Component =>
+            component.GetComponent<T>() ?? component.gameObject.AddComponent<T>();
+    }
+
+    internal sealed class ObservableUpdateTrigger : MonoBehaviour
+    {
+        internal readonly Subject<Unit> Updates = new Subject<Unit>();
+
+        private void Update() => Updates.OnNext(Unit.Default);
+
+        private void OnDestroy() => Updates.OnCompleted();
+    }
+
+    internal sealed class ObservableTriggerTrigger : MonoBehaviour
+    {
+        internal readonly Subject<Collider> Exits = new Subject<Collider>();
+
+        private void OnTriggerExit(Collider other) => Exits.OnNext(other);
+
+        private void OnDestroy() => Exits.OnCompleted();
+    }
+}
