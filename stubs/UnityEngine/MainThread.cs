@@ -19,7 +19,7 @@ namespace UnityEngine
         // Engine.Reset: handlers drop their state.
         internal static event Action Resetting;
 
-        // The thread that runs the frames; before the first frame, any thread counts as it.
+        // The thread that ran the last frame; before the first frame, any thread counts as it. Elsewhere Run posts.
         internal static bool IsCurrent => s_Thread == 0 || s_Thread == Environment.CurrentManagedThreadId;
 
         internal static void Post(Action action) => s_Posted.Enqueue(action);
@@ -67,8 +67,6 @@ namespace UnityEngine
         internal static void Reset()
         {
             s_Posted.Clear();
-            s_Thread = 0;
-            s_Host = null;
             Resetting?.Invoke();
         }
 
