@@ -190,7 +190,7 @@ namespace DG.Tweening
         }
     }
 
-    public static class ShortcutExtensions
+    public static partial class DOTweenModuleUI
     {
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration) =>
             Tweener.Play(target, () => target.alpha, v => target.alpha = v, endValue, duration, Mathf.LerpUnclamped);
