@@ -1,8 +1,9 @@
 // The host's hook into the Unity stand-in (NOT Unity API): runs the player loop frame by frame with a fixed time
 // step, registers scene builders and Resources prefabs, sets the app's folders, and resets everything for tests.
 // Frame order: time advance, pending scene loads, Start, FixedUpdate steps (+ WaitForFixedUpdate), Update, the package
-// replacements' main-thread work (MainThread.cs: UniRx, DOTween, AsyncAwaitUtil), finished async operations, posted async/await continuations, coroutines (null, WaitForSeconds, AsyncOperation, ...),
-// Invoke, LateUpdate, Camera.onPreRender, WaitForEndOfFrame, then objects destroyed with Destroy.
+// replacements' main-thread work (MainThread.cs: UniRx, DOTween), finished async operations, posted async/await
+// continuations, coroutines (null, WaitForSeconds, AsyncOperation, ...), Invoke, LateUpdate, Camera.onPreRender,
+// WaitForEndOfFrame, then objects destroyed with Destroy.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -13,7 +14,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        private static readonly UnitySynchronizationContext s_Context = new UnitySynchronizationContext();
+        internal static readonly UnitySynchronizationContext s_Context = new UnitySynchronizationContext();
 
         // Unscaled seconds one frame advances the game clock by.
         public static float FrameTime { get; set; } = 1f / 60f;
