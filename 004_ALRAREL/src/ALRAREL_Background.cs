@@ -27,17 +27,17 @@ namespace ALRAREL {
         public static Color GetBackgroundColor ( SchemeType scheme, BackgroundType type ) {
             switch ( type ) {
                 case BackgroundType.BASE0:
-                    return scheme == SchemeType.Light ? Colors.Base0_Light : Colors.Base0_Dark;
+                    return scheme == SchemeType.LIGHT ? Colors.Base0_Light : Colors.Base0_Dark;
                 case BackgroundType.BASE1:
-                    return scheme == SchemeType.Light ? Colors.Base1_Light : Colors.Base1_Dark;
+                    return scheme == SchemeType.LIGHT ? Colors.Base1_Light : Colors.Base1_Dark;
                 case BackgroundType.BASE2:
-                    return scheme == SchemeType.Light ? Colors.Base2_Light : Colors.Base2_Dark;
+                    return scheme == SchemeType.LIGHT ? Colors.Base2_Light : Colors.Base2_Dark;
                 case BackgroundType.BASE3:
-                    return scheme == SchemeType.Light ? Colors.Base3_Light : Colors.Base3_Dark;
+                    return scheme == SchemeType.LIGHT ? Colors.Base3_Light : Colors.Base3_Dark;
                 case BackgroundType.BASE4:
-                    return scheme == SchemeType.Light ? Colors.Base4_Light : Colors.Base4_Dark;
+                    return scheme == SchemeType.LIGHT ? Colors.Base4_Light : Colors.Base4_Dark;
                 default:
-                    return scheme == SchemeType.Light ? Colors.Base0_Light : Colors.Base0_Dark;
+                    return scheme == SchemeType.LIGHT ? Colors.Base0_Light : Colors.Base0_Dark;
             }
         }
     }

@@ -361,13 +361,13 @@ namespace ALRAREL
 
         public override void SetFonts()
         {
-            FontColor fontColor = _currentItemText.IsActive() ? FontColor.DEFAULT : FontColor.SECONDARY;
+            FontColor fontColor = _currentItemText.IsActive() ? FontColor.PRIMARY : FontColor.SECONDARY;
             fontColor = (_disabled ? FontColor.DISABLED : fontColor);
             if (_titleText != null)
             {
                 _titleText.SetFont(FontType.BODY1, fontColor);
             }
-            fontColor = (_disabled ? FontColor.BASE : FontColor.SECONDARY);
+            fontColor = (_disabled ? FontColor.DISABLED : FontColor.SECONDARY);
             _itemTexts.ForEach(delegate(ALRAREL_Text x)
             {
                 x.SetFont(FontType.BODY1, fontColor);
@@ -378,20 +378,20 @@ namespace ALRAREL
         {
             ColorBlock dropdownColors = GetDropdownColors(scheme);
             _innerDropdown.colors = dropdownColors;
-            _inputBackgroundColorDefault = ((scheme == SchemeType.Light) ? Colors.UI1_Light : Colors.UI1_Dark);
+            _inputBackgroundColorDefault = ((scheme == SchemeType.LIGHT) ? Colors.UI1_Light : Colors.UI1_Dark);
             _inputBackgroundColorReadonly = _inputBackgroundColorDefault;
             _inputBackgroundColorReadonly.a = 0f;
             UpdateBackgroundColor(_readonly);
             _templateToggle.targetGraphic.color = GetDropdownListBackgroundColor(scheme);
             ColorBlock dropdownListItemColor = GetDropdownListItemColor(scheme);
             _templateToggle.colors = dropdownListItemColor;
-            _dropdownListBackground.color = ((scheme == SchemeType.Light) ? Colors.Base4_Light : Colors.Base4_Dark);
-            _bottomLineColorIdle = ((scheme == SchemeType.Light) ? Colors.UI1_Light : Colors.UI1_Dark);
+            _dropdownListBackground.color = ((scheme == SchemeType.LIGHT) ? Colors.Base4_Light : Colors.Base4_Dark);
+            _bottomLineColorIdle = ((scheme == SchemeType.LIGHT) ? Colors.UI1_Light : Colors.UI1_Dark);
             _bottomLineColorIdle.a = Colors.Opacity4;
             _bottomLineColorActive = _bottomLineColorIdle;
             _bottomLineColorActive.a = Colors.Opacity2;
             _bottomLineImage.color = _bottomLineColorIdle;
-            _currentIconImage.color = ((scheme == SchemeType.Light) ? Color.black : Color.white);
+            _currentIconImage.color = ((scheme == SchemeType.LIGHT) ? Color.black : Color.white);
             ColorBlock iconColors = GetIconColors(scheme);
             _arrowIconButton.colors = iconColors;
             if (_titleText != null)
@@ -712,7 +712,7 @@ namespace ALRAREL
         private ColorBlock GetDropdownColors(SchemeType scheme)
         {
             ColorBlock result = default(ColorBlock);
-            Color color = (scheme == SchemeType.Light) ? Colors.UI1_Light : Colors.UI1_Dark;
+            Color color = (scheme == SchemeType.LIGHT) ? Colors.UI1_Light : Colors.UI1_Dark;
             color.a = Colors.Opacity7;
             result.normalColor = color;
             Color color2 = color;
@@ -729,7 +729,7 @@ namespace ALRAREL
         private ColorBlock GetIconColors(SchemeType scheme)
         {
             ColorBlock result = default(ColorBlock);
-            Color color = (scheme == SchemeType.Light) ? Colors.UI1_Light : Colors.UI1_Dark;
+            Color color = (scheme == SchemeType.LIGHT) ? Colors.UI1_Light : Colors.UI1_Dark;
             color.a = Colors.Opacity3;
             result.normalColor = color;
             Color color2 = color;
@@ -747,7 +747,7 @@ namespace ALRAREL
 
         private Color GetDropdownListBackgroundColor(SchemeType scheme)
         {
-            Color result = (scheme == SchemeType.Light) ? Color.black : Colors.White;
+            Color result = (scheme == SchemeType.LIGHT) ? Color.black : Colors.White;
             result.a = Colors.Opacity1;
             return result;
         }
@@ -755,7 +755,7 @@ namespace ALRAREL
         private ColorBlock GetDropdownListItemColor(SchemeType scheme)
         {
             ColorBlock result = default(ColorBlock);
-            Color color = (scheme == SchemeType.Light) ? Colors.UI1_Light : Colors.UI1_Dark;
+            Color color = (scheme == SchemeType.LIGHT) ? Colors.UI1_Light : Colors.UI1_Dark;
             Color color2 = color;
             color2.a = 0f;
             result.normalColor = color2;

@@ -22,7 +22,7 @@ namespace ALRAREL {
         }
 
         public override void SetColors ( SchemeType scheme ) {
-            GetComponent<Image>().sprite = scheme == SchemeType.Light ? _lightLogo : _darkLogo;
+            GetComponent<Image>().sprite = scheme == SchemeType.LIGHT ? _lightLogo : _darkLogo;
         }
     }
 }

@@ -53,7 +53,7 @@ namespace ALRAREL
                 .Select(x => (ITableCell)x)
                 .ToList();
 
-            _tableRow = new TableRow(cells, usesCheckboxes: usesCheckboxes);
+            _tableRow = new TableRow(cells, useCheckbox: usesCheckboxes);
 
             var parentTransform = table.GetMainTableTransform();
             _rowGameObject = AddRowGameObject(parentTransform, "Header", scrollRect);

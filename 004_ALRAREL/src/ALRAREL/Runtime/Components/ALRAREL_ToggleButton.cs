@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Events;
 
 namespace ALRAREL
 {
@@ -231,7 +230,7 @@ namespace ALRAREL
                 _toggleBorder.interactable = !disabled;
                 _toggleBackground.interactable = !disabled;
 
-                _textComponent.SetFont(FontType.BODY1, disabled ? FontColor.Grey0 : FontColor.Grey1, false);
+                _textComponent.SetFont(FontType.BODY1, disabled ? FontColor.DISABLED : FontColor.PRIMARY, false);
             }
         }
 

@@ -244,7 +244,7 @@ namespace ALRAREL
 
         public static Color GetBackgroundColor(SchemeType scheme)
         {
-            var c = scheme == SchemeType.Light ? Colors.UI1_Light : Colors.UI1_Dark;
+            var c = scheme == SchemeType.LIGHT ? Colors.UI1_Light : Colors.UI1_Dark;
             c.a = Colors.Opacity7;
             return c;
         }
@@ -253,8 +253,8 @@ namespace ALRAREL
         {
             var colors = new ColorBlock();
 
-            var normal = scheme == SchemeType.Light ? Colors.UI1_Light : Colors.UI1_Dark;
-            var highlighted = scheme == SchemeType.Light ? Colors.UI1_Light : Colors.UI1_Dark;
+            var normal = scheme == SchemeType.LIGHT ? Colors.UI1_Light : Colors.UI1_Dark;
+            var highlighted = scheme == SchemeType.LIGHT ? Colors.UI1_Light : Colors.UI1_Dark;
             normal.a = Colors.Opacity6;
             highlighted.a = Colors.Opacity5;
 

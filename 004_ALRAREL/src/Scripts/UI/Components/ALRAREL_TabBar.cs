@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Events;
+using static ALRAREL.Events;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,4 +1,3 @@
-using QualaLio.Utilities;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
@@ -58,7 +57,7 @@ namespace ALRAREL
         /// Type of the notification badge.
         /// </summary>
         [SerializeField]
-        internal ALRAREL_Badge.Type _notificationType = ALRAREL_Badge.Type.NOTIFICATION_PRIMARY;
+        internal ALRAREL_Badge.Type _notificationType = ALRAREL_Badge.Type.DEFAULT;
 
         /// <summary>
         /// List of all action listeners that are called when a click happens.
@@ -155,7 +154,7 @@ namespace ALRAREL
             {
                 // Get current scheme setting
                 ColorBlock colorBlock = new ColorBlock();
-                Color color = scheme == SchemeType.Light ? Colors.UI1_Light : Colors.UI1_Dark;
+                Color color = scheme == SchemeType.LIGHT ? Colors.UI1_Light : Colors.UI1_Dark;
                 color.a = Colors.Opacity3;
                 colorBlock.normalColor = color;
                 colorBlock.pressedColor = color;
@@ -177,7 +176,7 @@ namespace ALRAREL
             }
             else if (_icon != null && !_isButton)
             {
-                Color color = scheme == SchemeType.Light ? Colors.UI1_Light : Colors.UI1_Dark;
+                Color color = scheme == SchemeType.LIGHT ? Colors.UI1_Light : Colors.UI1_Dark;
                 color.a = !_isDisabled ? Colors.Opacity2 : Colors.Opacity5;
                 _icon.color = color;
             }

@@ -1,4 +1,3 @@
-using QualaLio.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
 

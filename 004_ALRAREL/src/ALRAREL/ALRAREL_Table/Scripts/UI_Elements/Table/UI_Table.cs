@@ -29,7 +29,7 @@ namespace ALRAREL {
 			RectTransform r = _columnSizerContainer.GetComponent<RectTransform>();
 			r.anchorMin = new Vector2(0.0f, 0.0f);
 			r.anchorMax = new Vector2(1.0f, 1.0f);
-			r.SetStretch();
+			r.SetStretch(0, 0, 0, 0);
 
 			// Create sizers
 			int i = 0;

@@ -51,8 +51,8 @@ namespace ALRAREL
         {
             ColorBlock buttonColors = new ColorBlock();
 
-            Color handleColor         = scheme == SchemeType.Light ? Colors.UI1_Light : Colors.UI1_Dark;
-            Color handleFocusedColor  = scheme == SchemeType.Light ? Colors.UI1_Light : Colors.UI1_Dark;
+            Color handleColor         = scheme == SchemeType.LIGHT ? Colors.UI1_Light : Colors.UI1_Dark;
+            Color handleFocusedColor  = scheme == SchemeType.LIGHT ? Colors.UI1_Light : Colors.UI1_Dark;
 
             handleColor.a = Colors.Opacity6;
             handleFocusedColor.a = Colors.Opacity5;
@@ -69,7 +69,7 @@ namespace ALRAREL
 
         public static Color GetScrollbarBackgroundColor(SchemeType scheme)
         {
-            Color background = scheme == SchemeType.Light ? Colors.UI1_Light : Colors.UI1_Dark;
+            Color background = scheme == SchemeType.LIGHT ? Colors.UI1_Light : Colors.UI1_Dark;
             
             background.a = Colors.Opacity7;
 

@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using _Framework.Enums;
-using _Framework.Utilities;
 
 namespace ALRAREL
 {
@@ -137,9 +135,9 @@ namespace ALRAREL
 
         public override void SetFonts()
         {
-            var fontColor = (FontColor.WHITE_MID_EMPHASIS);
-            if (_colorType == ColorType.PRIMARY) { fontColor = ((_disabled) ? FontColor.WHITE_MID_EMPHASIS : FontColor.WHITE_HIGH_EMPHASIS); }
-            else { fontColor = ((_disabled) ? FontColor.UI1_HIGH_EMPHASIS : FontColor.UI2_HIGH_EMPHASIS); }
+            var fontColor = (FontColor.DISABLED_WHITE);
+            if (_colorType == ColorType.PRIMARY) { fontColor = ((_disabled) ? FontColor.DISABLED_WHITE : FontColor.WHITE); }
+            else { fontColor = ((_disabled) ? FontColor.PRIMARY : FontColor.HIGHLIGHT); }
             if (_textComponent != null)
             {
                 _textComponent.SetFont(FontType.TITLE1, fontColor);

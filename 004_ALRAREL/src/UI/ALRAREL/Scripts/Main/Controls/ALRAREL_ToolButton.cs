@@ -318,7 +318,7 @@ namespace ALRAREL
         {
             if (_uiState >= UIState.SET)
             {
-                _textComponent.SetFont(FontType.BODY2, _disabled? FontColor.DISABLED : FontColor.OFFICIAL);
+                _textComponent.SetFont(FontType.BODY2, _disabled? FontColor.DISABLED : FontColor.PRIMARY);
             }
         }
         #endregion Fonts
@@ -326,7 +326,7 @@ namespace ALRAREL
         #region RESOURCES
         public static Color GetOutlineColor(SchemeType scheme)
         {
-            var color = (scheme == SchemeType.Light) ? Colors.UI1_Light : Colors.UI1_Dark;
+            var color = (scheme == SchemeType.LIGHT) ? Colors.UI1_Light : Colors.UI1_Dark;
             color.a = Colors.Opacity4;
             return color;
         }
@@ -334,12 +334,12 @@ namespace ALRAREL
         public static ColorBlock GetToolButtonColorActive(SchemeType scheme)
         {
             var colors = new ColorBlock();
-            var temp = (scheme == SchemeType.Light) ? Colors.UI1_Light : Colors.UI1_Dark;
+            var temp = (scheme == SchemeType.LIGHT) ? Colors.UI1_Light : Colors.UI1_Dark;
             temp.a = Colors.Opacity5;
             colors.normalColor = temp;
-            var temp1 = (scheme == SchemeType.Light) ? Colors.UI1_Light : Colors.UI1_Dark;
+            var temp1 = (scheme == SchemeType.LIGHT) ? Colors.UI1_Light : Colors.UI1_Dark;
             temp1.a = Colors.Opacity7;
-            var temp2 = (scheme == SchemeType.Light) ? Colors.UI1_Light : Colors.UI1_Dark;
+            var temp2 = (scheme == SchemeType.LIGHT) ? Colors.UI1_Light : Colors.UI1_Dark;
             temp2.a = Colors.Opacity5;
             colors.highlightedColor = temp2;
             colors.pressedColor = temp1;
@@ -352,10 +352,10 @@ namespace ALRAREL
         public static ColorBlock GetToolButtonColorInactive(SchemeType scheme)
         {
             var colors = new ColorBlock();
-            var temp = (scheme == SchemeType.Light) ? Colors.UI1_Light : Colors.UI1_Dark;
+            var temp = (scheme == SchemeType.LIGHT) ? Colors.UI1_Light : Colors.UI1_Dark;
             temp.a = Colors.Opacity7;
             colors.normalColor = temp;
-            var temp1 = (scheme == SchemeType.Light) ? Colors.UI1_Light : Colors.UI1_Dark;
+            var temp1 = (scheme == SchemeType.LIGHT) ? Colors.UI1_Light : Colors.UI1_Dark;
             temp1.a = Colors.Opacity6;
             colors.highlightedColor = temp1;
             colors.pressedColor = temp1;
@@ -367,7 +367,7 @@ namespace ALRAREL
 
         public static Color GetSpriteColor(SchemeType scheme)
         {
-            return (scheme == SchemeType.Light) ? Color.black : Color.white;
+            return (scheme == SchemeType.LIGHT) ? Color.black : Color.white;
         }
 
         #endregion RESOURCES
@@ -446,7 +446,7 @@ namespace ALRAREL
                 if (_uiState>=UIState.SET)
                 {
                     var options = _toolOptions.Select(x => new System.Tuple<string, Sprite>(x._title, x._sprite)).ToList();
-                    _dropdown.SetOptions(options, selectedIndex:null);
+                    _dropdown.SetOptions(options, setIndex:null);
                     _dropdown.GetGameObject().SetActive(true);
                 }
 

@@ -1,5 +1,3 @@
-using _Framework.Enums;
-using _Framework.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
 

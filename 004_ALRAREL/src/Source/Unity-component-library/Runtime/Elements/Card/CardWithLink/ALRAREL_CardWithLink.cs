@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using _Framework.Enums;
-using _Framework.Utilities;
 
 namespace ALRAREL
 {
@@ -232,7 +230,7 @@ namespace ALRAREL
         #region Private Functions
         private void AdjustSize()
         {
-            var iconSize = (_cardType == CardType.Default) ? ALRAREL_Icon.IconSize.SMALL_24x24 : ALRAREL_Icon.IconSize.MEDIUM_32x32;
+            var iconSize = (_cardType == CardType.Default) ? ALRAREL_Icon.IconSize.S : ALRAREL_Icon.IconSize.M;
             _icon.SetIconSize(iconSize);
 
             _iconLayoutElement.preferredWidth = _icon.GetIconSizeInPixels();
