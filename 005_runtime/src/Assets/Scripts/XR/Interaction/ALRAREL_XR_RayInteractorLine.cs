@@ -361,9 +361,9 @@ namespace ALRAREL
             defaultReticleInstance.SetActive(false);
 
             var hand = GetHand();
-            validTeleportationInstance.GetComponentInChildren<I_ALRAREL_XR_Reticle>().SetHand(hand);
-            invalidTeleportationInstance.GetComponentInChildren<I_ALRAREL_XR_Reticle>().SetHand(hand);
-            defaultReticleInstance.GetComponentInChildren<I_ALRAREL_XR_Reticle>().SetHand(hand);
+            validTeleportationInstance.GetComponentInChildren<I_ALRAREL_XR_Reticle>(true).SetHand(hand);
+            invalidTeleportationInstance.GetComponentInChildren<I_ALRAREL_XR_Reticle>(true).SetHand(hand);
+            defaultReticleInstance.GetComponentInChildren<I_ALRAREL_XR_Reticle>(true).SetHand(hand);
 
             _rayTypeReticleDictionary.Add(
                 ALRAREL_RayType.Interact, new Reticles(defaultReticleInstance, defaultReticleInstance));
