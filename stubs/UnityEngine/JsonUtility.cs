@@ -79,7 +79,7 @@ namespace UnityEngine
             protected override JsonObjectContract CreateObjectContract(Type objectType)
             {
                 var contract = base.CreateObjectContract(objectType);
-                if (!objectType.IsValueType) contract.DefaultCreator = () => Activator.CreateInstance(objectType, true);
+                if (!objectType.IsValueType) contract.DefaultCreator = () => UnitySerialization.Create(objectType);
                 return contract;
             }
         }
