@@ -27,6 +27,8 @@ namespace UniRx
 
         public static IObservable<T> Empty<T>() => Rx.Empty<T>();
 
+        public static IObservable<T> Defer<T>(Func<IObservable<T>> observableFactory) => Rx.Defer(observableFactory);
+
         public static IObservable<Unit> Start(Action action) =>
             Rx.Select(Rx.Start(action, Scheduler.MainThread), _ => Unit.Default);
 

@@ -43,7 +43,7 @@ namespace UniRx
                 var stopped = false;
                 Loop.Run(() =>
                 {
-                    if (!stopped) running = Loop.StartCoroutine(coroutine(observer));
+                    if (!stopped) running = Loop.StartCoroutine(ForwardingErrors(coroutine(observer), observer));
                 });
                 return Disposable.Create(() => Loop.Run(() =>
                 {
@@ -51,6 +51,24 @@ namespace UniRx
                     Loop.StopCoroutine(running);
                 }));
             });
+
+        // As UniRx does: an exception the coroutine throws ends it and goes to the observer's OnError.
+        private static IEnumerator ForwardingErrors<T>(IEnumerator routine, IObserver<T> observer)
+        {
+            while (true)
+            {
+                try
+                {
+                    if (!routine.MoveNext()) yield break;
+                }
+                catch (Exception e)
+                {
+                    observer.OnError(e);
+                    yield break;
+                }
+                yield return routine.Current;
+            }
+        }
 
         /// <summary>Counts the frames from 0, once each frame from the next one on.</summary>
         public static IObservable<long> EveryUpdate() => FromCoroutine<long>(CountFrames);

@@ -5,7 +5,7 @@ using Zallabex.TrainingApp.Domain;
 
 namespace Zallabex.TrainingApp.Data
 {
-    public sealed class DownloadServiceWithErrorHandling<T> : IEntityDownloadService<T>
+    public sealed partial class DownloadServiceWithErrorHandling<T> : IEntityDownloadService<T>
         where T : IInstallableEntity
     {
         [NotNull]

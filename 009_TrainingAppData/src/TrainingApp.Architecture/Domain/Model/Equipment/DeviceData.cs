@@ -1,7 +1,6 @@
 namespace Zallabex.TrainingApp.Data.Equipment
 {
     using System;
-    using Zallabex.Common.Globalization;
     using Zallabex.TrainingApp.Domain;
     using Zallabex.TrainingApp.Domain.Equipment;
 

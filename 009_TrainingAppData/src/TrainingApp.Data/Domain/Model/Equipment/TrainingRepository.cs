@@ -2,7 +2,6 @@ namespace Zallabex.TrainingApp.Data.Equipment
 {
     using System;
 
-    using Zallabex.Common.Globalization;
     using Zallabex.TrainingApp.Domain;
     using Zallabex.TrainingApp.Domain.Equipment;
 
@@ -46,7 +45,7 @@ namespace Zallabex.TrainingApp.Data.Equipment
             string sceneAddress = feature.SceneAddress ?? throw new IncompleteDataException(feature.ID, nameof(feature.SceneAddress));
             var thumbnail = _loader.LoadTexture(this.GetRelativeFeaturesPathFor(product) + '/' + feature.Thumbnail);
             bool ar = feature.AR;
-            var type = BusinessUnit.Unknown;
+            var type = BusinessUnit.Default;
 
             return new Training(parent, key, name, description, sceneAddress, thumbnail, ar, type);
         }

@@ -74,8 +74,8 @@ namespace Zallabex.TrainingApp.Data
                                                             a.MaxSpeed,
                                                             a.Acceleration,
                                                             a.Deceleration,
-                                                            a.Type == AxisType.Teleoperation,
-                                                            LockState.None,
+                                                            a.Type == AxisType.Looped,
+                                                            LockState.Unlocked,
                                                             new Vector3(a.AxisX, a.AxisY, a.AxisZ),
                                                             a.Offset,
                                                             a.Range);
@@ -99,8 +99,8 @@ namespace Zallabex.TrainingApp.Data
                                                                a.MaxSpeed,
                                                                a.Acceleration,
                                                                a.Deceleration,
-                                                               a.Type == AxisType.Teleoperation,
-                                                               LockState.None,
+                                                               a.Type == AxisType.Looped,
+                                                               LockState.Unlocked,
                                                                new Vector3(a.AxisX, a.AxisY, a.AxisZ),
                                                                new Vector3(a.OffsetX, a.OffsetY, a.OffsetZ),
                                                                a.Range);
@@ -124,8 +124,8 @@ namespace Zallabex.TrainingApp.Data
                                                            a.MaxSpeed,
                                                            a.Acceleration,
                                                            a.Deceleration,
-                                                           a.Type == AxisType.Teleoperation,
-                                                           LockState.None);
+                                                           a.Type == AxisType.Looped,
+                                                           LockState.Unlocked);
                                 }) ?? Array.Empty<VirtualAxis>();
         }
     }

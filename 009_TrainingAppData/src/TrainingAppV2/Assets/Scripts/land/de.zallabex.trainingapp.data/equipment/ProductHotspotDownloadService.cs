@@ -23,7 +23,7 @@ namespace Zallabex.TrainingApp.Data.Equipment
                 .Do(ResolveNavigationKeys)
                 .SelectManyWithProgress(slices[1], section => section.Screens?.Length ?? 0,
                     (data, slice) => DownloadAssets(driver.WithProgress(slice), data))
-                .DoOnError(e => throw e is IncompleteDataException ie ? new IncompleteDataException(ie, "Hotspots") : e)
+                .DoOnError(e => throw (e is IncompleteDataException ie ? new IncompleteDataException(ie, "Hotspots") : e))
                 .SelectMany(hotspots => driver.Store(Path.Combine("hotspots.json"), hotspots, slices[2]));
         }
 
@@ -55,9 +55,9 @@ namespace Zallabex.TrainingApp.Data.Equipment
                             .DoOnCompleted(() => UnityEngine.Object.Destroy(texture)))
                         .DoOnCompleted(() => screen.Image = path);
                 }))
-                .DoOnError(e => throw e is IncompleteDataException ie
+                .DoOnError(e => throw (e is IncompleteDataException ie
                     ? new IncompleteDataException(ie, section.Key, "Screens")
-                    : e);
+                    : e));
         }
 
         private static IObservable<Unit> DownloadSectionThumbnail(

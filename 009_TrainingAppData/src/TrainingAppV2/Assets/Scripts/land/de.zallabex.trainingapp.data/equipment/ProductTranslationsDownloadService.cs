@@ -1,6 +1,6 @@
 namespace Zallabex.TrainingApp.Data.Equipment
 {
-    public sealed class ProductTranslationsDownloadService : IFragmentDownloadService<ContentWithVersion<DeviceOverviewData, DeviceVersionData>>
+    public sealed partial class ProductTranslationsDownloadService : IFragmentDownloadService<ContentWithVersion<DeviceOverviewData, DeviceVersionData>>
     {
 
         #region IDataDownloadService

@@ -1,0 +1,128 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UniRx;
+using Zallabex.TrainingApp.Authentication;
+using Zallabex.TrainingApp.Data;
+using Zallabex.TrainingApp.Data.Equipment;
+using Zallabex.TrainingApp.Domain;
+using Zallabex.TrainingApp.Domain.Equipment;
+using Zallabex.TrainingApp.Domain.Simulation;
+using Xunit;
+
+namespace TrainingApp.Tests
+{
+    /// <summary>Products against ContentServer: the catalogue, downloads, updates and removal, the installed content read back.</summary>
+    [Collection("Engine")]
+    public sealed class ProductDataTests : IDisposable
+    {
+        private readonly Backend _backend = new Backend();
+        private readonly Catalogue<DeviceOverviewData, DeviceVersionData, Product, ProductVersion, InstallableProduct> _products;
+
+        public ProductDataTests()
+        {
+            var b = _backend;
+            _products = new Catalogue<DeviceOverviewData, DeviceVersionData, Product, ProductVersion, InstallableProduct>(
+                b, b.Remote, "devices", "devices.json", new ProductFactory(), new RemoteDeviceThumbnailPathResolver(),
+                new LocalDeviceThumbnailPathResolver(), new RemoteDeviceVersionRepository(b.Remote, new Version(1, 0, 0), new DeviceRemoteLoaderRelativePathProcessor()),
+                new ProductVersionFactory(), new InstallableProductFactory(), new CompositeInstallableProductFactory(), new InstallableProductPathResolver(),
+                new DeviceVersionDownloadPathResolver(), null, new EntityAssetDownloadService<DeviceOverviewData, DeviceVersionData>(new CurrentAssetPlatformFilter()),
+                new ProductAxesDownloadService(), new ProductFeaturesDownloadService(), new ProductHotspotDownloadService(),
+                new ProductTranslationsDownloadService(), new EntityThumbnailDownloadService<DeviceOverviewData, DeviceVersionData>());
+        }
+
+        public void Dispose() => _backend.Dispose();
+
+        [Fact]
+        public void ProductsAreListedDownloadedWithProgressUpdatedAndRemoved()
+        {
+            Assert.Equal(new[] { "BiplaneX1 (1.0.0)", "CeilingC2 (2.1.0)" }, List());
+
+            var progress = Install("BiplaneX1");
+            Assert.Equal(new[] { "BiplaneX1 1.0.0 (1.0.0)", "CeilingC2 (2.1.0)" }, List());
+            Assert.Equal(1f, progress.Last().Progress);
+            Assert.Contains("product/hotspots", progress.Select(p => p.Description));
+            var folder = Path.Combine(_backend.Content, "devices", "BiplaneX1");
+            Assert.Equal(new[] { "assets", "assets.json", "axes.json", "features", "features.json", "hotspots", "hotspots.json", "product1.png" },
+                         Directory.GetFileSystemEntries(Path.Combine(folder, "1.0.0")).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
+
+            var server = Path.Combine(_backend.Data, "eg", "devices", "1");
+            File.WriteAllText(Path.Combine(server, "versions.json"), @"{ ""ID"": 11, ""Name"": ""1.1.0"", ""AppVersion"": 1000000 }");
+            Assert.Equal("BiplaneX1 1.0.0 (1.1.0)", List()[0]);
+            Install("BiplaneX1");
+            Assert.Equal("BiplaneX1 1.1.0 (1.1.0)", List()[0]);
+            Assert.Equal(new[] { "1.1.0", "versions.json" }, Directory.GetFileSystemEntries(folder).Select(Path.GetFileName).OrderBy(n => n));
+
+            Backend.Run(_products.Removal.Remove(Installed("BiplaneX1")));
+            Assert.Equal("BiplaneX1 (1.1.0)", List()[0]);
+            Assert.False(Directory.Exists(Path.Combine(folder, "1.1.0")));
+        }
+
+        [Fact]
+        public void AnInstalledProductReadsBackItsTrainingsModulesAxesAndAssets()
+        {
+            Install("BiplaneX1");
+            var product = new CurrentEntityService<InstallableProduct>();
+            product.Select(Installed("BiplaneX1"));
+            var paths = new InstallableProductPathResolver();
+
+            var trainings = Backend.Run(new TrainingRepository(_backend.Local, paths).GetAll(product.Current));
+            var module = Backend.Run(new SystemIntroductionModuleRepository(_backend.Local, product, paths).GetAll()).Single();
+            var floor = Backend.Run(new ContentAxisRepository<InstallableProduct>(_backend.Local, product, paths).GetDeviceAxisSetup("floor")).Single();
+            var assets = new AssetRepository<InstallableProduct>(product, paths, _backend.Local, new CurrentAssetPlatformFilter());
+
+            Assert.Equal(new[] { ("SystemIntroduction", "Systemeinführung"), ("BiplaneSimulation", "Simulation") },
+                         trainings.Select(t => (t.Scene, t.Title.GetText("de"))));
+            Assert.Equal(new[] { "front", "panel" }, module.Select(s => s.Key));
+            Assert.Equal(new[] { "panel", "front" }, module.SelectMany(s => s.Hotspots).Select(h => (h as SystemIntroductionNavigationHotspot)?.TargetKey
+                                                                                                 ?? (h as SystemIntroductionBackHotspot)?.TargetKey).Where(k => k != null));
+            Assert.Equal(("floor-rotation", "floor-height", "floor-zoom"), (floor.RotationAxes.Single().Key, floor.TranslationAxes.Single().Key,
+                                                                        floor.VirtualAxes.Single().Key));
+            Assert.True(File.Exists(assets.GetAbsoluteAssetPath("biplanex1")));
+        }
+
+        [Fact]
+        public void TheAwsCredentialsAreLoadedFromTheServer()
+        {
+            var credentials = Backend.Run(new AWSCredentialService(_backend.Remote, "environmentKeys").GetAuthenticationKey()).Single();
+
+            Assert.Equal("EXAMPLEACCESSKEYID", credentials.ACCESSKEYID);
+        }
+
+        [Fact]
+        public void AnUnreachableServerGivesTheOfflineStateAndAFailedDownloadIsNotified()
+        {
+            var product = Installed("BiplaneX1");
+            _backend.Dispose();
+
+            Assert.Empty(Backend.Run(_products.Entities.GetAll()));
+            Assert.Equal(ApplicationState.Offline, _backend.State.Current);
+            Assert.Empty(Backend.Run(_products.Installation.Install(product)));
+            Assert.IsType<NetworkErrorException>(_backend.Notified);
+        }
+
+        [Fact]
+        public void AMissingFieldGivesIncompleteDataException()
+        {
+            var hotspots = Path.Combine(_backend.Data, "eg", "devices", "1", "versions", "11", "hotspots.json");
+            File.WriteAllText(hotspots, File.ReadAllText(hotspots).Replace(@"""Image"": ""media/screen-panel.png"",", ""));
+
+            Install("BiplaneX1");
+
+            Assert.IsType<IncompleteDataException>(_backend.Notified);
+            Assert.Equal("BiplaneX1 (1.0.0)", List()[0]);
+        }
+
+        private string[] List() => Backend.Run(_products.Entities.GetAll()).Select(e => e.ToString()).OrderBy(e => e).ToArray();
+
+        private InstallableProduct Installed(string key) => Backend.Run(_products.Entities.GetAll()).Single(e => e.Key == key);
+
+        private List<CurrentDownloadProgress> Install(string key)
+        {
+            var progress = new List<CurrentDownloadProgress>();
+            Backend.Run(_products.Installation.Install(Installed(key)).Do(progress.Add));
+            return progress;
+        }
+    }
+}
