@@ -33,7 +33,7 @@ namespace Zallabex.TrainingApp.Authentication
         public event Action<TermsOfUse> TermsOfUseConsentChanged { add { } remove { } }
         #endregion // Events
 
-        public DataConsent DataConsent => DataConsent.Declined;
+        public DataConsent DataConsent => DataConsent.Rejected;
         public TermsOfUse TermsOfUse => TermsOfUse.Accepted;
 
         #region Constant User Information

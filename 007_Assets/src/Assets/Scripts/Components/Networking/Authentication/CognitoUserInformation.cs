@@ -202,13 +202,13 @@ namespace Zallabex.TrainingApp.Authentication
         ///   <see langword="true"/> if the decoded consent is accepted; otherwise
         ///   <see langword="false"/>.
         /// </returns>
-        private static bool AcceptedDataConsent(DataConsent consent) => consent == DataConsent.ProductImprovement;
+        private static bool AcceptedDataConsent(DataConsent consent) => consent == DataConsent.Accepted;
         /// <returns>
         ///   The enumerated value encoded by the provided attribute value.
         /// </returns>
         private static DataConsent DecodeDataConsent([CanBeNull] string value)
         {
-            if (!int.TryParse(value, out int number)) return DataConsent.NotSelected;
+            if (!int.TryParse(value, out int number)) return DataConsent.Unknown;
             return (DataConsent)(number + 1);
         }
         /// <returns>
@@ -216,7 +216,7 @@ namespace Zallabex.TrainingApp.Authentication
         /// </returns>
         private static TermsOfUse DecodeTermsOfUseConsent([CanBeNull] string value)
         {
-            if (!int.TryParse(value, out int number)) return TermsOfUse.NotSelected;
+            if (!int.TryParse(value, out int number)) return TermsOfUse.Unknown;
             return (TermsOfUse)(number + 1);
         }
     }

@@ -41,7 +41,7 @@ namespace Zallabex.TrainingApp.Authentication
         /// <inheritdoc/>
         public IAccessPermission AccessPermission => Domain.NoAccessPermission.Instance;
         /// <inheritdoc/>
-        public Domain.AuthenticationState Authenticated => Domain.AuthenticationState.OfflineNotAuthorized;
+        public Domain.AuthenticationState Authenticated => Domain.AuthenticationState.Offline;
         /// <inheritdoc/>
         public Domain.IUserInformation UserInformation { get; }
         /// <inheritdoc/>
