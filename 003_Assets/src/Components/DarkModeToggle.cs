@@ -16,7 +16,7 @@ namespace Zallabex.ALRAREL.Components
 
         public void SwitchMode(bool value)
         {
-            _fundamentals.Theme = value ? Theme.Dark : Theme.Standard;
+            _fundamentals.Theme = value ? Theme.Dark : Theme.Light;
             _animator.SetBool(IsOn, value);
         }
 
