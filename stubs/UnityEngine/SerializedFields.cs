@@ -3,7 +3,8 @@
 // them (a field named "...prefab..." gets a prefab asset instead of a child).
 // Settings assets, one rule: a ScriptableObject field of type T is filled from <SettingsFolder>/<T's class name>.json
 // (JsonUtility rules), one shared asset per type, named after the type; Resources.Load<T>("any/path/Name") of a
-// ScriptableObject type reads <SettingsFolder>/Name.json.
+// ScriptableObject type reads <SettingsFolder>/Name.json. An asset read so gets its own ScriptableObject fields (and
+// those of its serializable classes) by the same rule, as Unity resolves an asset's references to other assets.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -157,6 +158,7 @@ namespace UnityEngine
             asset.name = name;
             SerializationDefaults.Apply(asset);
             JsonUtility.FromJsonOverwrite(File.ReadAllText(path), asset);
+            FillObject(asset, null, 0, 7);
             Lifecycle.AwakeAsset(asset);
             return asset;
         }
