@@ -98,6 +98,8 @@ namespace UnityEngine
             {
                 var type = field.FieldType;
                 var value = field.GetValue(target);
+                // a toggle's group is the one its panel shares, if any: a group of its own would switch it on
+                if (target is UI.Toggle && type == typeof(UI.ToggleGroup)) continue;
                 if (typeof(ScriptableObject).IsAssignableFrom(type))
                 {
                     if (!(value as Object) && !type.IsAbstract) field.SetValue(target, SharedAsset(type));

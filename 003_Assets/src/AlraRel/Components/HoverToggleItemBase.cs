@@ -21,14 +21,24 @@ namespace Zallabex.ALRAREL.Components
 
         internal event Action Selected;
 
+        [NotNull]
+        private HoverToggle Toggle
+        {
+            get
+            {
+                if (_toggle is null) Wire();
+                return _toggle;
+            }
+        }
+
         public void Select()
         {
-            _toggle.isOn = true;
+            Toggle.isOn = true;
         }
 
         internal void AssignGroup([NotNull] ToggleGroup group)
         {
-            _toggle.group = group;
+            Toggle.group = group;
         }
 
         internal void SetCaption([NotNull] IImmediateTranslations caption)
@@ -47,9 +57,7 @@ namespace Zallabex.ALRAREL.Components
 
         private void Awake()
         {
-            _toggle = GetComponent<HoverToggle>();
-            _toggle.onValueChanged.AddListener(TrackToggle);
-            _toggle.HoverChanged += TrackHover;
+            if (_toggle is null) Wire();
             _translations.CurrentLanguageChanged += UpdateCaption;
             OnAwake();
         }
@@ -75,6 +83,13 @@ namespace Zallabex.ALRAREL.Components
         {
             UpdateStyle(_toggle);
             if (isOn) Selected?.Invoke();
+        }
+
+        private void Wire()
+        {
+            _toggle = GetComponent<HoverToggle>();
+            _toggle.onValueChanged.AddListener(TrackToggle);
+            _toggle.HoverChanged += TrackHover;
         }
 
         private void UpdateCaption()
