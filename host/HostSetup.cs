@@ -1,12 +1,17 @@
 // The host's setup: the app's folders, the settings assets and the scene builders, as the Unity player would have them.
+using System;
+using System.Diagnostics;
 using System.IO;
+using Amazon.CognitoIdentityProvider;
 using UnityEngine;
+using Zallabex.Common.Configuration;
+using Zallabex.TrainingApp.Host.Scenes;
 
 namespace Zallabex.TrainingApp.Host
 {
     internal static class HostSetup
     {
-        internal const string FirstScene = "Splash";
+        internal const string FirstScene = SplashScene.Name;
 
         // root: the repository (settings/ and the shipped data); work: the folder the app writes to.
         internal static void Configure(string root, string work)
@@ -17,6 +22,41 @@ namespace Zallabex.TrainingApp.Host
             {
                 Directory.CreateDirectory(folder);
             }
+
+            // The sign-in stand-in's users: a copy of the shipped ones, so that runs change only the copy.
+            var users = Path.Combine(work, "cognito-users.json");
+            if (!File.Exists(users)) File.Copy(Path.Combine(root, "host", "cognito-users.json"), users);
+            AmazonCognitoIdentityProviderClient.UsersFile = users;
+
+            Engine.RegisterSceneBuilder(SplashScene.Name, SplashScene.Build);
+            Engine.RegisterSceneBuilder(MainScene.Name, MainScene.Build);
+        }
+
+        // The backend stand-in on 127.0.0.1 at the port of the settings' backend URL, serving a copy of its data (it
+        // stores what it is sent); it stops when its standard input closes, so it ends with the host.
+        internal static Process StartContentServer(string root, string work)
+        {
+            var port = new Uri(Resources.Load<Environments>("Environments").GetEGBackendURL).Port;
+            var data = Path.Combine(work, "content");
+            if (!Directory.Exists(data))
+            {
+                var shipped = Path.Combine(root, "stubs", "ContentServer", "data");
+                foreach (var file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+                {
+                    var copy = Path.Combine(data, Path.GetRelativePath(shipped, file));
+                    Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                    File.Copy(file, copy);
+                }
+            }
+
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
+            foreach (var argument in new[] { Path.Combine(AppContext.BaseDirectory, "ContentServer.dll"), port.ToString(), data })
+            {
+                start.ArgumentList.Add(argument);
+            }
+            var server = Process.Start(start);
+            Console.Error.WriteLine(server.StandardOutput.ReadLine());
+            return server;
         }
     }
 }

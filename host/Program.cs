@@ -19,7 +19,9 @@ namespace Zallabex.TrainingApp.Host
         private static int Main(string[] args)
         {
             var root = args.Length > 0 ? Path.GetFullPath(args[0]) : Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../.."));
-            HostSetup.Configure(root, Path.Combine(root, ".artifacts", "host"));
+            var work = Path.Combine(root, ".artifacts", "host");
+            HostSetup.Configure(root, work);
+            using var server = HostSetup.StartContentServer(root, work);
             SceneManager.LoadScene(HostSetup.FirstScene);
             Engine.RunFor(SettleSeconds);
 
@@ -33,6 +35,8 @@ namespace Zallabex.TrainingApp.Host
             }
 
             Engine.Quit();
+            server.StandardInput.Close();
+            server.WaitForExit();
             return 0;
         }
 

@@ -9,7 +9,7 @@ namespace Zallabex.TrainingApp.Host
 {
     internal static class ScreenDump
     {
-        // Every active object that shows text or a control, by its path, with what it shows.
+        // Every active root and every active object that shows text or a control, by its path, with what it shows.
         internal static string Dump()
         {
             var text = new StringBuilder();
@@ -27,6 +27,7 @@ namespace Zallabex.TrainingApp.Host
             if (!transform.gameObject.activeInHierarchy) return;
             var shown = transform.GetComponents<Component>().Select(UiDescribe.Describe).Where(d => d != null).ToArray();
             if (shown.Length > 0) text.AppendLine($"{path}: {string.Join(", ", shown)}");
+            else if (transform.parent == null) text.AppendLine(path);
             for (var i = 0; i < transform.childCount; i++)
             {
                 var child = transform.GetChild(i);

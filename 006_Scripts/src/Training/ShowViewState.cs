@@ -1,5 +1,5 @@
 using Zallabex.TrainingApp.UI;
-using IxdeRel.Utilities;
+using FrankenBit.Utilities;
 using JetBrains.Annotations;
 
 

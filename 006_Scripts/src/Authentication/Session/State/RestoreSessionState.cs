@@ -1,6 +1,6 @@
 using System;
 using Zallabex.TrainingApp.Domain;
-using IxdeRel.Utilities;
+using FrankenBit.Utilities;
 using JetBrains.Annotations;
 using UniRx;
 using UnityEngine;

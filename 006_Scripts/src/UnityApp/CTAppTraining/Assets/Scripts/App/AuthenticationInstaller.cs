@@ -32,6 +32,9 @@ namespace Zallabex.TrainingApp
             Container.Bind<ISNSConfiguration>().FromInstance(_environmentConfiguration.GetEnvironments.GetSNSSetup);
             Container.Bind<ISessionProvider>().To<CognitoSessionProvider>().AsSingle();
             Container.Bind<IPersistentUserStorage>().To<PersistentUserStorage>().AsSingle();
+            Container.BindInstance(_environmentConfiguration);
+            Container.Bind<RestoreSessionState>().AsSingle();
+            Container.Bind<UI.SplashScreen>().FromComponentInHierarchy().AsSingle();
         }
     }
 }
