@@ -13,8 +13,8 @@ using Xunit;
 namespace TrainingApp.Tests
 {
     /// <summary>
-    /// ContentServer (the backend stand-in) on a free loopback port, serving a copy of the shipped data; the app's
-    /// folders in a fresh temporary folder; the loaders and exporter of the local content and the EG and VAL backends.
+    /// ContentServer (the backend stand-in) on a free loopback port, serving a copy of the shipped data; the app set up
+    /// as the host sets it up; the loaders and exporter of the local content and of the EG backend; a signed-in session.
     /// </summary>
     internal sealed class Backend : IDisposable, IExceptionNotificationEmitter
     {
@@ -27,18 +27,17 @@ namespace TrainingApp.Tests
         internal readonly RemoteDataLoader Remote;
         internal Exception Notified;
         private readonly Process _server;
+        private ISessionProvider _session;
 
-        internal Backend(int port = 0)
+        internal Backend()
         {
-            var root = Directory.CreateTempSubdirectory("backend").FullName;
-            Data = Path.Combine(root, "server");
+            Start.Configure();
+            Data = Directory.CreateTempSubdirectory("server").FullName;
             Copy(Shipped(AppContext.BaseDirectory), Data);
-            Engine.Reset();
-            Engine.SetFolders(Path.Combine(root, "app"), Path.Combine(root, "streaming"), Path.Combine(root, "app", "Data"));
             Content = Path.Combine(Application.persistentDataPath, "content");
             Local = new LocalDataLoader(Content);
             Exporter = new LocalDataExporter(Content);
-            port = port == 0 ? FreePort() : port;
+            var port = FreePort();
             Url = new Uri($"http://127.0.0.1:{port}/");
             Remote = new RemoteDataLoader(new RemoteConnection(new Uri(Url, "eg/")), State);
             var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
@@ -53,6 +52,17 @@ namespace TrainingApp.Tests
         {
             _server.StandardInput.Close();
             if (!_server.WaitForExit(5000)) _server.Kill();
+        }
+
+        internal ISessionProvider Session
+        {
+            get
+            {
+                if (_session != null) return _session;
+                _session = Start.Provider();
+                Start.Await(_session.LogIn(Start.Demo, Start.DemoPassword));
+                return _session;
+            }
         }
 
         public void EmitNotification(Exception exception) => Notified = exception;

@@ -1,7 +1,5 @@
 using System.IO.Compression;
 using Zallabex.TrainingApp.Domain;
-using Zallabex.TrainingApp.Domain.Datasets;
-using Zallabex.TrainingApp.Domain.Profile;
 using Zallabex.TrainingApp.Domain.Workflows;
 using static UnityEngine.Debug;
 using static UniRx.Observable;

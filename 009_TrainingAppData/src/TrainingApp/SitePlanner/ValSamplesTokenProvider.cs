@@ -44,7 +44,7 @@ namespace Zallabex.TrainingApp.Data.SitePlanner
             }
             else
             {
-                _applicationStateSelector.SetApplicationState(ApplicationState.Init);
+                _applicationStateSelector.SetApplicationState(ApplicationState.Authentication);
                 TokenSubscriptionHandler?.Invoke(false);
             }
 

@@ -19,7 +19,7 @@ namespace Zallabex.TrainingApp.Domain.SitePlanner
         [CanBeNull]
         private static Version GetInstalledVersion([NotNull] SiteAsset assets, SourceLocationType location)
         {
-            return location == SourceLocationType.Direct ? assets.Version : null;
+            return location == SourceLocationType.Local ? assets.Version : null;
         }
     }
 }

@@ -1,3 +1,5 @@
+using Zallabex.TrainingApp.Domain.Workflows;
+
 namespace Zallabex.TrainingApp.Data.Workflows
 {
     public sealed class InstallableWorkflowPathResolver : InstallableEntityPathResolverBase<InstallableWorkflow>
