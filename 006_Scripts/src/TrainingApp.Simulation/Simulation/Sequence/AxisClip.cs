@@ -63,7 +63,7 @@ namespace Zallabex.TrainingApp.Simulation.Sequence
         {
             base.OnCompleted();
 
-            _axis.SetRelativeTargetPosition(_targetValue, speed: 1f, direction: 0);
+            _axis.SetRelativeTargetPosition(_targetValue, speedFactor: 1f, preferredDirection: 0);
             _axis.SetRelativeTargetSpeedFactor(0);
         }
 
@@ -90,7 +90,7 @@ namespace Zallabex.TrainingApp.Simulation.Sequence
 
         protected override void OnUpdate(Single time)
         {
-            _axis.SetRelativeTargetPosition(_targetValue, speed: Speed, direction: _preferredDirection);
+            _axis.SetRelativeTargetPosition(_targetValue, speedFactor: Speed, preferredDirection: _preferredDirection);
         }
         #endregion
     }

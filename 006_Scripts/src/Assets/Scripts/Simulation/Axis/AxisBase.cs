@@ -380,7 +380,7 @@ namespace Zallabex.TrainingApp.Simulation.Axis
 
         private AxisTargetState GetTargetPositionState([NotNull] AxisTarget target)
         {
-            return IsTargetPositionReached(target) ? AxisTargetState.TargetPositionReached : AxisTargetState.TargetPositionNotReached;
+            return IsTargetPositionReached(target) ? AxisTargetState.Reached : AxisTargetState.NotReached;
         }
 
         private bool IsColliding()

@@ -86,14 +86,14 @@ namespace Zallabex.TrainingApp.Simulation.Axis
             var state = AxisTargetState.NoTarget;
             foreach (var axis in _axes)
             {
-                if (axis.TargetState == AxisTargetState.TargetPositionNotReached)
+                if (axis.TargetState == AxisTargetState.NotReached)
                 {
-                    return AxisTargetState.TargetPositionNotReached;
+                    return AxisTargetState.NotReached;
                 }
 
-                if (axis.TargetState == AxisTargetState.TargetPositionReached)
+                if (axis.TargetState == AxisTargetState.Reached)
                 {
-                    state = AxisTargetState.TargetPositionReached;
+                    state = AxisTargetState.Reached;
                 }
             }
 
@@ -136,7 +136,7 @@ namespace Zallabex.TrainingApp.Simulation.Axis
             SetupRotationAxes(setup);
             SetupTranslationAxes(setup);
             
-            if(setup.ResetBehavior == DeviceResetBehavior.DeviceResetToDefaultAxisPosition)
+            if(setup.ResetBehavior == DeviceResetBehavior.ResetPosition)
                 GetComponent<AnimatedAxesDevice>().ResetPosition();
         }
         

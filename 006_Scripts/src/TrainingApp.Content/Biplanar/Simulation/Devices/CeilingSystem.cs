@@ -211,7 +211,7 @@ namespace Zallabex.TrainingApp.Content.Biplanar.Simulation.Devices
             {
                 var sequence = new SequentialClipCollection();
 
-                IClip moveToHomePositionSequence =
+                var moveToHomePositionSequence =
                     new SystemPositionClip<IconoCeilingArmDevicePosition>(_ceilingArm, IconoCeilingArmDevicePosition.ReturnToHome);
 
                 sequence.AppendClip(moveToHomePositionSequence.SetDynamicCondition(() => !_ceilingArm.IsInside));

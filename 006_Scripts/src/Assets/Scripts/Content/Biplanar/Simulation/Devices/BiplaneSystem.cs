@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Zallabex.TrainingApp.Content.FloorSC.Simulation.Devices;
 using JetBrains.Annotations;
 using UnityEngine;
 

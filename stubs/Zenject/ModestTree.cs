@@ -1,0 +1,13 @@
+// Stand-in for Zenject's ModestTree assertions (Zenject): Assert.IsNotNull throws when the value is null.
+using System;
+
+namespace ModestTree
+{
+    public static class Assert
+    {
+        public static void IsNotNull(object val)
+        {
+            if (val == null) throw new InvalidOperationException("Assert hit! Found null pointer when value was expected");
+        }
+    }
+}
