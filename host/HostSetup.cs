@@ -1,6 +1,7 @@
 // The host's setup: the app's folders, the settings assets and the scene builders, as the Unity player would have them.
 using System.IO;
 using UnityEngine;
+using Zallabex.TrainingApp.Host.Scenes;
 
 namespace Zallabex.TrainingApp.Host
 {
@@ -17,6 +18,10 @@ namespace Zallabex.TrainingApp.Host
             {
                 Directory.CreateDirectory(folder);
             }
+
+            Engine.RegisterSceneBuilder(BiplaneSimulationScene.Name, BiplaneSimulationScene.Build);
+            Engine.RegisterSceneBuilder(CeilingSimulationScene.Name, CeilingSimulationScene.Build);
+            Engine.RegisterSceneBuilder(MultitomRaxSimulationScene.Name, MultitomRaxSimulationScene.Build);
         }
     }
 }
