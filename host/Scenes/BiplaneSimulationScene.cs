@@ -77,7 +77,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
             var arm = Add<BiplaneCeilingArm>("CeilingArm", parent, new Vector3(0f, 2.2f, 0f));
             Set(arm, "insideMarker", Node("InsideMarker", arm.transform, new Vector3(0.9f, 0f, 0f)).transform);
             var rack = Translation(arm.transform, "Rack", new Vector3(-1f, 0f, 0f), "ceiling-longitudinal", Vector3.right, 2f, 0.5f, 0.1f);
-            var yaw = Rotation(rack.transform, "YRotation", Vector3.zero, "ceiling-rotation", Vector3.up, 0f, 360f, 0f, 20f, true);
+            var yaw = Rotation(rack.transform, "YRotation", Vector3.zero, "ceiling-rotation", Vector3.up, -90f, 360f, 0.25f, 20f, true);
             var outer = Rotation(yaw.transform, "OuterArc", Vector3.zero, "ceiling-arc-outer", Vector3.forward, -40f, 80f, 0.5f, 10f);
             var middle = Rotation(outer.transform, "MiddleArc", Vector3.zero, "ceiling-arc-middle", Vector3.forward, -40f, 80f, 0.5f, 10f);
             var inner = Rotation(middle.transform, "InnerArc", Vector3.zero, "ceiling-arc-inner", Vector3.forward, -40f, 80f, 0.5f, 10f);
