@@ -77,8 +77,8 @@ namespace TrainingApp.Tests
             Assert.Equal(new[] { "front", "panel" }, module.Select(s => s.Key));
             Assert.Equal(new[] { "panel", "front" }, module.SelectMany(s => s.Hotspots).Select(h => (h as SystemIntroductionNavigationHotspot)?.TargetKey
                                                                                                  ?? (h as SystemIntroductionBackHotspot)?.TargetKey).Where(k => k != null));
-            Assert.Equal(("floor-rotation", "floor-height", "floor-zoom"), (floor.RotationAxes.Single().Key, floor.TranslationAxes.Single().Key,
-                                                                        floor.VirtualAxes.Single().Key));
+            Assert.Equal(new[] { "floor-arc", "floor-rotation", "floor-detector", "floor-x", "floor-z" },
+                         floor.RotationAxes.Select(a => a.Key).Concat(floor.TranslationAxes.Select(a => a.Key)).Concat(floor.VirtualAxes.Select(a => a.Key)));
             Assert.True(File.Exists(assets.GetAbsoluteAssetPath("biplanex1")));
         }
 
