@@ -1,7 +1,7 @@
 using System;
 using Zallabex.TrainingApp.Domain;
 using Zallabex.TrainingApp.UI;
-using IxdeRel.Utilities;
+using FrankenBit.Utilities;
 using JetBrains.Annotations;
 using UnityEngine;
 using Zenject;
@@ -45,7 +45,7 @@ namespace Zallabex.TrainingApp
             AddTransition<IState, EnterPasswordResetState>(DefaultState.Enter, enter);
             AddTransition<EnterPasswordResetState, AuthenticatePasswordReset>(enter, reset)
                 .OnTransition((s, t) => t.SetCredentials(s.Password ?? throw new InvalidOperationException(), s.VerificationCode ?? throw new InvalidOperationException()));
-            AddTransition<AuthenticatePasswordReset, EnterPasswordResetState>(reset, enter).When(s => s.Completed && s.UserSession.Authenticated == AuthenticationState.None);
+            AddTransition<AuthenticatePasswordReset, EnterPasswordResetState>(reset, enter).When(s => s.Completed && s.UserSession.Authenticated == AuthenticationState.NotAuthenticated);
         }
 		
         protected override void OnEnter()

@@ -1,7 +1,7 @@
 using System;
 using Zallabex.TrainingApp.Domain;
 using Zallabex.TrainingApp.UI;
-using IxdeRel.Utilities;
+using FrankenBit.Utilities;
 using JetBrains.Annotations;
 using UnityEngine;
 using Zenject;
@@ -45,7 +45,7 @@ namespace Zallabex.TrainingApp
             AddTransition<IState, EnterPasswordSetState>(DefaultState.Enter, enter);
             AddTransition<EnterPasswordSetState, AuthenticatePasswordSet>(enter, set)
                 .OnTransition((s, t) => t.SetPassword(s.Password ?? throw new InvalidOperationException()));
-            AddTransition<AuthenticatePasswordSet, EnterPasswordSetState>(set, enter).When(s => s.Completed && s.UserSession.Authenticated == AuthenticationState.None);
+            AddTransition<AuthenticatePasswordSet, EnterPasswordSetState>(set, enter).When(s => s.Completed && s.UserSession.Authenticated == AuthenticationState.NotAuthenticated);
         }
 		
         protected override void OnEnter()

@@ -65,12 +65,12 @@ namespace Zallabex.TrainingApp
         {
             if (userSession.Authenticated == AuthenticationState.Authenticated)
             {
-                return PasswordResetResult.Ok;
+                return PasswordResetResult.PasswordWasReset;
             }
 
             if (userSession == InvalidUserSession.BadPassword)
             {
-                return PasswordResetResult.InvalidPassword;
+                return PasswordResetResult.BadPassword;
             }
 
             if (userSession == InvalidUserSession.TooManyTries)
@@ -80,10 +80,10 @@ namespace Zallabex.TrainingApp
 
             if (userSession == InvalidUserSession.InvalidVerificationCode)
             {
-                return PasswordResetResult.InvalidCode;
+                return PasswordResetResult.VerificationMismatch;
             }
             
-            return PasswordResetResult.Error;
+            return PasswordResetResult.UnknownError;
         }
 
         private void HandleCompletion()

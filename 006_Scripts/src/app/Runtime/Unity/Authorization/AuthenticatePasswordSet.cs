@@ -59,15 +59,15 @@ namespace Zallabex.TrainingApp
         {
             if (userSession.Authenticated == AuthenticationState.Authenticated)
             {
-                return PasswordResetResult.Ok;
+                return PasswordResetResult.PasswordWasReset;
             }
 
             if (userSession == InvalidUserSession.BadPassword)
             {
-                return PasswordResetResult.InvalidPassword;
+                return PasswordResetResult.BadPassword;
             }
             
-            return PasswordResetResult.Error;
+            return PasswordResetResult.UnknownError;
         }
 
         private void HandleCompletion()

@@ -67,17 +67,17 @@ namespace Zallabex.TrainingApp
         {
             if (session == InvalidUserSession.InvalidUsernameOrPassword)
             {
-                return LoginResult.InvalidCredentials;
+                return LoginResult.InvalidUsernameOrPassword;
             }
 
             if (session is IResetPasswordSession)
             {
-                return LoginResult.ResetPassword;
+                return LoginResult.RequiresPasswordReset;
             }
 
             if (session is ISetNewPasswordSession)
             {
-                return LoginResult.SetNewPassword;
+                return LoginResult.NeedsNewPassword;
             }
             
             if (session.Authenticated == AuthenticationState.Unverified)
@@ -87,10 +87,10 @@ namespace Zallabex.TrainingApp
             
             if (session is InvalidUserSession)
             {
-                return LoginResult.Error;
+                return LoginResult.UnknownError;
             }
 
-            return LoginResult.Authenticated;
+            return LoginResult.LoginSuccessful;
         }
     
         private void HandleCompletion()
@@ -102,7 +102,7 @@ namespace Zallabex.TrainingApp
         private void HandleError(Exception e)
         {
             Debug.LogError(e);
-            _notifications.Emit(LoginResult.Error);
+            _notifications.Emit(LoginResult.UnknownError);
             
             Completed = true;
             UserSession = InvalidUserSession.UnknownError;
