@@ -1,7 +1,7 @@
 using System;
 using Zallabex.TrainingApp.Domain;
 using Zallabex.TrainingApp.UI;
-using IxdeRel.Utilities;
+using FrankenBit.Utilities;
 using JetBrains.Annotations;
 using UniRx;
 

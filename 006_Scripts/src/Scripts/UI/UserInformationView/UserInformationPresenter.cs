@@ -14,6 +14,17 @@ namespace Zallabex.TrainingApp.UI
         [NotNull]
         private readonly IUserInformationView _view;
 
+        internal UserInformationPresenter([NotNull] IUserInformationView view, [NotNull] ISessionProvider sessionProvider)
+        {
+            if (sessionProvider == null) throw new ArgumentNullException(nameof(sessionProvider));
+
+            _view = view ?? throw new ArgumentNullException(nameof(view));
+            _sessions = new Subject<IUserSession>();
+            _subscription = _sessions.Where(s => s.UserInformation != null).Subscribe(HandleSessionChange);
+            sessionProvider.SessionChanged += _sessions.OnNext;
+            _sessions.OnNext(sessionProvider.CurrentSession);
+        }
+
         public void Dispose() { _subscription.Dispose(); }
 
         private void HandleSessionChange([NotNull] IUserSession session)

@@ -76,7 +76,7 @@ namespace Zallabex.TrainingApp.UI
         /// </summary>
         private void HandleCancel()
         {
-            this.SubmitResponse(ConfirmationOption.Reject);
+            this.SubmitResponse(ConfirmationOption.Cancel);
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using Zallabex.TrainingApp.UI.SitePlanner;
 using JetBrains.Annotations;
 
 namespace Zallabex.TrainingApp.UI

@@ -18,12 +18,12 @@ namespace Zallabex.TrainingApp.UI
         void UpdateButtons()
         {           
             _acceptButton.interactable = _session.UserInformation.DataConsent != DataConsent.Accepted;
-            _declineButton.interactable = _session.UserInformation.DataConsent != DataConsent.Declined;            
+            _declineButton.interactable = _session.UserInformation.DataConsent != DataConsent.Rejected;            
         }
         
         void DeclineConsent()
         {
-            _session.UserInformation.ChangeConsent(DataConsent.Declined);
+            _session.UserInformation.ChangeConsent(DataConsent.Rejected);
             UpdateButtons();
         }
 

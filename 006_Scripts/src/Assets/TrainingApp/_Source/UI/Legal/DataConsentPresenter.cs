@@ -43,7 +43,7 @@ namespace Zallabex.TrainingApp.UI.Legal
             _subscription?.Dispose();
             _subscription = null;
 
-            if (session.Authenticated == AuthenticationState.Success)
+            if (session.Authenticated == AuthenticationState.Authenticated)
             {
                 _subscription = _legalRepository.GetAll()
                     .ObserveOnMainThread()

@@ -55,7 +55,7 @@ namespace Zallabex.TrainingApp.UI.Legal
 
         private void HandleRejected()
         {
-            _currentSession.CurrentSession.UserInformation.ChangeConsent(DataConsent.PreviouslyRejected);
+            _currentSession.CurrentSession.UserInformation.ChangeConsent(DataConsent.Rejected);
             _view.SetButtonState(false, true);
         }
 
@@ -112,7 +112,7 @@ namespace Zallabex.TrainingApp.UI.Legal
             {
                 _view.SetButtonState(true, false);
             }
-            else if (currentDataConsent == DataConsent.PreviouslyRejected)
+            else if (currentDataConsent == DataConsent.Rejected)
             {
                 _view.SetButtonState(false, true);
             }

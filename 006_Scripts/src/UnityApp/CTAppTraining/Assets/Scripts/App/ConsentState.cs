@@ -39,7 +39,7 @@ namespace Zallabex.TrainingApp
         }
 
         /// <inheritdoc />
-        public bool Completed => _consent != DataConsent.NotSet;
+        public bool Completed => _consent != DataConsent.Unknown;
 
         /// <inheritdoc />
         public void Dispose()
@@ -50,7 +50,7 @@ namespace Zallabex.TrainingApp
         /// <inheritdoc />
         public void Enter()
         {
-            _consent = DataConsent.NotSet;
+            _consent = DataConsent.Unknown;
             _view.Show();
         }
 

@@ -6,7 +6,6 @@ using Zallabex.TrainingApp.Domain.Workflows;
 using Zallabex.TrainingApp.UI;
 using JetBrains.Annotations;
 using Zallabex.TrainingApp.Utilities;
-using Zallabex.Common.Analytics;
 
 // ReSharper disable once CheckNamespace
 namespace Zallabex.TrainingApp
