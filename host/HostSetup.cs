@@ -30,6 +30,9 @@ namespace Zallabex.TrainingApp.Host
 
             Engine.RegisterSceneBuilder(SplashScene.Name, SplashScene.Build);
             Engine.RegisterSceneBuilder(MainScene.Name, MainScene.Build);
+            Engine.RegisterSceneBuilder(BiplaneSimulationScene.Name, BiplaneSimulationScene.Build);
+            Engine.RegisterSceneBuilder(CeilingSimulationScene.Name, CeilingSimulationScene.Build);
+            Engine.RegisterSceneBuilder(MultitomRaxSimulationScene.Name, MultitomRaxSimulationScene.Build);
         }
 
         // The backend stand-in on 127.0.0.1 at the port of the settings' backend URL, serving a copy of its data (it
