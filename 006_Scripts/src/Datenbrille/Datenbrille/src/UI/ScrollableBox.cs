@@ -1,5 +1,4 @@
 using System;
-using Zallabex.TrainingApp.UnityUtils;
 using UnityEngine;
 using UnityEngine.UI;
 
