@@ -70,7 +70,7 @@ namespace Zallabex.TrainingApp.UI.SitePlanner
                         _view.DisableRestrictedContent(false);
                     }
                     return;
-                case AuthenticationState.Anonymous:
+                case AuthenticationState.NotAuthenticated:
                     _view.DisableRestrictedContent(false);
                     _valTokens.RequestValTokenForPublicToken();
                     _sitePlannerTileDescription.SetNotAuthenticatedText(SitePlannerContext.CustomerArea,

@@ -1,6 +1,5 @@
 using System;
 using Zallabex.TrainingApp.Data;
-using Zallabex.TrainingApp.UI.Products;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.UI;
@@ -83,7 +82,7 @@ namespace Zallabex.TrainingApp.UI.SitePlanner
 
         private void HandleLaunchSampleSites()
         {
-            LaunchContextRequested?.Invoke(SitePlannerContext.Sample);
+            LaunchContextRequested?.Invoke(SitePlannerContext.SampleSites);
         }
         
         private void HandleLatestProductsSites()
@@ -93,7 +92,7 @@ namespace Zallabex.TrainingApp.UI.SitePlanner
         
         private void HandleShowCaseSites()
         {
-            LaunchContextRequested?.Invoke(SitePlannerContext.Showcase);
+            LaunchContextRequested?.Invoke(SitePlannerContext.ShowCaseSites);
         }
 
         protected override void OnDestroy()

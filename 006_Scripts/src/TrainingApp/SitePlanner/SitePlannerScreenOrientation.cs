@@ -1,7 +1,6 @@
 using Zallabex.TrainingApp.Data;
 using System;
 using System.Collections;
-using TrainingApp;
 using UniRx;
 using UnityEngine;
 

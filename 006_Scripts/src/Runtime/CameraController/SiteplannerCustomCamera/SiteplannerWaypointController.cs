@@ -1,6 +1,5 @@
 using System;
 using Cinemachine;
-using Zallabex.Common.Utilities.SerializedInterface;
 using Zallabex.TrainingApp.Domain;
 using Zallabex.TrainingApp.UI;
 using Zallabex.TrainingApp.UI.Simulation;

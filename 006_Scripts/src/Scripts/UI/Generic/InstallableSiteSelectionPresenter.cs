@@ -100,7 +100,7 @@ namespace Zallabex.TrainingApp.UI
             string entityType = typeof(T).Name;
             const string separator = "_";
             return entityType + separator + _siteType.GetSiteType()
-                                          + (_siteType.GetSiteType() == SitePlannerContext.SitePlanner
+                                          + (_siteType.GetSiteType() == SitePlannerContext.SampleSites
                                                   ? "_" + _siteType.GetSiteBusinessCategoryType().ToString()
                                                   : string.Empty);
         }
@@ -143,7 +143,7 @@ namespace Zallabex.TrainingApp.UI
             _cacheContentHandler.ClearCacheData(_entityType);
             _valTokenProvider = _valTokens.GetValTokenProviderForCurrentSiteplannerType();
             if (_valTokenProvider.IsTokenAvailable() ||
-                _sessionProvider.CurrentSession.Authenticated == AuthenticationState.Signed)
+                _sessionProvider.CurrentSession.Authenticated == AuthenticationState.Authenticated)
             {
                 HandleShowing(true);
             }

@@ -1,6 +1,6 @@
 using System;
 using JetBrains.Annotations;
-using Paroxe.PdfRenderer;
+using ParoxePDFViewer = Paroxe.PdfRenderer.PDFViewer;
 
 namespace Zallabex.TrainingApp.UI.SitePlanner
 {
@@ -15,7 +15,7 @@ namespace Zallabex.TrainingApp.UI.SitePlanner
         /// The viewer panel in to which pdf shoud be loaded.
         /// </summary>
         [NotNull]
-        private readonly PDFViewer _pdfViewer;
+        private readonly ParoxePDFViewer _pdfViewer;
 
         /// <summary>
         /// The view class to hide the other buttons on enabling pdf.
@@ -35,7 +35,7 @@ namespace Zallabex.TrainingApp.UI.SitePlanner
         /// <summary>
         /// instantiates an instance of <see cref="PDFToggleButtonItemPresenter"/>
         /// </summary>
-        public PDFToggleButtonItemPresenter([JetBrains.Annotations.NotNull] PDFViewer pdfViewer, [JetBrains.Annotations.NotNull] SiteplannerPDFView siteplannerPdfView)
+        public PDFToggleButtonItemPresenter([JetBrains.Annotations.NotNull] ParoxePDFViewer pdfViewer, [JetBrains.Annotations.NotNull] SiteplannerPDFView siteplannerPdfView)
         {
             _pdfViewer = pdfViewer ?? throw new ArgumentNullException(nameof(pdfViewer));
             _siteplannerPdfView = siteplannerPdfView ?? throw new ArgumentNullException(nameof(siteplannerPdfView));

@@ -4,7 +4,6 @@ namespace Zallabex.TrainingApp
     using Common.Configuration;
     using Data;
     using Domain;
-    using Domain.Configuration;
     using Domain.Workflows;
     using Sirenix.OdinInspector;
     using TrainingApp.Utilities;

@@ -17,6 +17,7 @@ using AssetLoader = TriLibCore.AssetLoader;
 using Object = UnityEngine.Object;
 using Zallabex.TrainingApp.SiteplannerCustomCamera;
 using System.Linq;
+using Zalvalor.Base.SiteFileData;
 
 namespace Zallabex.TrainingApp.UI.SitePlanner
 {

@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Xml.Serialization;
+
+namespace Zalvalor.Base.SiteFileData
+{
+    /// <summary>
+    /// The supporting `.site` file of a site model (XML): the floor's lower corner (pivot) and size, and the waypoints.
+    /// </summary>
+    public static class SiteFile
+    {
+        public sealed class Vector2
+        {
+            public float _x;
+            public float _y;
+        }
+
+        public sealed class Vector3
+        {
+            public float _x;
+            public float _y;
+            public float _z;
+        }
+
+        public sealed class Waypoint
+        {
+            public Vector3 _position;
+            public Vector3 _rotation;
+        }
+
+        public sealed class Site
+        {
+            public Vector2 _pivot;
+            public Vector2 _size;
+            public List<Waypoint> _waypoints = new List<Waypoint>();
+
+            /// <summary>Gives the floor's size and its lower corner, or its centre when <paramref name="center"/> is set.</summary>
+            public void GetSizeAndCenter(out Vector2 position, out Vector2 size, bool center)
+            {
+                size = _size;
+                position = center ? new Vector2 { _x = _pivot._x + _size._x / 2, _y = _pivot._y + _size._y / 2 } : _pivot;
+            }
+        }
+
+        public static class XML
+        {
+            public static T Deserialize<T>(Stream stream) => (T)new XmlSerializer(typeof(T)).Deserialize(stream);
+        }
+    }
+}
