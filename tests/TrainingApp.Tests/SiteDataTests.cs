@@ -53,7 +53,7 @@ namespace TrainingApp.Tests
             Assert.Equal(("harbor-clinic 1.0.0 (1.0.0)", BusinessUnit.AT_Angiography), (installed.ToString(), installed.ContentBusinessCategory));
             Assert.Equal("assetBundles/harbor-clinic/1.0.0/HarborClinic.obj", installed.ModelPath);
             var folder = Path.Combine(_backend.Content, "assetBundles", "harbor-clinic", "1.0.0");
-            Assert.Equal(new[] { "harbor-clinic.png", "models.zip" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n));
+            Assert.Equal(new[] { "harbor-clinic.png", "HarborClinic.obj", "HarborClinic.pdf", "HarborClinic.site", "models.zip" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n));
             Assert.True(File.Exists(Path.Combine(_backend.Content, "SampleSite_assetBundles.json")));
 
             Backend.Run(sites.Removal.Remove(installed));

@@ -1,4 +1,5 @@
 using System;
+using System.IO.Compression;
 using System.Linq;
 using Newtonsoft.Json;
 using Zallabex.TrainingApp.Domain;
@@ -18,7 +19,8 @@ namespace Zallabex.TrainingApp.Data
             var slices = ((IProgress<float>) driver).BalancedSplit(0.6f, 0.4f);
 
             return driver.LoadData(driver.BasePath, slices[0])
-                .SelectMany(data => driver.StoreData("models.zip", data, slices[1]));
+                .SelectMany(data => driver.StoreData("models.zip", data, slices[1]))
+                .Do(_ => ZipFile.ExtractToDirectory(driver.ResolvePath("models.zip"), driver.ResolvePath(string.Empty), true));
         }
     }
 }
