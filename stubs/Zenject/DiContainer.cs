@@ -10,9 +10,10 @@ namespace Zenject
     /// <summary>
     /// Resolving looks in this container, then in its parents. Of several matching bindings those with a condition
     /// win; more than one left is an error. An unbound IEnumerable, IList, List or array of T resolves every match
-    /// of T. Objects are built with the constructor marked [Inject], else the one with the most parameters (any
-    /// accessibility); then [Inject] fields and properties, then [Inject] methods, base class first. Extra arguments
-    /// (WithArguments, factory parameters) fill the parameters and members of their type before the container does.
+    /// of T. Objects are built with the constructor marked [Inject], else the only public one, else the one with the
+    /// most parameters (any accessibility); then [Inject] fields and properties, then [Inject] methods, base class
+    /// first. Extra arguments (WithArguments, factory parameters) fill the parameters and members of their type before
+    /// the container does.
     /// </summary>
     public partial class DiContainer
     {
@@ -121,6 +122,7 @@ namespace Zenject
 
             var constructors = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             var constructor = constructors.FirstOrDefault(c => c.IsDefined(typeof(InjectAttribute))) ??
+                              (constructors.Count(c => c.IsPublic) == 1 ? constructors.First(c => c.IsPublic) : null) ??
                               constructors.OrderByDescending(c => c.GetParameters().Length).FirstOrDefault();
             object instance;
             try

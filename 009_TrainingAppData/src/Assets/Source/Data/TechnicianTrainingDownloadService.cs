@@ -44,7 +44,7 @@ namespace Zallabex.TrainingApp.Data
         private IDisposable Install([NotNull] IObserver<bool> observer)
         {
             _localMsiPath = Path.Combine(Application.persistentDataPath, "content/" + _path );
-            _localMsiPath = _localMsiPath.Replace("/","\\");
+            _localMsiPath = _localMsiPath.Replace('/', Path.DirectorySeparatorChar);
             string currentPath = Application.dataPath.Substring(0,Application.dataPath.LastIndexOf('/'));
             currentPath = currentPath.Replace("/","\\");
             if (File.Exists(_localMsiPath))
