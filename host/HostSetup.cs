@@ -28,12 +28,14 @@ namespace Zallabex.TrainingApp.Host
             if (!File.Exists(users)) File.Copy(Path.Combine(root, "host", "cognito-users.json"), users);
             AmazonCognitoIdentityProviderClient.UsersFile = users;
 
+            global::ALRAREL.ALRAREL_Prefabs.RegisterResources(Engine.RegisterResource, Engine.CreatePrefab);
             Engine.RegisterSceneBuilder(SplashScene.Name, SplashScene.Build);
             Engine.RegisterSceneBuilder(MainScene.Name, MainScene.Build);
             Engine.RegisterSceneBuilder(BiplaneSimulationScene.Name, BiplaneSimulationScene.Build);
             Engine.RegisterSceneBuilder(CeilingSimulationScene.Name, CeilingSimulationScene.Build);
             Engine.RegisterSceneBuilder(MultitomRaxSimulationScene.Name, MultitomRaxSimulationScene.Build);
             Engine.RegisterSceneBuilder(TechnicianTrainingScene.Name, TechnicianTrainingScene.Build);
+            Engine.RegisterSceneBuilder(SiteViewerScene.Name, SiteViewerScene.Build);
         }
 
         // The backend stand-in on 127.0.0.1 at the port of the settings' backend URL, serving a copy of its data (it

@@ -26,6 +26,15 @@ namespace Zallabex.TrainingApp.Host.Scenes
             return rect;
         }
 
+        // Its anchors (fractions of the parent), no offsets.
+        internal static RectTransform Anchor(RectTransform rect, float xMin, float yMin, float xMax, float yMax)
+        {
+            rect.anchorMin = new Vector2(xMin, yMin);
+            rect.anchorMax = new Vector2(xMax, yMax);
+            rect.sizeDelta = Vector2.zero;
+            return rect;
+        }
+
         // A UI object carrying the components (in order) and T, its unset serialized fields filled.
         internal static T Ui<T>(Transform parent, string name, params Type[] components) where T : Component
         {

@@ -1,0 +1,151 @@
+// The SiteViewer scene (Site.Scene), loaded by SiteLoadState as a child of the Main scene's context when a site is
+// opened: its context with the site simulation installer (the PDF tab's template), the site with its loader (the roots
+// the model, its pivot and its waypoints go under), the simulation camera with its orbit, input and waypoint
+// controllers, the AR part (session origin, plane manager, placer, tutorials, the mode switch), and on the canvas the
+// simulation area with the walking joystick, the right panel with the details and PDF tabs and the AR/VR toggles.
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityEngine.XR.ARFoundation;
+using ALRAREL;
+using Zallabex.ALRAREL.StyleComponents;
+using Zallabex.Common.Localization;
+using Zallabex.TrainingApp.AR;
+using Zallabex.TrainingApp.Content.Siteplanner.Simulation;
+using Zallabex.TrainingApp.Simulation;
+using Zallabex.TrainingApp.Simulation.AR;
+using Zallabex.TrainingApp.SiteplannerCustomCamera;
+using Zallabex.TrainingApp.UI.Components;
+using Zallabex.TrainingApp.UI.Simulation;
+using Zallabex.TrainingApp.UI.SitePlanner;
+using Zenject;
+using static Zallabex.TrainingApp.Host.Scenes.SectionParts;
+using static Zallabex.TrainingApp.Host.Scenes.SimulationParts;
+
+namespace Zallabex.TrainingApp.Host.Scenes
+{
+    internal static class SiteViewerScene
+    {
+        internal const string Name = Domain.SitePlanner.Site.ViewerScene;
+
+        private const float PanelWidth = 480f;
+
+        internal static void Build(Scene scene)
+        {
+            Set(new GameObject("SceneContext", typeof(SceneContext)).AddComponent<SiteSimulationInstaller>(),
+                "_pdfToggleButtonItemView", Engine.CreatePrefab("PDFToggleButtonItem", PdfTab));
+            var site = new GameObject("Site").AddComponent<SiteLoader>();
+            Set(site, "_wayPointPrefab", Engine.CreatePrefab("WayPoint", WayPoint));
+            Engine.FillSerializedFields(site.gameObject);
+
+            var simulation = new GameObject("Simulation", typeof(InputController), typeof(CustomCameraController));
+            Set(simulation.GetComponent<InputController>(), "_smoothResetCurve", AnimationCurve.Linear(0f, 1f, 0.25f, 0f));
+            var cameraParent = Node("CameraParent", simulation.transform, Vector3.zero).transform;
+            var camera = Node("SimulationCamera", cameraParent, Vector3.zero, typeof(Camera)).GetComponent<Camera>();
+            Set(simulation.GetComponent<CustomCameraController>(), "_cameraParent", cameraParent);
+            Set(simulation.GetComponent<CustomCameraController>(), "_simulationCamera", camera.transform);
+
+            var canvas = Canvas();
+            var area = Panel(canvas, "SiteSimulation").gameObject.AddComponent<SiteSimulationView>();
+            ((RectTransform)area.transform).offsetMax = new Vector2(-PanelWidth, 0f);
+            var joystick = Ui<VirtualJoystickView>(area.transform, "Joystick", typeof(Image));
+            Anchor((RectTransform)joystick.transform, 0.02f, 0.02f, 0.12f, 0.2f);
+            Ui<Image>(joystick.transform, "Knob");
+            Set(joystick, "_autoHide", false);
+            joystick.gameObject.SetActive(false);
+            Set(simulation.AddComponent<SiteplannerWaypointController>(), "_virtualJoystick", joystick);
+            Set(area, "_virtualJoystick", joystick.transform);
+            Set(area, "_SimulationCamera", camera);
+            var cutOut = Panel(area.transform, "CutOutArea");
+            Set(area, "_cutOutArea", cutOut);
+            Panel(cutOut, "Scene3DView").gameObject.AddComponent<SiteSimulationCameraRenderingAreaView>();
+            canvas.gameObject.AddComponent<SitePlannerScreenOrientation>();
+
+            var panel = Panel(canvas, "RightPanel").gameObject.AddComponent<SitePlannerRightPanelView>();
+            var rect = Anchor((RectTransform)panel.transform, 1f, 0f, 1f, 1f);
+            rect.pivot = new Vector2(1f, 0.5f);
+            rect.sizeDelta = new Vector2(PanelWidth, 0f);
+            var expand = Ui<Toggle>(panel.transform, "PanelToggle");
+            expand.isOn = true;
+            Set(panel, "_panelToggleButtonTransform", expand.transform);
+            Set(Ui<DetailsTabView>(panel.transform, "DetailsTab"), "_autoHide", false);
+            var pdf = Panel(panel.transform, "PdfTab").gameObject.AddComponent<SiteplannerPDFView>();
+            Set(pdf, "_ParoxePDFViewer", Ui<Paroxe.PdfRenderer.PDFViewer>(pdf.transform, "PDFViewer").gameObject);
+            pdf.GetComponentInChildren<Paroxe.PdfRenderer.PDFViewer>().gameObject.SetActive(false);
+            Set(pdf, "_ContentBox", Ui<ToggleGroup>(pdf.transform, "ContentBox").transform);
+            pdf.GetComponentInChildren<ToggleGroup>().allowSwitchOff = true;
+            var tab = Ui<Toggle>(pdf.transform, "PdfTabButton");
+            tab.graphic = Ui<Image>(tab.transform, "Checkmark");
+            Set(pdf, "_PDFTabButton", tab.gameObject.AddComponent<PDFTabButtonStyle>());
+            Engine.FillSerializedFields(tab.gameObject);
+            Engine.FillSerializedFields(pdf.gameObject);
+
+            var xr = Anchor(Panel(canvas, "XRPanel"), 0f, 0.9f, 0.2f, 1f).gameObject.AddComponent<SiteplannerXRPanelView>();
+            Set(xr, "_arToggle", Labelled<ARToggle>(xr.transform, "ARToggle"));
+            Set(xr, "_vrToggle", Labelled<VRToggle>(xr.transform, "VRToggle"));
+            Set(area, "_ARCamera", AR(site.gameObject, canvas, camera.gameObject));
+        }
+
+        // The AR part: the mode switch shows the session origin and the AR interface in AR, the simulation camera
+        // otherwise; the manager hands the site to the placer and lets the position be submitted once placed.
+        private static Camera AR(GameObject site, Transform canvas, GameObject simulationCamera)
+        {
+            var ar = new GameObject("AR", typeof(SwitchARVR), typeof(ModeSwitch));
+            var origin = Node("ARSessionOrigin", ar.transform, Vector3.zero, typeof(ARSessionOrigin), typeof(ARPlaneManager));
+            var camera = Node("ARCamera", origin.transform, Vector3.zero, typeof(Camera), typeof(ARCameraBackground)).GetComponent<Camera>();
+            var placer = Node("Placer", ar.transform, Vector3.zero).AddComponent<BasicObjectPlacer>();
+            Set(placer, "_planeManager", origin.GetComponent<ARPlaneManager>());
+            var ui = Panel(canvas, "ARInterface");
+            var manager = ar.AddComponent<SitePlannerARManager>();
+            Set(manager, "biplanar", site);
+            Set(manager, "placer", placer);
+            Set(manager, "planeManager", origin.GetComponent<ARPlaneManager>());
+            Set(manager, "submitPosition", Button(ui, "SubmitPosition", "Place here"));
+            Set(manager, "_arUI", ui.gameObject);
+            Set(manager, "placementTutorial", Button(ui, "PlacementTutorial", "Move the device to place the site").gameObject);
+            Set(manager, "planeFindTutorial", Button(ui, "PlaneFindTutorial", "Move the device to find the floor").gameObject);
+            Set(manager, "placerHighlight", Node("PlacerHighlight", placer.transform, Vector3.zero));
+            Set(ar.GetComponent<SwitchARVR>(), "showInArMode", new[] { origin, ui.gameObject });
+            Set(ar.GetComponent<SwitchARVR>(), "showInVrMode", new[] { simulationCamera });
+            return camera;
+        }
+
+        // A toggle with its localized label.
+        private static T Labelled<T>(Transform parent, string name) where T : Component
+        {
+            var toggle = Ui<T>(parent, name);
+            Ui<LocalizedText>(toggle.transform, "Label", typeof(TextMeshProUGUI), typeof(TextMeshProTextAdapter));
+            return toggle;
+        }
+
+        // The PDF tab's template: a toggle in the tab group showing the file's name on an ALRAREL tool button.
+        private static void PdfTab(GameObject go)
+        {
+            go.AddComponent<RectTransform>();
+            var view = go.AddComponent<PDFToggleButtonItemView>();
+            var button = new GameObject("ToolButton");
+            button.transform.SetParent(go.transform, false);
+            ALRAREL_Prefabs.ToolButton(button);
+            Set(view, "_showHidePDFRenderer", go.AddComponent<Toggle>());
+            Set(view, "_alrarelToolButton", button.GetComponent<ALRAREL_ToolButton>());
+            go.AddComponent<PdfToggleWiring>();
+        }
+
+        // A waypoint's template: a world-space canvas with the button facing the camera.
+        private static void WayPoint(GameObject go)
+        {
+            go.AddComponent<RectTransform>();
+            go.AddComponent<Canvas>().renderMode = RenderMode.WorldSpace;
+            var view = go.AddComponent<WayPointView>();
+            Set(view, "_autoHide", false);
+            Set(view, "_button", Button(go.transform, "Button", "Waypoint").transform);
+        }
+    }
+
+    // Stands in for the PDF tab template's inspector wiring: its toggle's value goes to the item view.
+    internal sealed class PdfToggleWiring : MonoBehaviour
+    {
+        private void Awake() => GetComponent<Toggle>().onValueChanged.AddListener(GetComponent<PDFToggleButtonItemView>().HandleToggleValueChanged);
+    }
+}
