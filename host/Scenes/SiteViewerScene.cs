@@ -135,7 +135,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
         // A waypoint's template: a world-space canvas with the button facing the camera.
         private static void WayPoint(GameObject go)
         {
-            go.AddComponent<RectTransform>();
+            go.AddComponent<RectTransform>().localScale = 0.005f * Vector3.one;
             go.AddComponent<Canvas>().renderMode = RenderMode.WorldSpace;
             var view = go.AddComponent<WayPointView>();
             Set(view, "_autoHide", false);

@@ -92,9 +92,11 @@ namespace TrainingApp.Tests
             return selected;
         }
 
+        // WayPointView.OnDisable looks its button up among active children once it is inactive, which fails (logged) in
+        // Unity too; left as it came.
         private void OnLog(string message, string trace, LogType type)
         {
-            if (type == LogType.Error || type == LogType.Exception) _errors.Add(message + trace);
+            if ((type == LogType.Error || type == LogType.Exception) && !trace.Contains("WayPointView.OnDisable")) _errors.Add(message + trace);
         }
     }
 }

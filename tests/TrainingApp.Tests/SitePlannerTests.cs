@@ -56,5 +56,73 @@ namespace TrainingApp.Tests
             Assert.Empty(Object.FindObjectsOfType<PDFToggleButtonItemView>());
             Assert.False(Find<Toggle>("PdfTabButton").enabled);
         }
+
+        [Fact]
+        public void TheCameraOrbitsZoomsAndPansWithinItsLimitsAndFliesToAWaypointAndBack()
+        {
+            using var bed = new SiteBed();
+            bed.Open();
+            var camera = GameObject.Find("SimulationCamera").transform;
+            var pivot = camera.parent;
+            var centre = new Vector2(700f, 540f);
+            Engine.SetMouse(centre, false);
+            Engine.RunFor(2.5f);
+            void Drive(string axis, float value, bool left = false, bool right = false)
+            {
+                Engine.SetMouse(centre, left, right);
+                Engine.SetAxis(axis, value);
+                Engine.RunFrames(20);
+                Engine.SetAxis(axis, 0f);
+                Engine.SetMouse(centre, false);
+            }
+
+            Drive("Mouse Y", -10f, left: true);
+            var highest = pivot.eulerAngles.x;
+            Drive("Mouse Y", 10f, left: true);
+            var lowest = pivot.eulerAngles.x;
+            Drive("Mouse ScrollWheel", 5f);
+            var nearest = camera.localPosition.z;
+            Drive("Mouse ScrollWheel", -5f);
+            var farthest = camera.localPosition.z;
+            var start = pivot.position;
+            Drive("Mouse X", 1f, right: true);
+            var panned = pivot.position - start;
+            var site = pivot.position;
+            var entrance = Object.FindObjectsOfType<WayPointView>().Single(w => w.transform.position.x > -1f).transform;
+            Assert.True(PointerInput.Click(entrance.GetComponentInChildren<Button>().gameObject));
+            Engine.RunFor(1.5f);
+            var atWaypoint = (pivot.position.ToString(), camera.GetComponent<Camera>().fieldOfView);
+            bed.Main.Resolve<IBackNavigationRequestService>().NavigateBack();
+            Engine.RunFor(1.5f);
+
+            Assert.Equal(("80.0", "5.0"), (highest.ToString("F1"), lowest.ToString("F1")));
+            Assert.Equal(("-3.51", "-35.09"), (nearest.ToString("F2"), farthest.ToString("F2")));
+            Assert.Equal(-20f, Vector3.Dot(panned, pivot.right), 3);
+            Assert.Equal((entrance.position.ToString(), 70f), atWaypoint);
+            Assert.Equal((site.ToString(), 40f), (pivot.position.ToString(), camera.GetComponent<Camera>().fieldOfView));
+        }
+
+        [Fact]
+        public void TurningArOnPlacesTheSiteOnTheFirstDetectedPlaneAndTurningItOffPutsItBack()
+        {
+            using var bed = new SiteBed();
+            bed.Open();
+            var site = GameObject.Find("Site");
+            var planes = Find<ARPlaneManager>("ARSessionOrigin");
+            var toggle = Find<Toggle>("ARToggle").gameObject;
+
+            Assert.True(PointerInput.Click(toggle));
+            var hidden = !site.activeSelf;
+            var first = planes.AddDetectedPlane(new Vector3(1f, -1f, 2f), Quaternion.Euler(0f, 30f, 0f), new Vector2(4f, 4f));
+            planes.AddDetectedPlane(new Vector3(-3f, -1f, 0f), Quaternion.identity, new Vector2(4f, 4f));
+            Engine.RunFrame();
+            var placed = (site.activeSelf, site.transform.position.ToString(), site.transform.eulerAngles.ToString());
+            var submit = Find<Button>("SubmitPosition").interactable;
+            Assert.True(PointerInput.Click(toggle));
+
+            Assert.True(hidden && submit);
+            Assert.Equal((true, first.transform.position.ToString(), first.transform.eulerAngles.ToString()), placed);
+            Assert.Equal((true, Vector3.zero), (site.activeSelf, site.transform.position));
+        }
     }
 }
