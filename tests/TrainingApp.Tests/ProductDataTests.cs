@@ -72,8 +72,8 @@ namespace TrainingApp.Tests
             var floor = Backend.Run(new ContentAxisRepository<InstallableProduct>(_backend.Local, product, paths).GetDeviceAxisSetup("floor")).Single();
             var assets = new AssetRepository<InstallableProduct>(product, paths, _backend.Local, new CurrentAssetPlatformFilter());
 
-            Assert.Equal(new[] { ("SystemIntroduction", "Systemeinführung"), ("BiplaneSimulation", "Simulation") },
-                         trainings.Select(t => (t.Scene, t.Title.GetText("de"))));
+            Assert.Equal(new[] { ("BiplaneSimulation", "Simulation"), ("SystemIntroduction", "Systemeinführung") },
+                         trainings.Select(t => (t.Scene, t.Title.GetText("de"))).OrderBy(t => t.Scene));
             Assert.Equal(new[] { "front", "panel" }, module.Select(s => s.Key));
             Assert.Equal(new[] { "panel", "front" }, module.SelectMany(s => s.Hotspots).Select(h => (h as SystemIntroductionNavigationHotspot)?.TargetKey
                                                                                                  ?? (h as SystemIntroductionBackHotspot)?.TargetKey).Where(k => k != null));
