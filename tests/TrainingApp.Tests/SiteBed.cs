@@ -5,6 +5,7 @@ using System.IO.Compression;
 using UniRx;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Zallabex.Common.Localization;
 using Zallabex.TrainingApp;
 using Zallabex.TrainingApp.Data;
 using Zallabex.TrainingApp.Data.SitePlanner;
@@ -28,19 +29,19 @@ namespace TrainingApp.Tests
     {
         internal readonly DiContainer Main;
         internal readonly string Folder;
+        internal readonly CurrentEntityService<InstallableSite> Current = new CurrentEntityService<InstallableSite>();
         private readonly List<string> _errors = new List<string>();
 
-        internal SiteBed(params string[] leaveOut)
+        internal SiteBed(string leaveOut = null, Backend backend = null)
         {
-            Start.Configure();
+            if (backend == null) Start.Configure();
             Application.logMessageReceived += OnLog;
             var content = Path.Combine(Application.persistentDataPath, "content");
             Folder = Path.Combine(content, "assetBundles", "harbor-clinic", "1.0.0");
             var shipped = Path.Combine(Path.GetDirectoryName(Engine.SettingsFolder), "stubs", "ContentServer", "data", "val", "asset", "harbor-clinic-1");
             ZipFile.ExtractToDirectory(shipped, Folder);
-            foreach (var file in leaveOut) File.Delete(Path.Combine(Folder, file));
-            var site = new CurrentEntityService<InstallableSite>();
-            site.Select(new InstallableSite(new Site(new SiteData(), "harbor-clinic", Ui.Text("Harbor Clinic", "Harbor Clinic"), Ui.Text("", ""),
+            if (leaveOut != null) File.Delete(Path.Combine(Folder, leaveOut));
+            Current.Select(new InstallableSite(new Site(new SiteData(), "harbor-clinic", Ui.Text("Harbor Clinic", "Harbor Clinic"), Ui.Text("", ""),
                                                      Observable.Empty<Texture>(), BusinessUnit.AT_Angiography),
                                             new EntityVersions(new Version(1, 0, 0), new Version(1, 0, 0), 1, false), null,
                                             "assetBundles/harbor-clinic/1.0.0/HarborClinic.obj"));
@@ -51,7 +52,8 @@ namespace TrainingApp.Tests
             var root = new GameObject("Main");
             root.SetActive(false);
             var navigation = Ui.Add<SecondaryNavigationView>(root.transform, "SecondaryNavigation");
-            Main.Bind<ICurrentEntityProvider<InstallableSite>>().FromInstance(site);
+            Main.Bind<ICurrentEntityProvider<InstallableSite>>().FromInstance(Current);
+            Main.Bind<IEntitySelector<InstallableSite>>().FromInstance(Current);
             Main.Bind<ICurrentAppSectionProvider>().FromInstance(section);
             Main.Bind<IDataLoader>().WithId("Local").FromInstance(local);
             Main.Bind<IDownloadPathResolver<SiteData, SiteAssetData>>().To<SiteAssetDownloadPathResolver>().AsSingle();
@@ -60,6 +62,7 @@ namespace TrainingApp.Tests
             Main.Bind<ISecondaryNavigationService>().To<SecondaryNavigationPresenter>().FromResolve();
             Main.Bind<SecondaryNavigationPresenter>().AsSingle();
             Main.Bind<IProgressReporterService>().To<ProgressReportingService>().AsSingle();
+            Main.Bind<Translations>().FromInstance(Resources.Load<Translations>("Translations"));
             Main.Bind<ITimeTrackingService>().FromInstance(new TimeTrackingService(new TimeTrackingRepository(local, new LocalDataExporter(content), "TimeTracking.json"),
                                                                                    new CurrentEntityService<WorkflowPhase>()));
             Main.Bind<IARSimulationService>().To<ARSimulationService>().AsSingle();
