@@ -28,7 +28,9 @@ namespace Zallabex.TrainingApp.Host.Scenes
             Set(view, "_loadingScreen", Panel(view.transform, "LoadingScreen").gameObject);
             Set(view, "_launchButton", Button(menu, "Launch", "Launch"));
             Set(view, "_downloadButton", Button(menu, "Download", "Download"));
-            Set(view, "_updateButton", Button(menu, "Update", "Update"));
+            var update = Button(menu, "Update", "Update");
+            update.gameObject.SetActive(false);
+            Set(view, "_updateButton", update);
             Set(view, "_version", Ui<UnityEngine.UI.Text>(menu, "Version"));
             Set(view, "_loadingProgress", Ui<ProgressBar>(menu, "Progress"));
         }
