@@ -89,7 +89,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
 			scoreService.ScoreChanged += HandleScoreChange;
 		}
 
-		internal bool PendingSimulation => _statusService.CurrentState == WorkflowState.State1 && _informationService.HasTargetPosition && _currentScore > 0;
+		internal bool PendingSimulation => _statusService.CurrentState == WorkflowState.Assessment && _informationService.HasTargetPosition && _currentScore > 0;
 
 		public void NavigateBack()
 		{
@@ -161,7 +161,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
 		}
 	}
 
-	public sealed class AssessmentSummaryPresenter : IDisposable
+	public sealed partial class AssessmentSummaryPresenter : IDisposable
 	{
 		[NotNull]
 		private readonly IAssessmentSummaryView _view;

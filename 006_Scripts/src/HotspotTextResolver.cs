@@ -1,6 +1,5 @@
 using Zallabex.Common.Localization;
 using Zallabex.TrainingApp.Domain;
-using Zallabex.TrainingApp.Domain.Caching;
 using Zallabex.TrainingApp.Domain.Workflows;
 using JetBrains.Annotations;
 
@@ -28,7 +27,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
 
 		private void HandleChange([CanBeNull] WorkflowSubStep subStep)
 		{
-			_interaction = subStep?.Interaction ?? WorkflowInteraction.None;
+			_interaction = subStep?.Interaction ?? WorkflowInteraction.Idle;
 		}
 	}
 }

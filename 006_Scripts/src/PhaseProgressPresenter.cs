@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace Zallabex.TrainingApp.UI.Workflows
 {
-    public sealed class PhaseProgressPresenter : IDisposable
+    public sealed partial class PhaseProgressPresenter : IDisposable
     {
         [NotNull]
         private readonly IWorkflowStepProgressService _service;

@@ -43,7 +43,7 @@ namespace Zallabex.TrainingApp
         {
             switch (state)
             {
-                case WorkflowState.Workflow:
+                case WorkflowState.Regular:
                     return _regularRepository;
                 case WorkflowState.Assessment:
                     return _assessmentRepository;

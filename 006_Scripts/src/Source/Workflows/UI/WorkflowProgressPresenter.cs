@@ -6,7 +6,7 @@ using UniRx;
 
 namespace Zallabex.TrainingApp.UI.Workflows
 {
-    public sealed class WorkflowProgressPresenter : IDisposable
+    public sealed partial class WorkflowProgressPresenter : IDisposable
     {
         [NotNull]
         private readonly IWorkflowProgressView _view;

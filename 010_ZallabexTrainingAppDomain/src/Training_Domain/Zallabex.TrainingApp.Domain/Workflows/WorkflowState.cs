@@ -3,7 +3,6 @@ namespace Zallabex.TrainingApp.Domain.Workflows
     public enum WorkflowState
     {
         Regular,
-        Assessment,
-        BusyLoading
+        Assessment
     }
 }

@@ -1,6 +1,5 @@
 using Zallabex.Common.Localization;
 using Zallabex.TrainingApp.Domain.Workflows;
-using UnityEngine.UIElements;
 using System;
 using Zallabex.TrainingApp.UI.Components;
 using JetBrains.Annotations;

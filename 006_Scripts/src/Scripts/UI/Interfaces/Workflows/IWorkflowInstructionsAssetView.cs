@@ -2,7 +2,6 @@ using Zallabex.Common.Localization;
 using Zallabex.TrainingApp.Domain.Workflows;
 using JetBrains.Annotations;
 using UnityEngine;
-using UnityEngine.UIElements;
 using Color = UnityEngine.Color;
 
 namespace Zallabex.TrainingApp.UI.Workflows

@@ -1,7 +1,6 @@
 using Zallabex.Common.Localization;
 using JetBrains.Annotations;
 using System;
-using UnityEngine.UIElements;
 
 namespace Zallabex.TrainingApp.UI.Workflows
 {

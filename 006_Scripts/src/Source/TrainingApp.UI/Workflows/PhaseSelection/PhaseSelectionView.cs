@@ -32,7 +32,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
             }
 
             var item = Instantiate(_template, _container);
-            item.WorkflowLaunched += () => whenSelected(WorkflowState.Phase);
+            item.WorkflowLaunched += () => whenSelected(WorkflowState.Regular);
             item.AssessmentLaunched += () => whenSelected(WorkflowState.Assessment);
             if (isAssessmentAvailable)
             {

@@ -41,7 +41,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
         {
             switch (state)
             {
-                case WorkflowState.Phase: return _workflow;
+                case WorkflowState.Regular: return _workflow;
                 case WorkflowState.Assessment: return _assessment;
                 default: throw new ArgumentOutOfRangeException(nameof(state), state, null);
             }

@@ -45,7 +45,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
         {
             switch (state)
             {
-                case WorkflowState.Phase: return _workflowInformationService;
+                case WorkflowState.Regular: return _workflowInformationService;
                 case WorkflowState.Assessment: return _assessmentInformationService;
                 default: throw new ArgumentOutOfRangeException(nameof(state), state, null);
             }

@@ -123,7 +123,7 @@ namespace Zallabex.TrainingApp.UI
             if (cacheContentHandler.LoadThumbnailsFromCache(cachekey) == null)
             {
                 cachekey = typeof(T).Name + "_" + siteType.GetSiteType() +
-                           (siteType.GetSiteType() == SitePlannerContext.Sites
+                           (siteType.GetSiteType() == SitePlannerContext.SampleSites
                                ? "_" + siteType.GetSiteBusinessCategoryType().ToString()
                                : string.Empty);
             }

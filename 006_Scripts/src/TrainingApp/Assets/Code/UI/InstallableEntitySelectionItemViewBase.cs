@@ -3,6 +3,7 @@ using Zallabex.ALRAREL;
 using Zallabex.ALRAREL.Components;
 using Zallabex.TrainingApp.UI.Components;
 using JetBrains.Annotations;
+using Zallabex.TrainingApp.Domain;
 using Sirenix.OdinInspector;
 using TMPro;
 using UnityEngine;

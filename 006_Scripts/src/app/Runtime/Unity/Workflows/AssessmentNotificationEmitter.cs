@@ -26,7 +26,7 @@ namespace Zallabex.TrainingApp
         {
             return new Notification(message)
             {
-                Duration = NotificationDuration.Long, LabelText = title, Position = ScreenCorner.UpperLeft, Type = type
+                Duration = NotificationDuration.Long, LabelText = title, Position = ScreenCorner.TopLeft, Type = type
             };
         }
     }

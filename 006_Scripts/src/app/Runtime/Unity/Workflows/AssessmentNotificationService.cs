@@ -32,7 +32,7 @@ namespace Zallabex.TrainingApp
         public void DisplaySuccessNotification()
         {
             _notificationEmitter.ShowNotification(_messages.SuccessTitle, _messages.SuccessMessage,
-                NotificationType.Success);
+                NotificationType.Confirmation);
         }
 
         private void TrackScoreChanges(int score)
@@ -40,13 +40,13 @@ namespace Zallabex.TrainingApp
             if (score == 2)
             {
                 _notificationEmitter.ShowNotification(_messages.FirstFailTitle, _messages.FirstFailMessage,
-                    NotificationType.Warning);
+                    NotificationType.Alert);
             }
 
             if (score == 1)
             {
                 _notificationEmitter.ShowNotification(_messages.SecondFailTitle, _messages.SecondFailMessage,
-                    NotificationType.Warning);
+                    NotificationType.Alert);
             }
 
             if (score == 0)

@@ -4,7 +4,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
     using Zallabex.TrainingApp.Domain;
     using Zallabex.TrainingApp.Domain.Workflows;
 
-    public sealed class WorkflowVideoControlPresenter
+    public sealed partial class WorkflowVideoControlPresenter
     {
         public float GetCurrentSliderValue()
         {
@@ -14,7 +14,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
         private void HandleStepChanges([NotNull] WorkflowSubStep step)
         {
             bool isVideoControlLayout =
-                step.Interaction == WorkflowInteraction.WorkflowDefinedVideo;
+                step.Interaction == WorkflowInteraction.VideoControl;
             _view.SetIsVideoControlLayout(isVideoControlLayout);
 
             if (!isVideoControlLayout)

@@ -21,7 +21,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
 
 		public bool CanNavigateBack => true;
 
-        public bool CanNavigateForward => !_hasTargetPosition || _currentState != AxisTargetState.NotAtTargetPosition;
+        public bool CanNavigateForward => !_hasTargetPosition || _currentState != AxisTargetState.NotReached;
 
         public bool IsAtEnd => _infoService.IsAtEnd;
 
@@ -50,7 +50,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
 
         private void HandleSubStepChange([CanBeNull] WorkflowSubStep subStep)
         {
-            _hasTargetPosition = subStep?.Interaction == WorkflowInteraction.TargetPos;
+            _hasTargetPosition = subStep?.Interaction == WorkflowInteraction.Simulation;
 
             SetCurrentState(_stateProvider.TargetState);
 

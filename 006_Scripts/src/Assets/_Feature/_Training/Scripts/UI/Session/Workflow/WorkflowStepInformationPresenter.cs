@@ -1,13 +1,12 @@
 using System;
 using Zallabex.TrainingApp.Domain;
-using Zallabex.TrainingApp.Domain.Caching;
 using Zallabex.TrainingApp.Domain.Workflows;
 using JetBrains.Annotations;
 using UniRx;
 
 namespace Zallabex.TrainingApp.UI.Workflows
 {
-    internal sealed class WorkflowStepInformationPresenter : IDisposable
+    internal sealed partial class WorkflowStepInformationPresenter : IDisposable
     {
         private readonly ISubject<IContentEntity> _phaseChanges = new ReplaySubject<IContentEntity>(1);
 

@@ -1,6 +1,5 @@
 using System;
 using Zallabex.TrainingApp.Domain;
-using Zallabex.TrainingApp.Domain.Caching;
 using Zallabex.TrainingApp.Domain.Workflows;
 using JetBrains.Annotations;
 using UniRx;
@@ -81,7 +80,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
         private void HandleWorkflowStatusChange(WorkflowState state)
         {
 
-            if (state == WorkflowState.BusyLoading)
+            if (state == WorkflowState.Assessment)
            { 
                 _view.DisableBackButton();
            }
@@ -102,7 +101,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
             if (subStep != null)
             {
                 _view.SetStepInstructions(subStep.Instructions);
-                if (_workflowStatus.CurrentState == WorkflowState.BusyLoading)
+                if (_workflowStatus.CurrentState == WorkflowState.Assessment)
                 {
                     _view.SetStepQuestion(subStep.Question);
                 }
