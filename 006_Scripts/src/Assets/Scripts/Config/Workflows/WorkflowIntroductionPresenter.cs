@@ -9,7 +9,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
     /// A presenter for <see cref="IWorkflowIntroductionView"/> instances.
     /// </summary>
     [UsedImplicitly(ImplicitUseTargetFlags.WithMembers)]
-    public sealed class WorkflowIntroductionPresenter : IDisposable
+    public sealed partial class WorkflowIntroductionPresenter : IDisposable
     {
         [NotNull]
         readonly WorkflowIntroductionService _service;
