@@ -33,6 +33,7 @@ namespace Zallabex.TrainingApp.Host
             Engine.RegisterSceneBuilder(BiplaneSimulationScene.Name, BiplaneSimulationScene.Build);
             Engine.RegisterSceneBuilder(CeilingSimulationScene.Name, CeilingSimulationScene.Build);
             Engine.RegisterSceneBuilder(MultitomRaxSimulationScene.Name, MultitomRaxSimulationScene.Build);
+            Engine.RegisterSceneBuilder(WorkflowsScene.Name, WorkflowsScene.Build);
         }
 
         // The backend stand-in on 127.0.0.1 at the port of the settings' backend URL, serving a copy of its data (it

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Zallabex.TrainingApp.Domain;
 using Zallabex.TrainingApp.Domain.Workflows;
 using Zallabex.TrainingApp.UI;
@@ -80,7 +81,7 @@ namespace Zallabex.TrainingApp
                 .WithArguments(_frameTemplate);
             Container.Bind<IWorkflowHotspotPool<IWorkflowHotspotIcon>>().To<WorkflowHotspotPool<WorkflowHotspotIconView>>().AsSingle()
                 .WithArguments(_iconTemplate);
-            Container.Bind<ISliceVideoPlayer>().To<CompositeVideoPlayer>().AsSingle().WithArguments(_videoPlayers);
+            Container.Bind<ISliceVideoPlayer>().To<CompositeVideoPlayer>().AsSingle().WithArguments((IEnumerable<ISliceVideoPlayer>)_videoPlayers);
         }
     }
 }
