@@ -209,7 +209,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
 			_view.SetTime(summary.Time);
 			_view.SetScore(summary.Score, summary.ReachablePoints);
 			_view.SetBonus(summary.TimeBonus);
-			_view.SetFinalScore(summary.Score, summary.ReachablePoints);
+			_view.SetFinalScore(summary.FinalScore, summary.ReachablePoints);
 			_view.SetPreviousScore(summary.PreviousPoints);
 			_view.Show();
 		}

@@ -4,7 +4,8 @@
 // Settings assets, one rule: a ScriptableObject field of type T is filled from <SettingsFolder>/<T's class name>.json
 // (JsonUtility rules), one shared asset per type, named after the type; Resources.Load<T>("any/path/Name") of a
 // ScriptableObject type reads <SettingsFolder>/Name.json. An asset read so gets its own ScriptableObject fields (and
-// those of its serializable classes) by the same rule, as Unity resolves an asset's references to other assets.
+// those of its serializable classes) by the same rule, as Unity resolves an asset's references to other assets; its
+// unset Sprite fields get blank placeholders (missing art).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -127,6 +128,10 @@ namespace UnityEngine
                     {
                         if (isPrefab) Lifecycle.AssetDepth--;
                     }
+                }
+                else if (owner == null && type == typeof(Sprite))
+                {
+                    if (!(value as Object)) field.SetValue(target, Resources.Load<Sprite>(field.Name));
                 }
                 else if (value != null && nesting > 0 && !type.IsValueType && UnitySerialization.IsPlainSerializable(type) && !(value is UnityEventBase))
                 {

@@ -141,6 +141,7 @@ namespace Zallabex.TrainingApp.Data.Workflows
         case WorkflowInteraction.Observation:
         case WorkflowInteraction.Navigation:
         case WorkflowInteraction.Confirmation:
+        case WorkflowInteraction.Hotspot:
           return interaction;
         case WorkflowInteraction.AssessmentWithFeedback:
           // If possible, advance the simulation once the user has passed the multiple choice question.

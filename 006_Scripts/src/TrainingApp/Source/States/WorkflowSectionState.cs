@@ -50,7 +50,7 @@ namespace Zallabex.TrainingApp
 
             HomeSelected = ProductsSelected = SitePlannerSelected = TechnicianTrainingSelected = false;
             await _loader.LoadSceneAsync(_workflowsScene, LoadSceneMode.Additive, null, LoadSceneRelationship.Child);
-            _sectionSelector.SelectSection(AppSection.TechnicianTraining);
+            _sectionSelector.SelectSection(AppSection.WorkflowGuides);
         }
 
         public async void Exit()

@@ -167,9 +167,9 @@ namespace Zallabex.TrainingApp.Domain.Workflows
                     }
                     else{
                         var nextPhase = GetNextWorkflowPhase(phase, +1);
-                        _phaseSelector.Select(nextPhase);
                         //Disabling button until this substep has been completed
                         _nextPhaseButtonEnabled = false;
+                        _phaseSelector.Select(nextPhase);
                     }
                     
                 }
@@ -260,6 +260,7 @@ namespace Zallabex.TrainingApp.Domain.Workflows
             
             _stepPosition = position.Step;         
             _subPosition = position.SubStep;          
+            _nextPhaseButtonEnabled = _stepPosition == _stepService.StepCount - 1;
             SelectStep();
             OnCanNavigateChanged();
         }
