@@ -101,6 +101,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
         {
             var panel = controller.transform;
             panel.position = PanelPosition;
+            StepCameras(panel);
             Set(controller, "_system", system);
             Set(controller, "_homeButton", Button(panel, "Home", new Vector3(0f, 0.3f, 0f)));
             Set(controller, "joinArcsToggle", Toggle(panel, "JoinArcs", new Vector3(0f, 0.15f, 0f)));

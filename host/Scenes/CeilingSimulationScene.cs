@@ -79,6 +79,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
         {
             var panel = controller.transform;
             panel.position = PanelPosition;
+            StepCameras(panel);
             Set(controller, "_system", system);
             Set(controller, "_homeButton", Button(panel, "Home", new Vector3(0f, 0.3f, 0f)));
             Set(controller, "_armStick", Joystick(panel, "ArmStick", new Vector3(-0.6f, 0f, 0f), camera));

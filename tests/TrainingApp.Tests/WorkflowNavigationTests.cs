@@ -1,3 +1,5 @@
+using UnityEngine;
+using Zallabex.TrainingApp.Domain;
 using Zallabex.TrainingApp.Domain.Workflows;
 using Xunit;
 
@@ -62,6 +64,24 @@ namespace TrainingApp.Tests
             _bed.Open(0, WorkflowState.Assessment);
 
             Assert.Equal("a", _bed.SubStep);
+        }
+    
+        [Fact]
+        public void LeavingAPhaseAndOpeningItAgainOffersToContinueWhereItWasLeft()
+        {
+            using var scene = new WorkflowScene(new[] { new[] { "image1", "image2", "image3" } });
+            scene.Select("siemens");
+            WorkflowScene.Click("WorkflowButton");
+            WorkflowScene.Click("ForwardButton");
+
+            scene.Resolve<IBackNavigationRequestService>().NavigateBack();
+            Engine.RunFor(0.5f);
+            WorkflowScene.Click("WorkflowButton");
+            var offered = WorkflowScene.Active("ContinueOrRestart");
+            WorkflowScene.Click("ContinueButton");
+
+            Assert.True(offered);
+            Assert.True(WorkflowScene.Shows("image2 instructions") && !WorkflowScene.Active("ContinueOrRestart"));
         }
     }
 }

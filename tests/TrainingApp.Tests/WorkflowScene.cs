@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using RenderHeads.Media.AVProVideo;
+using TMPro;
 using UniRx;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -13,6 +16,7 @@ using Zallabex.TrainingApp.Content.Biplanar.Simulation.Controller;
 using Zallabex.TrainingApp.Data;
 using Zallabex.TrainingApp.Data.Workflows;
 using Zallabex.TrainingApp.Domain;
+using Zallabex.TrainingApp.Domain.Equipment;
 using Zallabex.TrainingApp.Domain.Simulation;
 using Zallabex.TrainingApp.Domain.Workflows;
 using Zallabex.TrainingApp.Host.Scenes;
@@ -35,40 +39,71 @@ namespace TrainingApp.Tests
         IFeedbackCheckService, IFeedbackSubmitService, IWorkflowCompletionService, IAddressableSceneLoader, IEntityInstallationService,
         IContentRemovalService<InstallableWorkflow>, IRepository<InstallableWorkflow>, ILocalRepository<InstallableWorkflow>
     {
+        // a 10 s video the step plays from 2 s to 6 s
+        internal static readonly string Video = Path.Combine(Path.GetTempPath(), "workflow-step.mp4");
         internal readonly WorkflowBed Bed;
         internal readonly List<Notification> Notifications = new List<Notification>();
         internal readonly List<string> Feedback = new List<string>();
-        internal readonly AxisTargetStateListener Targets = new AxisTargetStateListener();
         private readonly List<string> _errors = new List<string>();
 
-        internal WorkflowScene(Func<string, WorkflowSubStep> subStep, params string[][][] phases)
+        /// <summary>Phases of steps of sub-steps, named by their kind: image (with a hotspot and instructions), video, simulation.</summary>
+        internal WorkflowScene(params string[][][] phases)
         {
             Start.Configure();
+            File.WriteAllBytes(Video, new byte[1]);
+            AVProVideoHost.Register(Path.GetFileName(Video), 10);
             Application.logMessageReceived += OnLog;
-            Bed = new WorkflowBed(subStep, Main, phases);
+            Bed = new WorkflowBed(SubStep, Main, phases);
             SceneContext.ParentContainers = new[] { Bed.Container };
             SceneManager.LoadScene(WorkflowsScene.Name, LoadSceneMode.Additive);
             Engine.RunFrames(2);
+        }
+
+        /// <summary>The workflow chosen from the list, for the given table types.</summary>
+        internal void Select(params string[] tables)
+        {
+            Bed.Workflow.Entity.DeviceConfiguration.tableType = tables;
             Resolve<IEntitySelector<InstallableWorkflow>>().Select(Bed.Workflow);
             Engine.RunFor(0.5f);
+        }
+
+        private static WorkflowSubStep SubStep(string key)
+        {
+            var none = new WorkflowHotspotBase[0];
+            var (layout, interaction, assets) = key.TrimEnd('1', '2', '3') switch
+            {
+                "image" => ("image-instructions", WorkflowInteraction.Hotspot, new WorkflowAssetBase[]
+                {
+                    new WorkflowImageAsset("image", Observable.Return(new Texture2D(200, 100)), false,
+                                           new[] { new WorkflowHotspotFrame(new Vector2(100, 50), new Vector2(20, 20), true, WorkflowBed.Text("Handle")) }),
+                    new WorkflowInstructionsAsset("instructions", none, new[] { WorkflowBed.Text("Grip it."), WorkflowBed.Text("Pull it.") }, "",
+                                                  InstructionListType.Numeric, TimeSpan.FromSeconds(1), TimeSpan.FromSeconds(0.2))
+                }),
+                "video" => ("video", WorkflowInteraction.Scrubber, new WorkflowAssetBase[]
+                    { new WorkflowVideoAsset("video", Video, TimeSpan.FromSeconds(2), TimeSpan.FromSeconds(6), none, true) }),
+                _ => ("simulation", WorkflowInteraction.Simulation, new WorkflowAssetBase[] { new WorkflowSimulationAsset("simulation", "MainCamera", none) })
+            };
+            return new WorkflowSubStep(key, WorkflowBed.Text(key + " instructions"), layout, true, WorkflowBed.Text(key + "?"), assets, interaction, null);
         }
 
         internal T Resolve<T>() => Bed.Resolve<T>();
 
         internal static T Find<T>(string name) where T : Component => Object.FindObjectsOfType<T>(true).First(c => c.name == name);
 
-        internal static string Text(string name) => Object.FindObjectsOfType<TMPro.TMP_Text>(true).First(t => t.name == name).text;
-
         // A tap on the (active) object, then time for what it started.
-        internal static void Click(string name)
+        internal static void Click(string name) => Click(Object.FindObjectsOfType<Transform>().First(t => t.name == name));
+
+        internal static void Click(Component target)
         {
-            Assert.True(PointerInput.Click(Object.FindObjectsOfType<Transform>().First(t => t.name == name).gameObject), name);
+            Assert.True(PointerInput.Click(target.gameObject), target.name);
             Engine.RunFor(0.5f);
         }
 
-        internal static bool Shown(string name) => Object.FindObjectsOfType<Transform>().Any(t => t.name == name);
+        internal static bool Active(string name) => Object.FindObjectsOfType<Transform>().Any(t => t.name == name);
 
-        internal static bool Interactable(string name) => Find<Button>(name).interactable;
+        // Whether an active label shows the text.
+        internal static bool Shows(string text) =>
+            Object.FindObjectsOfType<TMP_Text>().Any(t => t.text == text) || Object.FindObjectsOfType<Text>().Any(t => t.text == text);
 
         public void Dispose()
         {
@@ -137,8 +172,9 @@ namespace TrainingApp.Tests
                 return subSteps;
             }).AsSingle();
             c.Bind<ICurrentEntityProvider<WorkflowSubStepSimulationSetup>>().To<CurrentWorkflowSubStepSimulationSetupProvider>().AsSingle();
-            c.BindInstance<IAxisTargetStateProvider>(Targets);
-            c.BindInstance<IAxisTargetStateListener>(Targets);
+            c.Bind<ICurrentEntityProvider<InstallableProduct>>().To<CurrentEntityService<InstallableProduct>>().AsSingle();
+            c.Bind<AxisTargetStateListener>().WhenInjectedInto<ProductDependentAxisTargetStateListener>();
+            c.Bind<IAxisTargetStateProvider, IAxisTargetStateListener>().To<ProductDependentAxisTargetStateListener>().AsSingle();
 
             c.Bind<AssessmentNotificationMessages>().FromComponentInHierarchy().AsSingle();
             c.Bind<IAssessmentNotificationService>().To<AssessmentNotificationService>().AsSingle();
