@@ -89,7 +89,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
 			scoreService.ScoreChanged += HandleScoreChange;
 		}
 
-		internal bool PendingSimulation => _statusService.CurrentState == WorkflowState.State1 && _informationService.HasTargetPosition && _currentScore > 0;
+		internal bool PendingSimulation => _statusService.CurrentState == WorkflowState.Assessment && _informationService.HasTargetPosition && _currentScore > 0;
 
 		public void NavigateBack()
 		{
@@ -161,7 +161,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
 		}
 	}
 
-	public sealed class AssessmentSummaryPresenter : IDisposable
+	public sealed partial class AssessmentSummaryPresenter : IDisposable
 	{
 		[NotNull]
 		private readonly IAssessmentSummaryView _view;
@@ -209,7 +209,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
 			_view.SetTime(summary.Time);
 			_view.SetScore(summary.Score, summary.ReachablePoints);
 			_view.SetBonus(summary.TimeBonus);
-			_view.SetFinalScore(summary.Score, summary.ReachablePoints);
+			_view.SetFinalScore(summary.FinalScore, summary.ReachablePoints);
 			_view.SetPreviousScore(summary.PreviousPoints);
 			_view.Show();
 		}

@@ -1,14 +1,23 @@
+using System;
 using System.IO;
 using System.Linq;
 using Paroxe.PdfRenderer;
 using TriLibCore.Extensions;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.XR.ARFoundation;
+using Zallabex.TrainingApp;
+using Zallabex.TrainingApp.Data;
+using Zallabex.TrainingApp.Data.SitePlanner;
 using Zallabex.TrainingApp.Domain;
+using Zallabex.TrainingApp.Domain.SitePlanner;
+using Zallabex.TrainingApp.UI;
 using Zallabex.TrainingApp.UI.SitePlanner;
+using Zenject;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace TrainingApp.Tests
 {
@@ -16,6 +25,51 @@ namespace TrainingApp.Tests
     [Collection("Engine")]
     public sealed class SitePlannerTests
     {
+        [Fact]
+        public void TheContextAndTheSampleCategoryChooseTheSitesListedWithThePublicToken()
+        {
+            using var backend = new Backend();
+            using var bed = new SiteBed(backend: backend);
+            var siteType = new SiteType();
+            var val = new RemoteConnection(new Uri(backend.Url, "val/"));
+            var samples = new ValSamplesTokenProvider(val, backend.State, "{}", "user@example.com");
+            var tokens = new ValTokens(siteType, new IValTokenProvider[] { new ValTokenProvider(backend.Remote), samples });
+            var remote = new RemoteDataLoader(new ValAuthenticatedRemoteConnection(val, tokens, "user@example.com"), backend.State);
+            var main = bed.Main;
+            main.Bind<ISiteCustomMetaDataHandler>().FromInstance(new SiteCustomMetaDataHandler(siteType));
+            var sites = new Catalogue<SiteData, SiteAssetData, Site, SiteAsset, InstallableSite>(backend, remote, "assetBundles", "assetBundles.json",
+                main.Instantiate<SiteFactory>(), new RemoteSiteThumbnailPathResolver(), new LocalSiteThumbnailPathResolver(),
+                new RemoteSiteVersionRepository(remote, new Version(1, 0, 0)), new SiteAssetFactory(), new InstallableSiteFactory(),
+                new CompositeInstallableSiteFactory(), new InstallableSitePathResolver(), new SiteAssetDownloadPathResolver(),
+                new SiteplannerRelativePathProcessor(siteType), new ValEntityAssetDownloadService<SiteData, SiteAssetData>());
+            main.Bind<ISessionProvider>().FromInstance(Start.Provider());
+            main.Bind<IPersistentUserStorage>().FromInstance(new PersistentUserStorage());
+            main.Bind<ISiteType>().FromInstance(siteType);
+            main.Bind<IValTokens>().FromInstance(tokens);
+            main.Bind<IAssignedSites>().FromInstance(new AssignedSitesService(backend.Remote, "val/getAssignedSites"));
+            main.Bind<ISiteplannerEntityService<InstallableSite>>().FromInstance(sites.Entities);
+            main.Bind<ILocalRepository<InstallableSite>>().FromInstance(sites.Entities);
+            main.Bind<IContentRemovalService<InstallableSite>>().FromInstance(sites.Removal);
+            main.Bind<IEntityInstallationService>().FromInstance(sites.Installation);
+            main.Bind<IApplicationStateProvider>().FromInstance(backend.State);
+            main.Bind<ICacheContentHandler>().FromInstance(new CacheContentHandler(new CacheEntity(ScriptableObject.CreateInstance<CachedData>())));
+            main.Bind<RemoteThumbnailPathRepository>().AsSingle();
+            SceneContext.ParentContainers = new[] { main };
+            SceneManager.LoadScene("SitePlanner", LoadSceneMode.Additive);
+            Assert.True(Engine.RunUntil(samples.IsTokenAvailable, 600));
+            var restricted = (Find<Button>("CustomerArea").interactable, Find<Text>("CustomerAreaDescription").text);
+
+            Assert.True(PointerInput.Click(Find<Button>("SampleSites").gameObject));
+            Engine.RunFor(0.5f);
+            Assert.True(PointerInput.Click(Find<SitePlannerSamplesCategoryView>("AT_Angiography").LaunchButton.gameObject));
+            Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<SiteSelectionItemView>().Length == 1 && !Find<RectTransform>("Spinner").gameObject.activeSelf, 600));
+            Engine.RunFor(1f);
+
+            Assert.Equal((false, "No Bookmarks found. \nContact: siteplanner.team@contact.example"), restricted);
+            Assert.Equal((SitePlannerContext.SampleSites, BusinessUnit.AT_Angiography), (siteType.GetSiteType(), siteType.GetSiteBusinessCategoryType()));
+            Assert.Equal(new[] { "Harbor Clinic" }, Object.FindObjectsOfType<SiteSelectionItemView>().Select(i => i.GetComponentInChildren<TMPro.TextMeshProUGUI>().text));
+        }
+
         private static T Find<T>(string name) where T : Component => Object.FindObjectsOfType<T>(true).First(c => c.name == name);
 
         [Fact]
