@@ -71,10 +71,12 @@ namespace Zallabex.TrainingApp.Host.Scenes
             Set(panel, "_panelToggleButtonTransform", expand.transform);
             Set(Ui<DetailsTabView>(panel.transform, "DetailsTab"), "_autoHide", false);
             var pdf = Panel(panel.transform, "PdfTab").gameObject.AddComponent<SiteplannerPDFView>();
-            Set(pdf, "_ParoxePDFViewer", Ui<Paroxe.PdfRenderer.PDFViewer>(pdf.transform, "PDFViewer").gameObject);
-            pdf.GetComponentInChildren<Paroxe.PdfRenderer.PDFViewer>().gameObject.SetActive(false);
-            Set(pdf, "_ContentBox", Ui<ToggleGroup>(pdf.transform, "ContentBox").transform);
-            pdf.GetComponentInChildren<ToggleGroup>().allowSwitchOff = true;
+            var viewer = Ui<Paroxe.PdfRenderer.PDFViewer>(pdf.transform, "PDFViewer").gameObject;
+            viewer.SetActive(false);
+            Set(pdf, "_ParoxePDFViewer", viewer);
+            var tabs = Ui<ToggleGroup>(pdf.transform, "ContentBox");
+            tabs.allowSwitchOff = true;
+            Set(pdf, "_ContentBox", tabs.transform);
             var tab = Ui<Toggle>(pdf.transform, "PdfTabButton");
             tab.graphic = Ui<Image>(tab.transform, "Checkmark");
             Set(pdf, "_PDFTabButton", tab.gameObject.AddComponent<PDFTabButtonStyle>());

@@ -21,7 +21,10 @@ using Object = UnityEngine.Object;
 
 namespace TrainingApp.Tests
 {
-    /// <summary>Jobs 29-32: the harbor-clinic site opened in the host's SiteViewer scene as SiteSelectedState opens it.</summary>
+    /// <summary>
+    /// Jobs 28-32: the host's SitePlanner scene over ContentServer's sites; the harbor-clinic site opened in the host's
+    /// SiteViewer scene as SiteSelectedState opens it.
+    /// </summary>
     [Collection("Engine")]
     public sealed class SitePlannerTests
     {

@@ -59,7 +59,7 @@ namespace TrainingApp.Tests
             Assert.True(Engine.RunUntil(() => version.text == "0.9 90 (1.0 100)", 600));
             Assert.True(Ui.Get<Button>(view, "_updateButton").gameObject.activeSelf);
             launch.onClick.Invoke();
-            Assert.True(Engine.RunUntil(() => errors.Count == 1, 600));
+            Assert.True(Engine.RunUntil(() => errors.Exists(e => e.Contains("Technician Training.exe")), 600));
             Ui.Get<Button>(view, "_updateButton").onClick.Invoke();
             Ui.Get<Button>(confirmation, "_confirmButton").onClick.Invoke();
             Assert.True(Engine.RunUntil(() => errors.Exists(e => e.Contains("msiexec")), 600));
