@@ -43,7 +43,6 @@ namespace Zallabex.TrainingApp.Host.Scenes
             Set(blocks, "_imageTemplate", Prefab<WorkflowImageBlockView>(t => Set(t, "_image", Child<ImageAspectRatioConstraint>(t.transform, "Image"))));
             Set(blocks, "_textTemplate", Prefab<WorkflowTextBlockView>(typeof(TextMeshProTextAdapter), typeof(ImmediateLocalizedText)));
             Set(installer, "_overviewBlocks", blocks);
-            Messages();
 
             var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).transform;
             Child<WorkflowSelectionView>(canvas, "WorkflowSelection", t => Set(t, "_refreshBtnObject", Child<Button>(t.transform, "Refresh").gameObject));
@@ -64,9 +63,6 @@ namespace Zallabex.TrainingApp.Host.Scenes
                     Set(tabs, "_template", Prefab<WorkflowOverviewTabItem>(typeof(Toggle)))));
             });
             Player(canvas);
-            Child<WorkflowProgressView>(canvas, "ContinueOrRestart");
-            Child<AssessmentSummaryView>(canvas, "AssessmentSummary");
-            Feedback(canvas);
         }
 
         // The step player: its layouts by the sub-steps' layout keys (image-instructions also for unknown keys).
@@ -104,52 +100,19 @@ namespace Zallabex.TrainingApp.Host.Scenes
                 Set(layout, "_mappings", mappings);
             });
 
-        // The assessment's notification and instruction texts, the feedback's custom explanation, the completion state.
-        private static void Messages()
-        {
-            var messages = new GameObject("Messages");
-            var notifications = messages.AddComponent<AssessmentNotificationMessages>();
-            var instructions = messages.AddComponent<AssessmentInstructionMessages>();
-            var explanations = messages.AddComponent<DefaultFeedbackExplanations>();
-            Engine.FillSerializedFields(messages);
-            foreach (var (field, key) in new[] { ("_successTitle", "success/title"), ("_successMessage", "success"), ("_firstFailTitle", "fail/title"),
-                         ("_firstFailMessage", "fail/1"), ("_secondFailTitle", "fail/title"), ("_secondFailMessage", "fail/2"),
-                         ("_thirdFailTitle", "fail/title"), ("_thirdFailMessage", "fail/3") })
-                Key(notifications, field, "assessment/" + key);
-            Key(instructions, "_hotspotInstructions", "assessment/hotspot");
-            Key(instructions, "_simulationInstructions", "assessment/simulation");
-            Key(instructions, "_landMarkHotspotInstructions", "assessment/landmark");
-            Key(explanations, "_customExplanation", "feedback/custom");
-            messages.AddComponent<WorkflowCompletionTest>();
-            messages.AddComponent<WorkflowSimulationNavigationInformationService>();
-        }
-
-        private static void Feedback(Transform canvas) =>
-            Child<FeedbackView>(canvas, "FeedbackDialog", view =>
-            {
-                Set(view, "_ratings", Child<SwitchControl>(view.transform, "Ratings", t => Set(t, "_template", Prefab<SwitchItem>(item =>
-                    Ui(item, "_caption", (Text caption) => Set(item, "_textStyle", caption.gameObject.AddComponent<ConditionalTextStyle>())), typeof(HoverToggle))),
-                    typeof(ToggleGroup)));
-                Set(view, "_explanations", Child<DropdownControl>(view.transform, "Explanations", t =>
-                {
-                    Set(t, "_template", Prefab<DropdownItem>(typeof(HoverToggle)));
-                    Child<DropdownValue>(t.transform, "Value", typeof(Text));
-                }, typeof(Button), typeof(ToggleGroup)));
-            });
-
         // A child carrying the components (in order) and T, set up, then its unset serialized fields filled as the
         // scene held them (localized labels with their text adapter); a null parent leaves it at the scene's root.
-        private static T Child<T>(Transform parent, string name, Action<T> setup, params Type[] components) where T : Component
+        internal static T Child<T>(Transform parent, string name, Action<T> setup, params Type[] components) where T : Component
         {
             var node = new GameObject(name, typeof(RectTransform));
             node.transform.SetParent(parent, false);
             return Build(node, setup, components);
         }
 
-        private static T Child<T>(Transform parent, string name, params Type[] components) where T : Component =>
+        internal static T Child<T>(Transform parent, string name, params Type[] components) where T : Component =>
             Child<T>(parent, name, null, components);
 
-        private static T Prefab<T>(Action<T> setup, params Type[] components) where T : Component
+        internal static T Prefab<T>(Action<T> setup, params Type[] components) where T : Component
         {
             T prefab = null;
             Engine.CreatePrefab(typeof(T).Name, go =>
@@ -160,7 +123,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
             return prefab;
         }
 
-        private static T Prefab<T>(params Type[] components) where T : Component => Prefab<T>(null, components);
+        internal static T Prefab<T>(params Type[] components) where T : Component => Prefab<T>(null, components);
 
         private static T Build<T>(GameObject node, Action<T> setup, Type[] components) where T : Component
         {
@@ -185,13 +148,13 @@ namespace Zallabex.TrainingApp.Host.Scenes
                     Fill(child.gameObject, depth - 1);
         }
 
-        private static void Ui<T>(Component target, string field, Action<T> setup) where T : Component
+        internal static void Ui<T>(Component target, string field, Action<T> setup) where T : Component
         {
             Fill(target.gameObject, 0);
             setup(Get<T>(target, field));
         }
 
-        private static T Get<T>(object target, string field)
+        internal static T Get<T>(object target, string field)
         {
             var type = target.GetType();
             while (type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic) == null) type = type.BaseType;
@@ -206,7 +169,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
         }
 
         // The key of a TranslationReference field (its translations asset is the shared one the fields were filled with).
-        private static void Key(Component target, string field, string key) =>
+        internal static void Key(Component target, string field, string key) =>
             Set(Get<object>(Get<TranslationReference>(target, field), "_key"), "_name", key);
     }
 }

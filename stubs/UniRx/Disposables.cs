@@ -10,7 +10,7 @@ namespace UniRx
     {
         public static readonly IDisposable Empty = RxDisposables.Disposable.Empty;
 
-        internal static IDisposable Create(Action dispose) => RxDisposables.Disposable.Create(dispose);
+        public static IDisposable Create(Action dispose) => RxDisposables.Disposable.Create(dispose);
     }
 
     /// <summary>Disposes what it holds when disposed; what is added after that is disposed at once.</summary>

@@ -4,8 +4,8 @@
 // Settings assets, one rule: a ScriptableObject field of type T is filled from <SettingsFolder>/<T's class name>.json
 // (JsonUtility rules), one shared asset per type, named after the type; Resources.Load<T>("any/path/Name") of a
 // ScriptableObject type reads <SettingsFolder>/Name.json. An asset read so gets its own ScriptableObject fields (and
-// those of its serializable classes) by the same rule, as Unity resolves an asset's references to other assets; its
-// unset Sprite fields get blank placeholders (missing art).
+// those of its serializable classes, also in lists) by the same rule, as Unity resolves an asset's references to other
+// assets; its unset Sprite fields get blank placeholders (missing art).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -132,6 +132,12 @@ namespace UnityEngine
                 else if (owner == null && type == typeof(Sprite))
                 {
                     if (!(value as Object)) field.SetValue(target, Resources.Load<Sprite>(field.Name));
+                }
+                else if (value is System.Collections.IList items && nesting > 0)
+                {
+                    foreach (var item in items)
+                        if (item != null && !item.GetType().IsValueType && UnitySerialization.IsPlainSerializable(item.GetType()))
+                            FillObject(item, owner, depth, nesting - 1);
                 }
                 else if (value != null && nesting > 0 && !type.IsValueType && UnitySerialization.IsPlainSerializable(type) && !(value is UnityEventBase))
                 {

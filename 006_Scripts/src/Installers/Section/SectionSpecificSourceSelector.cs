@@ -67,11 +67,12 @@ namespace Zallabex.TrainingApp
         {
             switch (section)
             {
-                case AppSection.Idle:
+                case AppSection.Other:
+                case AppSection.Dashboard:
                 case AppSection.SampleSiteSelection:
                 case AppSection.Equipment:
                     return _equipmentSource;
-                case AppSection.Workflow:
+                case AppSection.WorkflowGuides:
                     return _workflowSource;
                 case AppSection.SitePlanner:
                     return _sitePlannerSource;

@@ -4,7 +4,6 @@ namespace Zallabex.TrainingApp {
 
     using System;
     using Authentication;
-    using Caching;
     using Common.Localization;
     using Content.Biplanar.Simulation.Controller;
     using Data;

@@ -16,7 +16,7 @@ namespace Zallabex.TrainingApp.Domain
         {
             if (userInformation == null)
             {
-                throw new ArgumentNullException(nameof(userInformation));
+                return; // a session that is not signed in has no user information, nor consent
             }
 
             DataConsent = userInformation.DataConsent;

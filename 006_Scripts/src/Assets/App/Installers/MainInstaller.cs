@@ -1,47 +1,18 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Cassette.UI;
-using Cassette.Utilities;
 using Cysharp.Text;
 using Zallabex.Common;
-using Zallabex.ALRAREL.UI;
-using Zallabex.TaskSiTesterGalileo.GeneralDeviceUI;
-using Zallabex.TaskSiTesterGalileo.Services;
-using Zallabex.TaskSiTesterGalileo.Setup;
-using Zallabex.TaskSiTesterGalileo.Setup.TaskSiDataTransfer;
-using Zallabex.TaskSiTesterGalileo.Setup.TaskSiDataTransfer.Device;
-using Zallabex.TaskSiTesterGalileo.Setup.TaskSiDataTransfer.StartUp;
-using Zallabex.TaskSiTesterGalileo.Setup.TaskSiDataTransfer.UI;
-using Zallabex.TaskSiTesterGalileo.Software;
-using Zallabex.TaskSiTesterGalileo.Software.Network;
-using Zallabex.TaskSiTesterGalileo.Software.NetworkAdapter;
-using Zallabex.TaskSiTesterGalileo.Software.NetworkAdapter.StartUp;
-using Zallabex.TaskSiTesterGalileo.Software.NetworkAdapter.UIDialogs;
-using Zallabex.TaskSiTesterGalileo.Software.Network.UIDialogs;
-using Zallabex.TaskSiTesterGalileo.Software.UIDialogs;
-using Zallabex.TaskSiTesterGalileo.Utilities;
-using Zallabex.TaskSiTesterGalileo.Utilities.UI;
-using Zallabex.TrainingApp.Caching;
 using Zallabex.TrainingApp.Data;
 using Zallabex.TrainingApp.Data.Equipment;
 using Zallabex.TrainingApp.Domain;
 using Zallabex.TrainingApp.Domain.Workflows;
-using Zallabex.TrainingApp.Startup;
 using Zallabex.TrainingApp.UI;
-using Zallabex.TrainingApp.UI.Setup;
-using Zallabex.TrainingApp.UI.StateMachine;
-using Zallabex.TrainingApp.UI.Training;
-using Zallabex.TrainingApp.UI.Training.Installation;
 using Zallabex.TrainingApp.Utilities;
 using JetBrains.Annotations;
-using TaskSiImageConverter;
 using UnityEngine;
 using Zenject;
-using Zallabex.TrainingApp.UI.Menu.Equipment;
-using Zallabex.TrainingApp.UI.Training.Installation.Visualization;
 using Zallabex.TrainingApp.UI.Workflows;
-using Header = Zallabex.ALRAREL.UI.Header;
 
 namespace Zallabex.TrainingApp
 {

@@ -53,7 +53,7 @@ namespace Zallabex.TrainingApp.UI.Components
         }
         private void OnDestroy()
         {
-            _configurationService.SetCurrentTableType(CurrentTableType.SIEMENS);
+            _configurationService.SetCurrentTableType(CurrentTableType.Siemens);
             _offTranslation.Unwire();
             _onTranslation.Unwire();
         }

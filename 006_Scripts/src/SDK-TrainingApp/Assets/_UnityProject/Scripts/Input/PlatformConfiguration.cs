@@ -1,4 +1,3 @@
-using Zallabex.TrainingApp.Hardware;
 using UnityEngine;
 using Zenject;
 

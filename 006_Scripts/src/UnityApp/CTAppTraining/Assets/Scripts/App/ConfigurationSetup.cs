@@ -97,7 +97,7 @@ namespace Zallabex.TrainingApp
         /// </summary>
         void Start()
         {
-            _configurationService.SetCurrentTableType(CurrentTableType.siemens);
+            _configurationService.SetCurrentTableType(CurrentTableType.Siemens);
             _configurationService.ConfigChanged += toggleValueChanged;
         }
 
@@ -118,12 +118,12 @@ namespace Zallabex.TrainingApp
         {
             if (value == false)
             {
-                _configurationService.SetCurrentTableType(CurrentTableType.siemens);
+                _configurationService.SetCurrentTableType(CurrentTableType.Siemens);
                 currentDeviceConfiguration.currentTableType = ConfigurationConstants.SIEMENS;
             }
             else
             {
-                _configurationService.SetCurrentTableType(CurrentTableType.magnus);
+                _configurationService.SetCurrentTableType(CurrentTableType.Magnus);
                 currentDeviceConfiguration.currentTableType = ConfigurationConstants.MAGNUS;
             }
             currentScene = SceneManager.GetActiveScene();
@@ -162,7 +162,7 @@ namespace Zallabex.TrainingApp
         /// </summary>
         public void EnableSiemensTable()
         {
-            _configurationService.SetCurrentTableType(CurrentTableType.siemens);
+            _configurationService.SetCurrentTableType(CurrentTableType.Siemens);
             SiemensTable.SetActive(true);
             MagnusTable.SetActive(false);
             Control_Unit_Siemens.SetActive(true);
@@ -174,7 +174,7 @@ namespace Zallabex.TrainingApp
         /// </summary>
         public void EnableMagnusTable()
         {
-            _configurationService.SetCurrentTableType(CurrentTableType.magnus);
+            _configurationService.SetCurrentTableType(CurrentTableType.Magnus);
             SiemensTable.SetActive(false);
             MagnusTable.SetActive(true);
             Control_Unit_Siemens.SetActive(false);

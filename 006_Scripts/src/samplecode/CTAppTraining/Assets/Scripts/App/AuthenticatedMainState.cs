@@ -5,7 +5,6 @@ using Zallabex.TrainingApp.Domain.Workflows;
 using JetBrains.Annotations;
 using UniRx;
 using UnityEngine;
-using Zallabex.Common.Analytics;
 
 // ReSharper disable once CheckNamespace
 namespace Zallabex.TrainingApp

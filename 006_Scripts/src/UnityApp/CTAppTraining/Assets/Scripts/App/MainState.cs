@@ -1,0 +1,33 @@
+using FrankenBit.Utilities;
+using JetBrains.Annotations;
+using Zallabex.TrainingApp.Domain;
+
+// ReSharper disable once CheckNamespace
+namespace Zallabex.TrainingApp
+{
+    /// <summary>
+    /// The Main scene's top state: the authentication until the session is signed in, the data consent while the
+    /// session has given none, then the authenticated application (dashboard and sections) until the session logs out.
+    /// </summary>
+    /// <seealso cref="MachineStateBase" />
+    internal sealed class MainState : MachineStateBase
+    {
+        internal MainState(
+            [NotNull] ISessionProvider sessionProvider,
+            [NotNull] AuthenticatingState authenticating,
+            [NotNull] ConsentState consent,
+            [NotNull] AuthenticatedMainState authenticated)
+        {
+            bool SignedIn() => sessionProvider.CurrentSession.Authenticated == AuthenticationState.Authenticated;
+            bool Consented() => sessionProvider.CurrentSession.UserInformation.DataConsent != DataConsent.Unknown;
+
+            AddTransition(DefaultState.Enter, authenticating).When(_ => !SignedIn());
+            AddTransition(DefaultState.Enter, consent).When(_ => !Consented());
+            AddTransition(DefaultState.Enter, authenticated);
+            AddTransition(authenticating, consent).When(_ => SignedIn() && !Consented());
+            AddTransition(authenticating, authenticated).When(_ => SignedIn());
+            AddTransition(consent, authenticated);
+            AddTransition(authenticated, authenticating).When(_ => !SignedIn());
+        }
+    }
+}
