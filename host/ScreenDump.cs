@@ -31,11 +31,12 @@ namespace Zallabex.TrainingApp.Host
             for (var i = 0; i < transform.childCount; i++)
             {
                 var child = transform.GetChild(i);
-                Dump(child, path + "/" + child.name, text);
+                Dump(child, path + "/" + Name(child), text);
             }
         }
 
-        // The active object at the path (root name, then child names, joined by '/'), in any loaded scene.
+        // The active object at the path (root name, then child names, joined by '/'), in any loaded scene. Of children
+        // with the same name, "name[n]" is the n-th (as the dump names them), the plain name the first.
         internal static GameObject Find(string path)
         {
             var names = path.Split('/');
@@ -43,11 +44,23 @@ namespace Zallabex.TrainingApp.Host
             {
                 foreach (var root in SceneManager.GetSceneAt(i).GetRootGameObjects().Where(r => r.name == names[0]))
                 {
-                    var found = names.Length == 1 ? root.transform : root.transform.Find(string.Join("/", names.Skip(1)));
+                    var found = root.transform;
+                    foreach (var name in names.Skip(1))
+                    {
+                        var children = Enumerable.Range(0, found.childCount).Select(found.GetChild).ToList();
+                        found = children.FirstOrDefault(c => Name(c) == name) ?? children.FirstOrDefault(c => c.name == name);
+                        if (found == null) break;
+                    }
                     if (found != null && found.gameObject.activeInHierarchy) return found.gameObject;
                 }
             }
             return null;
+        }
+
+        private static string Name(Transform child)
+        {
+            var same = Enumerable.Range(0, child.parent.childCount).Select(child.parent.GetChild).Where(c => c.name == child.name).ToList();
+            return same.Count > 1 ? $"{child.name}[{same.IndexOf(child) + 1}]" : child.name;
         }
     }
 }

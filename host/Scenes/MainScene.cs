@@ -86,6 +86,8 @@ namespace Zallabex.TrainingApp.Host.Scenes
             Set(view, "_forgotPasswordLink", Button(view.transform, "ForgotPassword", "login/forgot"));
             Set(view, "_sampeleSitesButton", Button(view.transform, "SampleSites", "login/samples"));
             Engine.FillSerializedFields(view.gameObject, 6);
+            foreach (var field in new[] { "_passwordField", "_passwordRepeatField" })
+                Get<TextInputField>(view, field).GetComponentInChildren<InputField>().contentType = InputField.ContentType.Password;
         }, typeof(CanvasGroup));
 
         // The data consent asked after the first login, and the legal pages (built from the server's, and the fixed one).
@@ -148,6 +150,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
             {
                 Set(item, "_button", Button(item.transform, "Button", key));
                 var items = Child<SimpleSubMenu>(item.transform, "Items", typeof(ToggleGroup));
+                items.GetComponent<ToggleGroup>().allowSwitchOff = true;
                 Set(items, "_container", items.transform);
                 items.gameObject.AddComponent<T>();
                 Set(item, "_subMenu", items.gameObject);

@@ -35,7 +35,8 @@ namespace Zallabex.TrainingApp.Host.Scenes
             new GameObject("WorkflowsRunner").AddComponent<WorkflowsRunner>();
             var players = new GameObject("VideoPlayers").transform;
             Set(installer, "_videoPlayers", new[] { Child<SliceVideoPlayer>(players, "Player1"), Child<SliceVideoPlayer>(players, "Player2") });
-            Set(installer, "_selectionItemTemplate", Prefab<WorkflowSelectionItemView>());
+            Set(installer, "_selectionItemTemplate", Prefab<WorkflowSelectionItemView>(item =>
+                Set(item, "_licenseInfo", Child<TextMeshProUGUI>(item.transform, "LicenseInfo").gameObject)));
             Set(installer, "_frameTemplate", Prefab<WorkflowHotspotFrameView>(typeof(Image)));
             Set(installer, "_iconTemplate", Prefab<WorkflowHotspotIconView>(typeof(Image)));
             var blocks = ScriptableObject.CreateInstance<WorkflowOverviewBlockViewRepository>();
