@@ -83,9 +83,9 @@ namespace Zallabex.TrainingApp.UI.Equipment
         private static Zallabex.ALRAREL.HotspotType GetHotspotType(
             [NotNull] Domain.Equipment.SystemIntroductionHotspotBase description)
         {
-            if (description is Domain.Equipment.SystemIntroductionNavigationHotspot) return Standard;
+            if (description is Domain.Equipment.SystemIntroductionNavigationHotspot) return ForwardNavigation;
 
-            return description is Domain.Equipment.SystemIntroductionBackHotspot ? Mini : None;
+            return description is Domain.Equipment.SystemIntroductionBackHotspot ? BackwardNavigation : Information;
         }
 
         private void AddScreen([NotNull] Domain.Equipment.SystemIntroductionScreen screen)
@@ -237,10 +237,10 @@ namespace Zallabex.TrainingApp.UI.Equipment
                 {
                     switch (selection)
                     {
-                        case Selection.Select:
+                        case Selection.Selected:
                             _collection.SetCurrentHotspotTo(this);
                             break;
-                        case Selection.Deselect:
+                        case Selection.Unselected:
                             _collection.ClearCurrentHotspotIf(this);
                             break;
                         default: throw new ArgumentOutOfRangeException(nameof(selection), selection, null);

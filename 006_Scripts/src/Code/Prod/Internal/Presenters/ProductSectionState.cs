@@ -59,7 +59,7 @@ namespace Zallabex.TrainingApp
             _navigationBar.HighlightProducts();
             HomeSelected = WorkflowsSelected = SitePlannerSelected = TechnicianTrainingSelected = false;
             await _loader.LoadSceneAsync(_productsScene, LoadSceneMode.Additive);
-            _sectionSelector.SelectSection(AppSection.Workflows);
+            _sectionSelector.SelectSection(AppSection.Equipment);
         }
 
 

@@ -7,7 +7,6 @@ using UnityEngine.ResourceManagement.AsyncOperations;
 using UnityEngine.ResourceManagement.ResourceProviders;
 using UnityEngine.SceneManagement;
 using Zenject;
-using UniRx.Diagnostics;
 using Zallabex.TrainingApp.Data;
 using UnityEngine.Assertions;
 using JetBrains.Annotations;
