@@ -38,6 +38,8 @@ namespace Zallabex.TrainingApp.Host
             Engine.RegisterSceneBuilder(TechnicianTrainingScene.Name, TechnicianTrainingScene.Build);
             Engine.RegisterSceneBuilder(SiteViewerScene.Name, SiteViewerScene.Build);
             Engine.RegisterSceneBuilder(SitePlannerScene.Name, SitePlannerScene.Build);
+            Engine.RegisterSceneBuilder(ProductsScene.Name, ProductsScene.Build);
+            Engine.RegisterSceneBuilder(SystemIntroductionScene.Name, SystemIntroductionScene.Build);
         }
 
         // The backend stand-in on 127.0.0.1 at the port of the settings' backend URL, serving a copy of its data (it

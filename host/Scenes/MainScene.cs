@@ -12,7 +12,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
 
         internal static void Build(Scene scene)
         {
-            new GameObject("SceneContext").AddComponent<SceneContext>();
+            new GameObject("SceneContext").AddComponent<SceneContext>().ContractNames = new[] { Name };
             new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
         }
     }

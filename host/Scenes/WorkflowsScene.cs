@@ -139,17 +139,17 @@ namespace Zallabex.TrainingApp.Host.Scenes
 
         // A child carrying the components (in order) and T, set up, then its unset serialized fields filled as the
         // scene held them (localized labels with their text adapter); a null parent leaves it at the scene's root.
-        private static T Child<T>(Transform parent, string name, Action<T> setup, params Type[] components) where T : Component
+        internal static T Child<T>(Transform parent, string name, Action<T> setup, params Type[] components) where T : Component
         {
             var node = new GameObject(name, typeof(RectTransform));
             node.transform.SetParent(parent, false);
             return Build(node, setup, components);
         }
 
-        private static T Child<T>(Transform parent, string name, params Type[] components) where T : Component =>
+        internal static T Child<T>(Transform parent, string name, params Type[] components) where T : Component =>
             Child<T>(parent, name, null, components);
 
-        private static T Prefab<T>(Action<T> setup, params Type[] components) where T : Component
+        internal static T Prefab<T>(Action<T> setup, params Type[] components) where T : Component
         {
             T prefab = null;
             Engine.CreatePrefab(typeof(T).Name, go =>
@@ -160,7 +160,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
             return prefab;
         }
 
-        private static T Prefab<T>(params Type[] components) where T : Component => Prefab<T>(null, components);
+        internal static T Prefab<T>(params Type[] components) where T : Component => Prefab<T>(null, components);
 
         private static T Build<T>(GameObject node, Action<T> setup, Type[] components) where T : Component
         {

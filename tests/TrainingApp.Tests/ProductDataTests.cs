@@ -20,17 +20,17 @@ namespace TrainingApp.Tests
         private readonly Backend _backend = new Backend();
         private readonly Catalogue<DeviceOverviewData, DeviceVersionData, Product, ProductVersion, InstallableProduct> _products;
 
-        public ProductDataTests()
-        {
-            var b = _backend;
-            _products = new Catalogue<DeviceOverviewData, DeviceVersionData, Product, ProductVersion, InstallableProduct>(
+        public ProductDataTests() => _products = Products(_backend);
+
+        // The products catalogue on the backend, joined as MainInstaller joins it.
+        internal static Catalogue<DeviceOverviewData, DeviceVersionData, Product, ProductVersion, InstallableProduct> Products(Backend b) =>
+            new Catalogue<DeviceOverviewData, DeviceVersionData, Product, ProductVersion, InstallableProduct>(
                 b, b.Remote, "devices", "devices.json", new ProductFactory(), new RemoteDeviceThumbnailPathResolver(),
                 new LocalDeviceThumbnailPathResolver(), new RemoteDeviceVersionRepository(b.Remote, new Version(1, 0, 0), new DeviceRemoteLoaderRelativePathProcessor()),
                 new ProductVersionFactory(), new InstallableProductFactory(), new CompositeInstallableProductFactory(), new InstallableProductPathResolver(),
                 new DeviceVersionDownloadPathResolver(), null, new EntityAssetDownloadService<DeviceOverviewData, DeviceVersionData>(new CurrentAssetPlatformFilter()),
                 new ProductAxesDownloadService(), new ProductFeaturesDownloadService(), new ProductHotspotDownloadService(),
                 new ProductTranslationsDownloadService(), new EntityThumbnailDownloadService<DeviceOverviewData, DeviceVersionData>());
-        }
 
         public void Dispose() => _backend.Dispose();
 

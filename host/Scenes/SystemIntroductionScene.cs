@@ -1,0 +1,34 @@
+// The SystemIntroduction scene, a product's training loaded by TrainingLoadState as a child of the Products scene's
+// context: its context with the system introduction installer, the module list and the screens container, whose
+// screen container shows a module's screens as an image with hotspots from its pool.
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Zallabex.ALRAREL.Components;
+using Zallabex.TrainingApp.UI.Equipment;
+using Zenject;
+using static Zallabex.TrainingApp.Host.Scenes.SimulationParts;
+using static Zallabex.TrainingApp.Host.Scenes.WorkflowsScene;
+
+namespace Zallabex.TrainingApp.Host.Scenes
+{
+    internal static class SystemIntroductionScene
+    {
+        internal const string Name = "SystemIntroduction";
+
+        internal static void Build(Scene scene)
+        {
+            new GameObject("SceneContext", typeof(SceneContext)).AddComponent<SystemIntroductionInstaller>();
+            var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).transform;
+            Child<SystemIntroductionModuleSelectionView>(canvas, "ModuleSelection", view =>
+            {
+                Set(view, "_autoHide", false);
+                Set(view, "_template", Prefab<SystemIntroductionModuleSelectionItem>());
+            });
+            var screens = Child<HotspotScreensContainer>(canvas, "HotspotScreens");
+            var pool = Child<HotspotPool>(screens.transform, "HotspotPool", p => Set(p, "_hotspotTemplate", Prefab<Hotspot>()));
+            pool.GetComponent<ToggleGroup>().allowSwitchOff = true;
+            Child<HotspotScreenContainer>(screens.transform, "Screen", s => Set(s, "_hotspotPool", pool));
+        }
+    }
+}
