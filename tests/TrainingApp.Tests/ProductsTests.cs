@@ -91,6 +91,8 @@ namespace TrainingApp.Tests
             Back();
             Assert.False(SceneManager.GetSceneByName(SystemIntroductionScene.Name).isLoaded);
             Assert.NotNull(Shown<TrainingSelectionItemView>("System introduction"));
+            Back();
+            Assert.NotNull(Shown<ProductSelectionItemView>("Biplane X1"));
         }
 
         [Fact]

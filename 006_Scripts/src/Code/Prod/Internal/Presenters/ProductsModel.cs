@@ -31,6 +31,8 @@ namespace Zallabex.TrainingApp
                 DefaultState.Enter, selection);
             _machine.AddTransition<EntitySelectionState<InstallableProduct>, ProductSelectedState>(
                 selection, selected);
+            _machine.AddTransition<ProductSelectedState, EntitySelectionState<InstallableProduct>>(
+                selected, selection);
 
             _machine.AddTransition<IState, IState>(DefaultState.Any, DefaultState.Exit)
                 .When(s => _destroying);
