@@ -48,8 +48,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
             Login(canvas);
             Consent(canvas);
             NavigationBar(canvas);
-            Child<SecondaryNavigationView>(canvas, "SecondaryNavigation", view =>
-                Set(Child<SimpleSubMenu>(view.transform, "Items", typeof(ToggleGroup)), "_container", view.transform), typeof(CanvasGroup));
+            Child<SecondaryNavigationView>(canvas, "SecondaryNavigation", typeof(CanvasGroup));
             Dashboard(canvas);
             UserMenu(canvas);
             Child<SectionSwitchView>(canvas, "SectionSwitch", typeof(CanvasGroup));
