@@ -31,7 +31,8 @@ namespace TrainingApp.Tests
 {
     /// <summary>
     /// The Workflows scene as the host builds it, loaded as the child of a container that binds what the Main scene's
-    /// MainInstaller binds for it, on the bed's in-memory data; in place of the shell's parts: the secondary navigation
+    /// MainInstaller binds for it, on the bed's in-memory data, beside the Main scene's parts it takes (messages, the
+    /// continue-or-restart question, the assessment summary, the feedback dialog); in place of the shell's parts: the secondary navigation
     /// view, the notifications display, the list's installation and removal, the feedback check and submission, the
     /// completion store. Logged errors fail the test.
     /// </summary>
@@ -54,9 +55,17 @@ namespace TrainingApp.Tests
             AVProVideoHost.Register(Path.GetFileName(Video), 10);
             Application.logMessageReceived += OnLog;
             Bed = new WorkflowBed(SubStep, Main, phases);
-            SceneContext.ParentContainers = new[] { Bed.Container };
-            SceneManager.LoadScene(WorkflowsScene.Name, LoadSceneMode.Additive);
-            Engine.RunFrames(2);
+            Engine.RegisterSceneBuilder(MainScene.Name, _ =>
+            {
+                new GameObject("SceneContext").AddComponent<SceneContext>();
+                MainScene.Workflows(new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).transform);
+            });
+            foreach (var scene in new[] { MainScene.Name, WorkflowsScene.Name })
+            {
+                SceneContext.ParentContainers = new[] { Bed.Container };
+                SceneManager.LoadScene(scene, LoadSceneMode.Additive);
+                Engine.RunFrames(2);
+            }
         }
 
         /// <summary>The workflow chosen from the list, for the given table types.</summary>
