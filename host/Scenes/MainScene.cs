@@ -48,18 +48,18 @@ namespace Zallabex.TrainingApp.Host.Scenes
             Login(canvas);
             Consent(canvas);
             NavigationBar(canvas);
-            Child<SecondaryNavigationView>(canvas, "SecondaryNavigation", typeof(CanvasGroup));
+            Child<SecondaryNavigationView>(canvas, "SecondaryNavigation");
             Dashboard(canvas);
             UserMenu(canvas);
-            Child<SectionSwitchView>(canvas, "SectionSwitch", typeof(CanvasGroup));
-            Child<LoadingScreenView>(canvas, "LoadingScreen", typeof(CanvasGroup));
+            Child<SectionSwitchView>(canvas, "SectionSwitch");
+            Child<LoadingScreenView>(canvas, "LoadingScreen");
             Child<SoftwareUpdateView>(canvas, "SoftwareUpdate", view =>
             {
                 Set(view, "_yesButton", Button(view.transform, "Yes", "update/yes"));
                 Set(view, "_noButton", Button(view.transform, "No", "update/no"));
-            }, typeof(CanvasGroup));
-            Child<DownloadConfirmationView>(canvas, "DownloadConfirmation", typeof(CanvasGroup));
-            Child<RemoveConfirmationView>(canvas, "RemoveConfirmation", typeof(CanvasGroup));
+            });
+            Child<DownloadConfirmationView>(canvas, "DownloadConfirmation");
+            Child<RemoveConfirmationView>(canvas, "RemoveConfirmation");
             Workflows(canvas);
             Child<Notifications>(canvas, "Notifications");
             new GameObject("EventSystem").AddComponent<EventSystem>();
@@ -87,7 +87,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
             Engine.FillSerializedFields(view.gameObject, 6);
             foreach (var field in new[] { "_passwordField", "_passwordRepeatField" })
                 Get<TextInputField>(view, field).GetComponentInChildren<InputField>().contentType = InputField.ContentType.Password;
-        }, typeof(CanvasGroup));
+        });
 
         // The data consent asked after the first login, and the legal pages (built from the server's, and the fixed one).
         private static void Consent(Transform canvas)
@@ -96,7 +96,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
             {
                 Set(view, "_acceptButton", Button(view.transform, "Accept", "legal/accept"));
                 Set(view, "_rejectButton", Button(view.transform, "Reject", "legal/reject"));
-            }, typeof(CanvasGroup));
+            });
             Child<LegalPageView>(canvas, "LegalPages", view =>
             {
                 Set(view, "_closeButton", Button(view.transform, "Close", "legal/close"));
@@ -106,9 +106,8 @@ namespace Zallabex.TrainingApp.Host.Scenes
                 Set(view, "_contentContainer", Child<RectTransform>(view.transform, "Contents"));
                 Set(view, "_headerTemplate", Prefab<PageTabHeaderEntry>(typeof(Toggle)));
                 Set(view, "_contentTemplate", Prefab<PageTabContentEntry>());
-            }, typeof(CanvasGroup));
-            Child<LegalPageViewHardcoded>(canvas, "LegalPagesFixed", view =>
-                Set(view, "_headers", new[] { Child<PageTabHeaderEntry>(view.transform, "Header", typeof(Toggle)) }), typeof(CanvasGroup));
+            });
+            Child<LegalPageViewHardcoded>(canvas, "LegalPagesFixed");
         }
 
         // The bar: home and the sections, the user menu's button while logged in; back to the login from the sample sites.
@@ -132,7 +131,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
                 Set(view, field, Button(view.transform, name, key));
             Set(view, "_sitePlannerTile", view.transform.Find("SitePlanner").gameObject);
             Set(view, "_technicianTrainingTile", view.transform.Find("TechnicianTraining").gameObject);
-        }, typeof(CanvasGroup));
+        });
 
         // The menu the bar's menu button opens: the user's information, the languages, the legal pages, log out.
         private static void UserMenu(Transform canvas) => Child<UserMenuView>(canvas, "UserMenu", menu =>
@@ -141,7 +140,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
             SubMenu<UserMenuLanguageView>(menu.transform, "Language", "menu/language");
             SubMenu<UserMenuLegalPagesView>(menu.transform, "Legal", "menu/legal");
             Child<LogOutView>(menu.transform, "LogOut", view => Set(view, "_button", Button(view.transform, "Button", "menu/logout")));
-        }, typeof(CanvasGroup));
+        });
 
         // A menu entry whose button opens its submenu of selectable items.
         private static void SubMenu<T>(Transform menu, string name, string key) where T : Component =>

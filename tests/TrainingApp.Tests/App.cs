@@ -19,7 +19,7 @@ namespace TrainingApp.Tests
     /// </summary>
     internal sealed class App : IDisposable
     {
-        internal readonly Backend Backend;
+        private readonly Backend _backend;
         internal readonly StringWriter Log = new StringWriter();
         private readonly List<string> _errors = new List<string>();
         private readonly TextWriter _stderr = Console.Error;
@@ -27,11 +27,11 @@ namespace TrainingApp.Tests
         /// <summary>Started until it shows the login, or (with the demo user's session stored) the dashboard.</summary>
         internal App(bool signedIn = false)
         {
-            Backend = new Backend();
+            _backend = new Backend();
             var settings = Directory.CreateTempSubdirectory("settings").FullName;
             foreach (var file in Directory.GetFiles(Engine.SettingsFolder)) File.Copy(file, Path.Combine(settings, Path.GetFileName(file)));
             File.WriteAllText(Path.Combine(settings, "Environments.json"),
-                $"{{ \"_EGBackendURL\": \"{Backend.Url}eg/\", \"_VALBackendURL\": \"{Backend.Url}val/\", \"_technicianTrainingContentUri\": \"{Backend.Url}tt/\" }}");
+                $"{{ \"_EGBackendURL\": \"{_backend.Url}eg/\", \"_VALBackendURL\": \"{_backend.Url}val/\", \"_technicianTrainingContentUri\": \"{_backend.Url}tt/\" }}");
             Engine.SettingsFolder = settings;
             if (signedIn) Start.Await(Start.Provider().LogIn(Start.Demo, Start.DemoPassword));
             Console.SetError(Log);
@@ -81,7 +81,7 @@ namespace TrainingApp.Tests
         {
             Application.logMessageReceived -= OnLog;
             Console.SetError(_stderr);
-            Backend.Dispose();
+            _backend.Dispose();
             Assert.Empty(_errors);
         }
 

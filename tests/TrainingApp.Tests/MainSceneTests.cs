@@ -1,12 +1,9 @@
-using System;
 using System.IO;
 using System.Text.RegularExpressions;
 using Amazon.CognitoIdentityProvider;
 using Newtonsoft.Json.Linq;
-using UniRx;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Zallabex.TrainingApp;
 using Zallabex.TrainingApp.Domain;
 using Zallabex.TrainingApp.Host;
 using Zallabex.TrainingApp.UI;
