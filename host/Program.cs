@@ -1,6 +1,6 @@
 // The host: does Unity's part of starting the program. It registers the scene builders, loads the first scene and
 // runs the player loop, reading typed input lines in place of pointer and keyboard:
-//   screen | click <path> | type <path> <text> | wait <seconds> | quit
+//   screen | click <path> | type <path> <text> | drag <path> <dx> <dy> <seconds> | wait <seconds> | quit
 // A path is the names of the objects from a scene root down, joined by '/'.
 using System;
 using System.Globalization;
@@ -56,13 +56,35 @@ namespace Zallabex.TrainingApp.Host
                 case "click" when parts.Length > 1:
                     Report(ScreenDump.Find(parts[1]), target => PointerInput.Click(target));
                     return true;
+                case "drag" when parts.Length > 2:
+                    var d = Array.ConvertAll(parts[2].Split(' '), v => float.Parse(v, CultureInfo.InvariantCulture));
+                    Report(ScreenDump.Find(parts[1]), target => Drag(target, new Vector2(d[0], d[1]), d[2]));
+                    return true;
                 case "type" when parts.Length > 1:
                     Report(ScreenDump.Find(parts[1]), target => PointerInput.Type(target, parts.Length > 2 ? parts[2] : ""));
                     return true;
                 default:
-                    Console.WriteLine("commands: screen | click <path> | type <path> <text> | wait <seconds> | quit");
+                    Console.WriteLine("commands: screen | click <path> | type <path> <text> | drag <path> <dx> <dy> <seconds> | wait <seconds> | quit");
                     return true;
             }
+        }
+
+        // A touch put down on the object, moved by the offset (pixels), held, lifted: the pointer events and the mouse that
+        // touch controllers read, where a camera's ray reaches the object (a 3D one), else at its place on the screen.
+        private static bool Drag(GameObject target, Vector2 offset, float seconds)
+        {
+            var from = PointerInput.ScreenPosition(target);
+            foreach (var camera in Camera.allCameras)
+            {
+                Vector2 point = camera.WorldToScreenPoint(target.transform.position);
+                if (Physics.Raycast(camera.ScreenPointToRay(point), out var hit) && hit.transform.IsChildOf(target.transform)) from = point;
+            }
+            Engine.SetMouse(from, true);
+            Engine.RunFrame();
+            Engine.SetMouse(from + offset, true);
+            var dragged = PointerInput.Drag(target, from, from + offset, seconds);
+            Engine.SetMouse(from + offset, false);
+            return dragged;
         }
 
         private static void Report(GameObject target, Func<GameObject, bool> action)

@@ -4,6 +4,8 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Zallabex.TrainingApp.Simulation.Axis;
+using Zallabex.TrainingApp.Simulation.Input;
 
 namespace Zallabex.TrainingApp.Host
 {
@@ -25,7 +27,7 @@ namespace Zallabex.TrainingApp.Host
         private static void Dump(Transform transform, string path, StringBuilder text)
         {
             if (!transform.gameObject.activeInHierarchy) return;
-            var shown = transform.GetComponents<Component>().Select(UiDescribe.Describe).Where(d => d != null).ToArray();
+            var shown = transform.GetComponents<Component>().Select(Describe).Where(d => d != null).ToArray();
             if (shown.Length > 0) text.AppendLine($"{path}: {string.Join(", ", shown)}");
             else if (transform.parent == null) text.AppendLine(path);
             for (var i = 0; i < transform.childCount; i++)
@@ -34,6 +36,17 @@ namespace Zallabex.TrainingApp.Host
                 Dump(child, path + "/" + Name(child), text);
             }
         }
+
+        // A UI control or text as UiDescribe gives it; in a simulation, in place of its picture, an axis's relative position and
+        // the panel's virtual controls.
+        private static string Describe(Component component) => component switch
+        {
+            IAxis axis => $"axis {axis.CurrentPosition:0.###}",
+            VirtualJoystick stick => $"joystick {stick.Position.x:0.##} {stick.Position.y:0.##}",
+            VirtualButton button => button.IsPressed ? "virtual button (pressed)" : "virtual button",
+            VirtualToggle toggle => toggle.IsToggleOn ? "virtual toggle on" : "virtual toggle off",
+            _ => UiDescribe.Describe(component)
+        };
 
         // The active object at the path (root name, then child names, joined by '/'), in any loaded scene. Of children
         // with the same name, "name[n]" is the n-th (as the dump names them), the plain name the first.

@@ -46,6 +46,8 @@ namespace UniRx
 
         public static IObservable<T> Where<T>(this IObservable<T> source, Func<T, bool> predicate) => Rx.Where(source, predicate);
 
+        public static IObservable<T> Distinct<T>(this IObservable<T> source) => Rx.Distinct(source);
+
         public static IObservable<TR> Select<T, TR>(this IObservable<T> source, Func<T, TR> selector) => Rx.Select(source, selector);
 
         public static IObservable<TR> Select<T, TR>(this IObservable<T> source, Func<T, int, TR> selector) => Rx.Select(source, selector);

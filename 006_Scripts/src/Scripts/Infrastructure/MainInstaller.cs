@@ -449,8 +449,7 @@ namespace Zallabex.TrainingApp {
             Container.Bind<FeedbackRequestRepository>().AsSingle().WithArguments("../feedback_ids.json");
             Container.Bind<IFeedbackRequestRepository>().To<FeedbackRequestRepository>().FromResolve();
             Container.Bind<IDataLoader>().FromResolve(RemoteID).WhenInjectedInto<FeedbackRatingRepository>();
-            Container.Bind<IDataExporter>().To<RemoteDataExporter>().WhenInjectedIntoID<FeedbackSubmitService>(
-                RemoteID);
+            Container.Bind<IDataExporter>().To<RemoteDataExporter>().WhenInjectedInto<FeedbackSubmitService>();
             Container.Bind<IFeedbackSubmitService>().To<FeedbackSubmitService>()
                 .WhenInjectedInto<CommittingFeedbackSubmitService>();
             Container.Bind<CommittingFeedbackSubmitService>().AsSingle();

@@ -88,6 +88,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
         internal void Display([CanBeNull] WorkflowImageAsset imageAsset)
         {
             _subscription?.Dispose();
+            _scrubber.Seeked -= _view.FadeImage;
             _subscription = imageAsset?.Image.ObserveOnMainThread().Subscribe((image) => 
             {
                 ShowImage(image, imageAsset.Hotspots);

@@ -27,6 +27,7 @@ namespace Zallabex.TrainingApp.Data
                 .GetAll()
                 .Select(DataKey)
                 .Where(NotNull)
+                .Distinct()
                 .Select(BuildKey);
         }
 

@@ -10,7 +10,7 @@ namespace Zallabex.TrainingApp.Data.Workflows
 {
   /// <summary>
   ///   Which phases of which workflows the current user has completed; a workflow counts as completed once every phase
-  ///   recorded for it is. Kept in the local content.
+  ///   recorded for it is. Kept in the local content. The current workflow and phase follow the phase selected.
   /// </summary>
   public sealed class WorkflowCompletionService : IWorkflowCompletionService
   {
@@ -20,8 +20,14 @@ namespace Zallabex.TrainingApp.Data.Workflows
     [NotNull] readonly Dictionary<string, WorkflowUserCompletion> _users = new Dictionary<string, WorkflowUserCompletion>();
 
     public WorkflowCompletionService([NotNull] IRepository<WorkflowUserCompletion> repository, [NotNull] IDataExporter exporter,
-                                     [NotNull] ISessionProvider sessionProvider)
+                                     [NotNull] ISessionProvider sessionProvider, [NotNull] ICurrentEntityProvider<WorkflowPhase> phases)
     {
+      phases.Changed += phase =>
+      {
+        if (phase == null) return;
+        CurrentWorkflow = phase.Workflow.Key;
+        CurrentPhase = phase.Key;
+      };
       _repository = repository ?? throw new ArgumentNullException(nameof(repository));
       _exporter = exporter ?? throw new ArgumentNullException(nameof(exporter));
       _sessionProvider = sessionProvider ?? throw new ArgumentNullException(nameof(sessionProvider));

@@ -94,11 +94,11 @@ namespace Zallabex.TrainingApp.UI.Workflows
             {
                 if (tableName == "Magnus")
                 {
-                    camera = camerasWithTag.First(x => x.transform.parent.gameObject.name.Contains("Magnus"));
+                    camera = camerasWithTag.FirstOrDefault(x => x.transform.parent.gameObject.name.Contains("Magnus"));
                 }
                 else
                 {
-                    camera = camerasWithTag.Where(x => !x.transform.parent.gameObject.name.Contains("Magnus")).First();
+                    camera = camerasWithTag.Where(x => !x.transform.parent.gameObject.name.Contains("Magnus")).FirstOrDefault();
                 }
             }
             return camera;
