@@ -1,6 +1,6 @@
 // The host: does Unity's part of starting the program. It registers the scene builders, loads the first scene and
 // runs the player loop, reading typed input lines in place of pointer and keyboard:
-//   screen | click <path> | type <path> <text> | drag <path> <dx> <dy> <seconds> | wait <seconds> | quit
+//   screen | click <path> | type <path> <text> | drag <path> <dx> <dy> <seconds> [right] | scroll <path> <amount> | wait <seconds> | quit
 // A path is the names of the objects from a scene root down, joined by '/'.
 using System;
 using System.Globalization;
@@ -18,10 +18,13 @@ namespace Zallabex.TrainingApp.Host
 
         private static int Main(string[] args)
         {
+            // --content <folder>: the backend serves that data folder (a copy of the shipped data if it does not exist yet).
+            var content = args.Length > 1 && args[^2] == "--content" ? Path.GetFullPath(args[^1]) : null;
+            if (content != null) args = args[..^2];
             var root = args.Length > 0 ? Path.GetFullPath(args[0]) : Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../.."));
             var work = Path.Combine(root, ".artifacts", "host");
             HostSetup.Configure(root, work);
-            using var server = HostSetup.StartContentServer(root, work);
+            using var server = HostSetup.StartContentServer(root, work, content);
             SceneManager.LoadScene(HostSetup.FirstScene);
             Engine.RunFor(SettleSeconds);
 
@@ -56,36 +59,62 @@ namespace Zallabex.TrainingApp.Host
                 case "click" when parts.Length > 1:
                     Report(ScreenDump.Find(parts[1]), target => PointerInput.Click(target));
                     return true;
-                case "drag" when parts.Length > 2:
-                    var d = Array.ConvertAll(parts[2].Split(' '), v => float.Parse(v, CultureInfo.InvariantCulture));
-                    Report(ScreenDump.Find(parts[1]), target => Drag(target, new Vector2(d[0], d[1]), d[2]));
-                    return true;
                 case "type" when parts.Length > 1:
                     Report(ScreenDump.Find(parts[1]), target => PointerInput.Type(target, parts.Length > 2 ? parts[2] : ""));
                     return true;
+                case "drag" when parts.Length > 2:
+                    Report(ScreenDump.Find(parts[1]), target => Drag(target, parts[2].Split(' ')));
+                    return true;
+                case "scroll" when parts.Length > 2:
+                    Report(ScreenDump.Find(parts[1]), target => Scroll(target, Number(parts[2])));
+                    return true;
                 default:
-                    Console.WriteLine("commands: screen | click <path> | type <path> <text> | drag <path> <dx> <dy> <seconds> | wait <seconds> | quit");
+                    Console.WriteLine("commands: screen | click <path> | type <path> <text> | drag <path> <dx> <dy> <seconds> [right] | scroll <path> <amount> | wait <seconds> | quit");
                     return true;
             }
         }
 
-        // A touch put down on the object, moved by the offset (pixels), held, lifted: the pointer events and the mouse that
-        // touch controllers read, where a camera's ray reaches the object (a 3D one), else at its place on the screen.
-        private static bool Drag(GameObject target, Vector2 offset, float seconds)
+        // The mouse (its left button, or the right one) pressed on the object, moved by dx, dy pixels (Input sees it in a
+        // frame) with the object's UI drag, held for the seconds, released.
+        private static bool Drag(GameObject target, string[] words)
         {
-            var from = PointerInput.ScreenPosition(target);
+            var (from, right) = (At(target), words.Length > 3 && words[3] == "right");
+            var to = from + new Vector2(Number(words[0]), Number(words[1]));
+            Engine.SetMouse(from, false);
+            Engine.RunFrame();
+            Engine.SetMouse(from, !right, right);
+            Engine.RunFrame();
+            Engine.SetMouse(to, !right, right);
+            var dragged = PointerInput.Drag(target, from, to, words.Length > 2 ? Number(words[2]) : 0f);
+            Engine.SetMouse(to, false);
+            return dragged;
+        }
+
+        // The mouse wheel turned by the amount over the object for a frame.
+        private static bool Scroll(GameObject target, float amount)
+        {
+            Engine.SetMouse(At(target), false);
+            Engine.SetAxis("Mouse ScrollWheel", amount);
+            Engine.RunFrame();
+            Engine.SetAxis("Mouse ScrollWheel", 0f);
+            return true;
+        }
+
+        // Where the pointer goes on the object: the middle of a camera's view; where a camera's ray reaches a 3D object; else
+        // as PointerInput places it.
+        private static Vector2 At(GameObject target)
+        {
+            if (target.TryGetComponent<Camera>(out var view)) return Vector2.Scale(view.rect.center, new Vector2(Screen.width, Screen.height));
+            var at = PointerInput.ScreenPosition(target);
             foreach (var camera in Camera.allCameras)
             {
                 Vector2 point = camera.WorldToScreenPoint(target.transform.position);
-                if (Physics.Raycast(camera.ScreenPointToRay(point), out var hit) && hit.transform.IsChildOf(target.transform)) from = point;
+                if (Physics.Raycast(camera.ScreenPointToRay(point), out var hit) && hit.transform.IsChildOf(target.transform)) at = point;
             }
-            Engine.SetMouse(from, true);
-            Engine.RunFrame();
-            Engine.SetMouse(from + offset, true);
-            var dragged = PointerInput.Drag(target, from, from + offset, seconds);
-            Engine.SetMouse(from + offset, false);
-            return dragged;
+            return at;
         }
+
+        private static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
 
         private static void Report(GameObject target, Func<GameObject, bool> action)
         {

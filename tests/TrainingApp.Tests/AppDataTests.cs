@@ -54,7 +54,7 @@ namespace TrainingApp.Tests
             WorkflowProgressRepository Progress() => new WorkflowProgressRepository(b.Local, b.Exporter, "progress.json");
             TimeTrackingRepository Times() => new TimeTrackingRepository(b.Local, b.Exporter, "TimeTracking.json");
             FeedbackRequestRepository FeedbackIds() => new FeedbackRequestRepository(b.Local, b.Exporter, "../feedback_ids.json");
-            WorkflowCompletionService Completions() => new WorkflowCompletionService(new WorkflowCompletionRepository(b.Local), b.Exporter, b.Session, new CurrentEntityService<WorkflowPhase>());
+            WorkflowCompletionService Completions() => new WorkflowCompletionService(new WorkflowCompletionRepository(b.Local), b.Exporter, b.Session, new Zallabex.TrainingApp.Domain.CurrentEntityService<WorkflowPhase>());
             Backend.Run(Scores().Store("wf", "p", "s", "s1", 3f));
             Backend.Run(Scores().Store("wf", "p", "s", "s2", 1f));
             Backend.Run(Progress().Store("wf", "p", new WorkflowProgress("s", "s2")));

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
-using System.Linq;
 using UniRx;
 using UnityEngine;
-using UnityEngine.UI;
-using Zallabex.TrainingApp.UI.Workflows;
 using Zallabex.TrainingApp.Domain.Workflows;
 using Xunit;
 
@@ -43,24 +40,6 @@ namespace TrainingApp.Tests
 
             Assert.Equal((3 + 6, new Vector2(0, 20)), (quick.FinalScore, quick.Time));
             Assert.Equal(3, slow.FinalScore);
-        }
-
-        [Fact]
-        public void InTheStepPlayerAWrongTapCostsAnAttemptAndTheSummaryShowsPointsTimeBonusAndThePreviousScore()
-        {
-            using var scene = new WorkflowScene(new[] { new[] { "image1", "image2" } });
-            scene.Select("siemens");
-            WorkflowScene.Click(Ui.Get<Button>(Object.FindObjectOfType<PhaseSelectionItemView>(), "_assessmentButton"));
-
-            for (var miss = 0; miss < 3; miss++) WorkflowScene.Click("Image");
-            var next = WorkflowScene.Shows("image2?");
-            WorkflowScene.Click(WorkflowScene.Find<RectTransform>("WorkflowHotspotFrameView(Clone)"));
-
-            Assert.True(next);
-            Assert.Equal(new[] { "Alert Two attempts left.", "Alert One attempt left.", "Error No attempts left.", "Confirmation That is right." },
-                         scene.Notifications.Select(n => $"{n.Type} {n.Message.GetText("EN")}"));
-            Assert.Equal(new[] { "3 / 6", "6", "9 / 6", "4" }, new[] { "ScoreText", "BonusText", "FinalText", "PreviousScoreText" }
-                             .Select(t => WorkflowScene.Find<Text>(t).text));
         }
 
         private AssessmentSummary FinishAssessment()

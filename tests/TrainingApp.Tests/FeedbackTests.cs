@@ -1,41 +1,30 @@
+using System;
+using System.IO;
 using System.Linq;
-using UnityEngine;
-using UnityEngine.EventSystems;
-using Zallabex.ALRAREL.Components;
+using Zallabex.TrainingApp.Data;
 using Zallabex.TrainingApp.Domain;
 using Xunit;
-using static TrainingApp.Tests.WorkflowScene;
 
 namespace TrainingApp.Tests
 {
-    /// <summary>Feedback asked for: a rating and an explanation of it sent, or the request rejected.</summary>
+    /// <summary>The feedback ratings made from the server's translations, whose keys come once per language.</summary>
     [Collection("Engine")]
     public sealed class FeedbackTests
     {
         [Fact]
-        public void ARequestShowsTheRatingsWithTheirExplanationsAndIsRejectedOrSent()
+        public void EachRatingIsOfferedOnceWithItsOwnExplanationsThenTheGeneralOnes()
         {
-            using var scene = new WorkflowScene(new[] { new[] { "image1" } });
-            var request = scene.Resolve<IFeedbackRequestService>();
-            request.GatherFeedback();
-            Engine.RunFor(0.5f);
-            Click("CancelButton");
-            request.GatherFeedback();
-            Engine.RunFor(0.5f);
+            Start.Configure();
+            var root = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(root.FullName, "host", "cognito-users.json"))) root = root.Parent;
+            var globals = new LocalDataLoader(Path.Combine(root.FullName, "stubs", "ContentServer", "data", "eg", "globals"));
+            var translations = new DataBasedTranslationRepository(new DataRepository<TranslationEntryRemoteData>(globals, "translations.json", null));
 
-            var ratings = Object.FindObjectsOfType<SwitchItem>().OrderBy(i => i.transform.GetSiblingIndex()).ToArray();
-            var captions = ratings.Select(i => i.GetComponentInChildren<UnityEngine.UI.Text>().text).ToArray();
-            Click(ratings[0]);
-            var explanations = Find<DropdownControl>("Explanations");
-            Click(explanations);
-            var offered = explanations.Items.Select(i => i.GetComponentInChildren<UnityEngine.UI.Text>().text).ToArray();
-            Click(explanations.Items.ElementAt(1));
-            Click("SendButton");
+            var ratings = Backend.Run(new TranslationBasedFeedbackRatingRepository(translations,
+                new TranslationBasedFeedbackRatingPrefixes("feedback/rating/", "feedback/explanation/")).GetAll());
 
-            Assert.Equal(new[] { "Poor", "Good" }, captions);
-            Assert.Equal(new[] { "Too long", "Unclear", "Other" }, offered);
-            Assert.Equal(new[] { "rejected", "1 Unclear" }, scene.Feedback);
-            Assert.False(Active("FeedbackDialog"));
+            Assert.Equal(new[] { "Poor", "Fair", "Good", "Very good", "Excellent" }, ratings.Select(r => r.Caption.GetText("en")));
+            Assert.Equal(new[] { "The instructions were unclear.", "I want more content." }, ratings[0].Explanations.Select(e => e.GetText("en")));
         }
     }
 }

@@ -6,7 +6,6 @@ using Zallabex.TrainingApp.Domain.Simulation;
 using Zallabex.TrainingApp.Domain.Workflows;
 using Zallabex.TrainingApp.Host.Scenes;
 using Zallabex.TrainingApp.Simulation.Axis;
-using Zallabex.TrainingApp.Simulation.Display;
 using Zallabex.TrainingApp.Simulation.Input;
 using static TrainingApp.Tests.SimulationBed;
 using Object = UnityEngine.Object;
@@ -16,7 +15,7 @@ using TranslationAxisData = Zallabex.TrainingApp.Domain.Simulation.TranslationAx
 
 namespace TrainingApp.Tests
 {
-    /// <summary>Jobs 23-27 on the simulation scenes the host builds (BiplaneSimulation unless named).</summary>
+    /// <summary>Rules of jobs 23-26 on the simulation scenes the host builds (BiplaneSimulation unless named).</summary>
     [Collection("Engine")]
     public class SimulationTests
     {
@@ -55,21 +54,6 @@ namespace TrainingApp.Tests
         }
 
         [Fact]
-        public void LockedAxisRefusesToMove()
-        {
-            using var bed = new SimulationBed();
-            bed.Push("table", new TranslationAxisData("table-transversal", 0.5f, 0.05f, 0.1f, 0.1f, false,
-                LockState.Locked, Vector3.forward, new Vector3(0f, 0f, -0.15f), 0.3f));
-            Engine.RunFrames(2);
-            var axis = Find<TranslationAxis>("Transversal");
-
-            axis.SetRelativeTargetSpeedFactor(1f);
-            Engine.RunFor(1f);
-
-            Assert.Equal(0.5f, axis.CurrentPosition);
-        }
-
-        [Fact]
         public void PositionModeReachesTheTargetWhichIsReported()
         {
             using var bed = new SimulationBed();
@@ -88,23 +72,6 @@ namespace TrainingApp.Tests
             Assert.Equal(AxisTargetState.Reached, bed.TargetStates["table"]);
         }
 
-        // Job 24: the table top pushed to the head end meets the floor stand's column.
-        [Fact]
-        public void CollisionStopsTheAxisAndRollsItBack()
-        {
-            using var bed = new SimulationBed();
-            var axis = Find<TranslationAxis>("Longitudinal");
-            var top = Find<BoxCollider>("TableTop");
-
-            axis.SetRelativeTargetSpeedFactor(1f);
-            Engine.RunFor(6f);
-            axis.SetRelativeTargetSpeedFactor(0f);
-            Engine.RunFor(1f);
-
-            Assert.InRange(axis.CurrentPosition, 0.7f, 0.85f);
-            Assert.DoesNotContain(Physics.OverlapBox(top.transform.position, top.size / 2f, top.transform.rotation), c => c.name == "Column");
-        }
-
         // Job 25: controllers.
         [Fact]
         public void JoystickMovesTheMappedTableAxesInvertedWhereTheSettingSays()
@@ -115,36 +82,6 @@ namespace TrainingApp.Tests
 
             Assert.True(Find<TranslationAxis>("Longitudinal").CurrentPosition > 0.52f);
             Assert.True(Find<TranslationAxis>("Transversal").CurrentPosition < 0.46f);
-        }
-
-        [Fact]
-        public void HomeButtonDrivesTheArmsHome()
-        {
-            using var bed = new SimulationBed();
-            var yaw = Find<RotationAxis>("YRotation");
-            var tilt = Find<RotationAxis>("ArcTilt");
-            yaw.SetRelativeTargetPosition(0.1f);
-            tilt.SetRelativeTargetPosition(0.7f);
-            Engine.RunFor(4f);
-
-            Hold("Home", 12f);
-
-            Assert.True(yaw.IsAtPositionWithinErrorMargin(yaw.HomePosition));
-            Assert.True(tilt.IsAtPositionWithinErrorMargin(tilt.HomePosition));
-        }
-
-        [Fact]
-        public void SubStepSystemPositionRunsItsSequenceWhileTheDisplayIsHeld()
-        {
-            using var bed = new SimulationBed();
-
-            bed.SelectSubStep("PatientTransfer");
-            Engine.RunFrame();
-            Assert.True(Find<Page>("PatientTransfer").gameObject.activeSelf);
-            Hold("Hold", 25f);
-
-            Assert.Equal(0f, Find<TranslationAxis>("Rack").CurrentPosition, 3);
-            Assert.All(new[] { "LowerHeight", "MiddleHeight", "UpperHeight" }, n => Assert.Equal(0f, Find<TranslationAxis>(n).CurrentPosition, 3));
         }
 
         [Fact]
@@ -214,42 +151,6 @@ namespace TrainingApp.Tests
             Engine.SetMouse(start, false);
             Engine.RunFrame();
             Assert.Equal(Vector2.zero, stick.Position);
-        }
-
-        [Fact]
-        public void ButtonIsPressedWhileHeldAndToggleSwitchesOnEachPress()
-        {
-            using var bed = new SimulationBed();
-            var button = Find<VirtualButton>("TableUp");
-            var toggle = Find<VirtualToggle>("JoinArcs");
-            var held = 0;
-            button.Hold += () => held++;
-
-            Hold("TableUp", 0.5f);
-            PointerInput.Click(toggle.gameObject);
-            var on = toggle.IsToggleOn;
-            PointerInput.Click(toggle.gameObject);
-
-            Assert.InRange(held, 20, 40);
-            Assert.False(button.IsPressed);
-            Assert.True(on);
-            Assert.False(toggle.IsToggleOn);
-        }
-
-        // Job 27: the device display's pages.
-        [Fact]
-        public void DisplayOpensAPageAndGoesBack()
-        {
-            using var bed = new SimulationBed();
-            var menu = Find<Page>("Menu");
-
-            PointerInput.Click(Object.FindObjectsOfType<PageNavigator>().Single(n => n.name == "LeftSide").gameObject);
-            var page = Find<Page>("LeftSide");
-            Assert.False(menu.gameObject.activeSelf);
-            Hold("Back", 0.1f);
-
-            Assert.False(page.gameObject.activeSelf);
-            Assert.True(menu.gameObject.activeSelf);
         }
     }
 }

@@ -30,12 +30,6 @@ namespace TrainingApp.Tests
         private PhaseContinuationRequest _request;
 
         internal WorkflowBed(Func<string, WorkflowAssetBase> asset, params string[][][] phases)
-            : this(k => new WorkflowSubStep(k, Text(k), "layout", true, null, new[] { asset(k) }, WorkflowInteraction.Hotspot, null), null, phases)
-        {
-        }
-
-        /// <summary>Sub-steps by key; <paramref name="main"/> binds the rest of the Main scene's part (the bed's data stays).</summary>
-        internal WorkflowBed(Func<string, WorkflowSubStep> subStep, Action<DiContainer> main, params string[][][] phases)
         {
             Engine.Reset();
             var workflow = new Workflow(this, "wf", null, new DeviceConfiguration(), Text("wf"), Text("wf"),
@@ -45,14 +39,13 @@ namespace TrainingApp.Tests
             {
                 var phase = new WorkflowPhase(Workflow, "p" + p, Text("p"), Text("p"), Observable.Empty<Texture>(), false, p, BusinessUnit.Default);
                 Phases.Add(phase);
-                _steps[phase] = phases[p].Select((keys, s) => new WorkflowStep(phase, $"p{p}s{s}", Text("s"), keys.Select(subStep))).ToArray();
+                _steps[phase] = phases[p].Select((keys, s) => new WorkflowStep(phase, $"p{p}s{s}", Text("s"), keys.Select(k =>
+                    new WorkflowSubStep(k, Text(k), "layout", true, null, new[] { asset(k) }, WorkflowInteraction.Hotspot, null)))).ToArray();
             }
 
-            Bind(main == null);
-            main?.Invoke(Container);
+            Bind();
             Resolve<ITimeTrackingService>();
             Resolve<ICurrentEntityProvider<WorkflowPhase>>().Changed += p => Resolve<IWorkflowSubStepService>().HandlePhaseChange(p);
-            if (main != null) return;
             Resolve<IAssessmentService>();
             Resolve<WorkflowSubStepNavigationControlService>();
             Requests.ResponseRequested += r => _request = r;
@@ -104,16 +97,15 @@ namespace TrainingApp.Tests
 
         internal static IImmediateTranslations Text(string text) => new StaticImmediateText(text);
 
-        private void Bind(bool domainOnly)
+        private void Bind()
         {
             var c = Container;
             c.BindInstance<ISubRepository<InstallableWorkflow, WorkflowPhase>>(this);
-            if (domainOnly) c.BindInstance<ISubRepository<WorkflowPhase, WorkflowStep>>(this);
-            else c.Bind<ISubRepository<WorkflowPhase, WorkflowStep>>().WithId("Workflow").FromInstance(this);
+            c.BindInstance<ISubRepository<WorkflowPhase, WorkflowStep>>(this);
             c.BindInstance<IWorkflowProgressRepository>(this);
             c.BindInstance<ITimeTrackingRepository>(this);
             c.BindInstance<IAssessmentRepository>(this);
-            if (domainOnly) c.BindInstance<IAssessmentNotificationService>(this);
+            c.BindInstance<IAssessmentNotificationService>(this);
             c.BindInstance<IEstimatedDurationTimeTable>(this);
 
             c.Bind<ICurrentEntityProvider<InstallableWorkflow>, IEntitySelector<InstallableWorkflow>>().To<CurrentEntityService<InstallableWorkflow>>().AsSingle();

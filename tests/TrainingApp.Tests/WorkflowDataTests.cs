@@ -79,7 +79,7 @@ namespace TrainingApp.Tests
             var video = Assert.IsType<WorkflowVideoAsset>(preparation[1].Assets.Single());
             Assert.True(File.Exists(video.Path));
             Assert.Equal(TimeSpan.FromSeconds(4.5), video.To);
-            Assert.Equal(0.625f, arm[0].SimulationSetup.GetDevice("floor").GetAxisOverride("floor-rotation").TargetPosition);
+            Assert.Equal(0.625f, arm[1].SimulationSetup.GetDevice("floor").GetAxisOverride("floor-rotation").TargetPosition);
             Assert.Equal(new[] { "rotate-45" }, assessed.Select(s => s.Key));
             Assert.Equal(2, overview.Length);
         }

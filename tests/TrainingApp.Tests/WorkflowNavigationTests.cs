@@ -65,23 +65,5 @@ namespace TrainingApp.Tests
 
             Assert.Equal("a", _bed.SubStep);
         }
-    
-        [Fact]
-        public void LeavingAPhaseAndOpeningItAgainOffersToContinueWhereItWasLeft()
-        {
-            using var scene = new WorkflowScene(new[] { new[] { "image1", "image2", "image3" } });
-            scene.Select("siemens");
-            WorkflowScene.Click("WorkflowButton");
-            WorkflowScene.Click("ForwardButton");
-
-            scene.Resolve<IBackNavigationRequestService>().NavigateBack();
-            Engine.RunFor(0.5f);
-            WorkflowScene.Click("WorkflowButton");
-            var offered = WorkflowScene.Active("ContinueOrRestart");
-            WorkflowScene.Click("ContinueButton");
-
-            Assert.True(offered);
-            Assert.True(WorkflowScene.Shows("image2 instructions") && !WorkflowScene.Active("ContinueOrRestart"));
-        }
     }
 }

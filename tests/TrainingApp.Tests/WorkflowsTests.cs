@@ -1,0 +1,293 @@
+using System;
+using System.IO;
+using System.Linq;
+using RenderHeads.Media.AVProVideo;
+using UniRx;
+using UnityEngine;
+using UnityEngine.UI;
+using Zallabex.TrainingApp.Domain;
+using Zallabex.TrainingApp.Domain.Workflows;
+using Zallabex.TrainingApp.Host;
+using Zallabex.TrainingApp.Simulation.Axis;
+using Xunit;
+using static TrainingApp.Tests.App;
+
+namespace TrainingApp.Tests
+{
+    /// <summary>
+    /// Jobs 17-27 from the program's start: Patient positioning (licensed) downloaded from the workflow list and played, its
+    /// C-arm phase in the BiplaneSimulation scene; the simulation driven with the host's typed input.
+    /// </summary>
+    [Collection("Engine")]
+    public sealed class WorkflowsTests
+    {
+        private const string Workflow = "Canvas/WorkflowSelection/ItemContainer/WorkflowSelectionItemView(Clone)[2]";
+        private const string Phase = "Canvas/PhaseSelection/Container/PhaseSelectionItemView(Clone)", Player = "Canvas/StepPlayer/";
+        private const string Instructions = Player + "Navigation/instructions", Next = Player + "Navigation/ForwardButton";
+        private const string Image = Player + "ImageInstructions/image/Image", Icon = Image + "/Hotspots/WorkflowHotspotIconView(Clone)";
+        private const string Floor = "BiplaneSystem/FloorArm/LowerSwivel/UpperSwivel/ArcRotation", Tilt = Floor + "/ArcTilt";
+        private const string Table = "BiplaneSystem/Table/LowerHeight/MiddleHeight/UpperHeight", Rack = "BiplaneSystem/CeilingArm/Rack";
+        private const string Unit = "ControlUnitSiemens/", Hold = "TouchDisplay/PatientTransfer/Hold";
+
+        // Job 17.
+        [Fact]
+        public void TheIntroductionGivesTheEstimatedDurationAndItsInfoOpensTheOverviewPages()
+        {
+            using var app = new App(true, true);
+            Open();
+            var duration = Text("Canvas/PhaseSelection/Introduction/EstimatedDuration");
+            Click("Canvas/PhaseSelection/Introduction/InfoButton");
+            var first = Text("Canvas/Overview/Viewport/WorkflowOverviewPageView(Clone)[1]/WorkflowTextBlockView(Clone)");
+            Click("Canvas/Overview/Tabs/WorkflowOverviewTabItem(Clone)[2]");
+            var second = Text("Canvas/Overview/Viewport/WorkflowOverviewPageView(Clone)[2]/WorkflowAuthorsBlockView(Clone)/Container/WorkflowAuthorView(Clone)/name");
+            var firstShown = Shown("Canvas/Overview/Viewport/WorkflowOverviewPageView(Clone)[1]");
+            Click("Canvas/Overview/CloseButton");
+
+            Assert.Equal("3 min", duration);
+            Assert.Equal(("This workflow takes about ten minutes.", "Dr. A. Example", false), (first, second, firstShown));
+            Assert.False(Shown("Canvas/Overview"));
+        }
+
+        // Job 18.
+        [Fact]
+        public void TheTableChosenAndThePhaseStartInTheModeChosenAndAPhaseLeftMidwayRestartsWhenAsked()
+        {
+            using var app = new App(true, true);
+            Open(table: "Magnus");
+            Tap(Phase + "[2]/WorkflowButton", Hold);
+            var learning = (Text(Instructions), Shown(Player + "Navigation/question"));
+            Click(Next);
+            Tap("Canvas/NavigationBar/LoggedIn/Home", "Canvas/Dashboard/Workflows");
+            Open(false, "Magnus");
+            Tap(Phase + "[2]/WorkflowButton", "Canvas/ContinueOrRestart");
+            Click("Canvas/ContinueOrRestart/RestartButton");
+
+            Assert.Equal("magnus", app.Main.Resolve<CurrentDeviceConfiguration>().currentTableType);
+            Assert.Equal(("Bring the system into the patient transfer position.", false), learning);
+            Assert.Equal(("Bring the system into the patient transfer position.", "1 / 3"), (Text(Instructions), Text(Player + "Progress/Label")));
+        }
+
+        // Job 19.
+        [Fact]
+        public void APhasePlaysItsImageHotspotsInstructionsAndVideoSliceAndTheNextPhasesSimulationStepHoldsNext()
+        {
+            using var app = new App(true, true);
+            Open();
+            Click(Phase + "[1]/WorkflowButton");
+            var image = (Text(Icon + "/LabelView/text"), Text(Image + "/Hotspots/WorkflowHotspotFrameView(Clone)/LabelView/text"),
+                         Text(Player + "ImageInstructions/instructions/Instructions/Container/WorkflowPopOutInstructionView(Clone)/Number"));
+            Click(Icon);
+            var video = Text(Instructions);
+            Input("click Canvas/StepPlayer/Video/Scrubber/Slider");
+            var seeked = UnityEngine.Object.FindObjectsOfType<MediaPlayer>().Max(p => p.Control.GetCurrentTimeMs());
+            Tap(Next, Hold);
+            var phase = Text(Player + "StepInformation/phaseTitle");
+            Click(Next);
+
+            Assert.Equal(("Table control", "Detector", "  1."), image);
+            Assert.Equal(("Watch how the table is lowered.", 2250f), (video, seeked));
+            Assert.Equal("C-arm", phase);
+            Assert.Equal("Rotate the C-arm to 45°.", Text(Instructions));
+            Assert.False(ScreenDump.Find(Next).GetComponent<Button>().interactable);
+        }
+
+        // Job 20.
+        [Fact]
+        public void AnAssessmentTakesAnAttemptForEachMissNotifiesItAndSumsUpWithTheTimeBonusAndThePreviousScore()
+        {
+            using var app = new App(true, true);
+            Open();
+            Click(Phase + "[1]/AssessmentButton");
+            Click(Icon);
+            var first = (Text("Canvas/Notifications/Message"), Text("Canvas/AssessmentSummary/ScoreText"));
+            Click("Canvas/AssessmentSummary/FinishButton");
+            Click("Canvas/Notifications/Close");
+            Click(Phase + "[1]/AssessmentButton");
+            var question = Text(Player + "Navigation/question");
+            var missed = Enumerable.Range(0, 3).Select(_ =>
+            {
+                Click(Image);
+                var message = Text("Canvas/Notifications/Message");
+                Click("Canvas/Notifications/Close");
+                return message;
+            }).ToArray();
+
+            Assert.Equal(("That is right.", "3 / 3", "Where is the table control?"), (first.Item1, first.Item2, question));
+            Assert.Equal(new[] { "Two attempts left.", "One attempt left.", "No attempts left." }, missed);
+            Assert.Equal(new[] { "0 / 3", "6", "6 / 3", "3" },
+                         new[] { "ScoreText", "BonusText", "FinalText", "PreviousScoreText" }.Select(t => Text("Canvas/AssessmentSummary/" + t)));
+        }
+
+        // Job 21.
+        [Fact]
+        public void APhaseLeftMidwayContinuesWhereItWasWithItsTimeKept()
+        {
+            using var app = new App(true, true);
+            Open();
+            Tap(Phase + "[2]/WorkflowButton", Hold);
+            Click(Next, 2f);
+            Tap("Canvas/NavigationBar/LoggedIn/Home", "Canvas/Dashboard/Workflows");
+            Open(false);
+            var kept = Time(app);
+            Tap(Phase + "[2]/WorkflowButton", "Canvas/ContinueOrRestart");
+            Click("Canvas/ContinueOrRestart/ContinueButton");
+
+            Assert.InRange(kept, 2f, 10f);
+            Assert.Equal(("Rotate the C-arm to 45°.", "2 / 3"), (Text(Instructions), Text(Player + "Progress/Label")));
+            Assert.Equal(kept, Time(app), 0.5f);
+        }
+
+        // Job 22.
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheFeedbackAskedForOnTheDashboardIsSentWithItsRatingAndExplanationOrRejected(bool rejected)
+        {
+            using var app = new App(true);
+            const string Dialog = "Canvas/FeedbackDialog/";
+            var ratings = Enumerable.Range(1, 5).Select(i => Text($"{Dialog}Ratings/Container/SwitchItem(Clone)[{i}]/Caption")).ToArray();
+            if (rejected) Click(Dialog + "CancelButton");
+            else
+            {
+                Click(Dialog + "Ratings/Container/SwitchItem(Clone)[4]");
+                Click(Dialog + "Explanations");
+                Click(Dialog + "Explanations/Popup/DropdownItem(Clone)[1]");
+                Click(Dialog + "SendButton");
+            }
+
+            Assert.Equal(new[] { "Poor", "Fair", "Good", "Very good", "Excellent" }, ratings);
+            Assert.False(Shown("Canvas/FeedbackDialog"));
+            Assert.Contains(rejected ? "\"Rejected\":true" : "\"Rating\":4,\"Explanation\":\"I want more content.\"",
+                            File.ReadAllText(Path.Combine(app.Backend.Data, "eg", "feedback")));
+        }
+
+        // Job 23 (and 25's locks).
+        [Fact]
+        public void TheJoystickTurnsTheUnlockedAxisToItsTargetWhileTheStepsLockedAxesStay()
+        {
+            using var app = new App(true, true);
+            Simulation();
+            Click(Next);
+            Input("drag ControlUnitSiemens/RightStick 0 100 4.4");
+            var turned = Axis(Tilt);
+            Input("click ControlUnitSiemens/RightStickToggle");
+            Input("drag ControlUnitSiemens/RightStick 0 100 1");
+
+            Assert.InRange(turned, 0.615f, 0.635f);
+            Assert.True(ScreenDump.Find(Next).GetComponent<Button>().interactable);
+            Assert.Equal((turned, 0.5f), (Axis(Tilt), Axis(Floor)));
+        }
+
+        // Job 24.
+        [Fact]
+        public void TheTablePushedIntoTheFloorStandsColumnStopsAndIsRolledBack()
+        {
+            using var app = new App(true, true);
+            Simulation();
+            Input("click TouchDisplay/PatientTransfer/Back");
+            Input("drag ControlUnitSiemens/TableStick 100 0 5");
+
+            var top = ScreenDump.Find(Table + "/Longitudinal/Transversal/TableTop").GetComponent<BoxCollider>();
+            Assert.InRange(Axis(Table + "/Longitudinal"), 0.7f, 0.85f);
+            Assert.DoesNotContain(Physics.OverlapBox(top.transform.position, top.size / 2f, top.transform.rotation), c => c.name == "Column");
+        }
+
+        // Job 25.
+        [Fact]
+        public void TheStepsSystemPositionRunsItsSequenceWhileHeldAndHomeTurnsTheArmBack()
+        {
+            using var app = new App(true, true);
+            Simulation();
+            Input("drag TouchDisplay/PatientTransfer/Hold 0 0 3");
+            var held = Axis(Rack);
+            Input("wait 1");
+            var released = Axis(Rack);
+            Input("click TouchDisplay/PatientTransfer/Back");
+            Input("drag ControlUnitSiemens/RightStick 0 100 1");
+            var turned = Axis(Tilt);
+            Input("drag ControlUnitSiemens/Home 0 0 1");
+
+            Assert.InRange(held, 0.3f, 0.45f);
+            Assert.Equal(held, released, 2);
+            Assert.True(turned > 0.52f);
+            Assert.Equal(0.5f, Axis(Tilt), 2);
+        }
+
+        // Job 26.
+        [Fact]
+        public void VirtualButtonsTogglesAndJoysticksFollowThePointer()
+        {
+            using var app = new App(true, true);
+            Simulation();
+            Input("click TouchDisplay/PatientTransfer/Back");
+            Input("drag ControlUnitSiemens/TableUp 0 0 1");
+            var raised = Axis(Table);
+            Input("click ControlUnitSiemens/RightStickToggle");
+            var toggled = ScreenDump.Find(Unit + "RightStickToggle").GetComponent<Zallabex.TrainingApp.Simulation.Input.VirtualToggle>().IsToggleOn;
+            Input("drag ControlUnitSiemens/RightStick 0 100 1");
+
+            Assert.True(raised > 0.52f);
+            Assert.True(toggled);
+            Assert.Equal((0.5f, true), (Axis(Tilt), Axis(Floor) != 0.5f));
+        }
+
+        // Job 27.
+        [Fact]
+        public void TheDisplayShowsTheStepsPageAndItsMenuOpensAPageAndGoesBack()
+        {
+            using var app = new App(true, true);
+            Simulation();
+            var step = Shown("TouchDisplay/PatientTransfer/Hold");
+            Input("click TouchDisplay/PatientTransfer/Back");
+            var menu = Shown("TouchDisplay/Menu/LeftSide");
+            Input("click TouchDisplay/Menu/LeftSide");
+            var page = Shown("TouchDisplay/LeftSide/Hold");
+            Input("click TouchDisplay/LeftSide/Back");
+
+            Assert.Equal((true, true, true), (step, menu, page));
+            Assert.Equal((true, false), (Shown("TouchDisplay/Menu/LeftSide"), Shown("TouchDisplay/LeftSide")));
+        }
+
+        // From the dashboard: the workflow list, Patient positioning (downloaded first) started on the table given.
+        private static void Open(bool download = true, string table = "Siemens")
+        {
+            Tap("Canvas/Dashboard/Workflows", Workflow + (download ? "/DownloadButton" : "/StartButton"));
+            if (download)
+            {
+                Tap(Workflow + "/DownloadButton", "Canvas/DownloadConfirmation/ConfirmButton");
+                Tap("Canvas/DownloadConfirmation/ConfirmButton", Workflow + "/StartButton");
+            }
+            Tap(Workflow + "/StartButton", $"Canvas/Configuration/{table}/ConfigurationButton");
+            Tap($"Canvas/Configuration/{table}/ConfigurationButton", Phase + "[2]/WorkflowButton");
+        }
+
+        // A tap, then the loop run until the object at the path shows, and half a second more.
+        private static void Tap(string path, string until)
+        {
+            Click(path, 0f);
+            Assert.True(Engine.RunUntil(() => Shown(until)), until);
+            Engine.RunFor(0.5f);
+        }
+
+        // The C-arm phase opened in learning mode: its first sub-step, a free simulation in the patient transfer position.
+        private static void Simulation()
+        {
+            Open();
+            Tap(Phase + "[2]/WorkflowButton", Hold);
+        }
+
+        // The time kept for the C-arm phase.
+        private static float Time(App app)
+        {
+            var time = 0f;
+            app.Main.Resolve<ITimeTrackingRepository>().Retrieve("positioning", "c-arm").Subscribe(t => time = t);
+            Engine.RunFrames(2);
+            return time;
+        }
+
+        // A line of the host's typed input (drag, wait...).
+        private static void Input(string line) => Program.Execute(line);
+
+        private static float Axis(string path) => ScreenDump.Find(path).GetComponents<Component>().OfType<IAxis>().Single().CurrentPosition;
+    }
+}
