@@ -42,12 +42,12 @@ namespace Zallabex.TrainingApp.Host
             Engine.RegisterSceneBuilder(SystemIntroductionScene.Name, SystemIntroductionScene.Build);
         }
 
-        // The backend stand-in on 127.0.0.1 at the port of the settings' backend URL, serving a copy of its data (it
-        // stores what it is sent); it stops when its standard input closes, so it ends with the host.
-        internal static Process StartContentServer(string root, string work)
+        // The backend stand-in on 127.0.0.1 at the port of the settings' backend URL, serving the data folder given or a
+        // copy of its data (it stores what it is sent); it stops when its standard input closes, so it ends with the host.
+        internal static Process StartContentServer(string root, string work, string data = null)
         {
             var port = new Uri(Resources.Load<Environments>("Environments").GetEGBackendURL).Port;
-            var data = Path.Combine(work, "content");
+            data ??= Path.Combine(work, "content");
             if (!Directory.Exists(data))
             {
                 var shipped = Path.Combine(root, "stubs", "ContentServer", "data");

@@ -18,10 +18,13 @@ namespace Zallabex.TrainingApp.Host
 
         private static int Main(string[] args)
         {
+            // --content <folder>: the backend serves that data folder (a copy of the shipped data if it does not exist yet).
+            var content = args.Length > 1 && args[^2] == "--content" ? Path.GetFullPath(args[^1]) : null;
+            if (content != null) args = args[..^2];
             var root = args.Length > 0 ? Path.GetFullPath(args[0]) : Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../.."));
             var work = Path.Combine(root, ".artifacts", "host");
             HostSetup.Configure(root, work);
-            using var server = HostSetup.StartContentServer(root, work);
+            using var server = HostSetup.StartContentServer(root, work, content);
             SceneManager.LoadScene(HostSetup.FirstScene);
             Engine.RunFor(SettleSeconds);
 

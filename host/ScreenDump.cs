@@ -4,6 +4,7 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Zallabex.ALRAREL.StyleComponents;
 
 namespace Zallabex.TrainingApp.Host
 {
@@ -25,7 +26,8 @@ namespace Zallabex.TrainingApp.Host
         private static void Dump(Transform transform, string path, StringBuilder text)
         {
             if (!transform.gameObject.activeInHierarchy) return;
-            var shown = transform.GetComponents<Component>().Select(UiDescribe.Describe).Where(d => d != null).ToArray();
+            var shown = transform.GetComponents<Component>().Select(c => c is HotspotStyle h ? $"hotspot {h.Type} at {((RectTransform)h.transform).anchorMin}"
+                : UiDescribe.Describe(c)).Where(d => d != null).ToArray();
             if (shown.Length > 0) text.AppendLine($"{path}: {string.Join(", ", shown)}");
             else if (transform.parent == null) text.AppendLine(path);
             for (var i = 0; i < transform.childCount; i++)

@@ -1,10 +1,12 @@
 // The Products scene, loaded by ProductSectionState beside Main (its context names Main's as its parent): its context
 // with the products installer and the item templates (prefabs), the model that runs its states, the product list
-// (items with start, download, update and remove buttons, version, licence note) and the training list.
+// (items with start, download, update and remove buttons, version, licence note, the download's filled progress bar)
+// and the training list.
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Zallabex.ALRAREL.Components;
 using Zallabex.TrainingApp.UI.Equipment;
 using Zenject;
 using static Zallabex.TrainingApp.Host.Scenes.SimulationParts;
@@ -22,7 +24,10 @@ namespace Zallabex.TrainingApp.Host.Scenes
             context.ParentContractNames = new[] { MainScene.Name };
             var installer = context.gameObject.AddComponent<ProductsInstaller>();
             Set(installer, "_productSelectionItemViewTemplate", Prefab<ProductSelectionItemView>(item =>
-                Set(item, "_licenseInfo", Child<TextMeshProUGUI>(item.transform, "LicenseInfo").gameObject)));
+            {
+                Set(item, "_licenseInfo", Child<TextMeshProUGUI>(item.transform, "LicenseInfo").gameObject);
+                Ui<ProgressBar>(item, "_loadingProgress", bar => Ui<Image>(bar, "_fill", fill => fill.type = Image.Type.Filled));
+            }));
             Set(installer, "_trainingSelectionItemViewTemplate", Prefab<TrainingSelectionItemView>());
             new GameObject("ProductsModel").AddComponent<ProductsModel>();
 

@@ -183,7 +183,7 @@ namespace UnityEngine.UI
 {
     public static class UiDescribe
     {
-        // "text 'Hello'", "button (interactable)", "toggle on (not interactable)", "slider 0.5", "input 'abc'" (as
+        // "text 'Hello'", "image 4x4" (a texture shown), "fill 0.5" (a filled image), "button (interactable)", "toggle on (not interactable)", "slider 0.5", "input 'abc'" (as
         // shown: passwords masked), "dropdown 'B' [A|B|C]"; null for components that are not UI controls or text.
         public static string Describe(Component component)
         {
@@ -193,6 +193,10 @@ namespace UnityEngine.UI
                     return $"text '{text.text}'";
                 case TMP_Text tmpText:
                     return $"text '{tmpText.text}'";
+                case RawImage raw when raw.texture != null:
+                    return $"image {raw.texture.width}x{raw.texture.height}";
+                case Image { type: Image.Type.Filled } fill:
+                    return "fill " + fill.fillAmount.ToString("0.##", CultureInfo.InvariantCulture);
                 case Button button:
                     return "button" + State(button, true);
                 case Toggle toggle:

@@ -24,10 +24,11 @@ namespace TrainingApp.Tests
         private readonly List<string> _errors = new List<string>();
         private readonly TextWriter _stderr = Console.Error;
 
-        /// <summary>Started until it shows the login, or (with the demo user's session stored) the dashboard.</summary>
-        internal App(bool signedIn = false)
+        /// <summary>Started until it shows the login, or (with the demo user's session stored) the dashboard; licensed: the backend's copy licensed.</summary>
+        internal App(bool signedIn = false, bool licensed = false)
         {
             _backend = new Backend();
+            if (licensed) _backend.License();
             var settings = Directory.CreateTempSubdirectory("settings").FullName;
             foreach (var file in Directory.GetFiles(Engine.SettingsFolder)) File.Copy(file, Path.Combine(settings, Path.GetFileName(file)));
             File.WriteAllText(Path.Combine(settings, "Environments.json"),
@@ -40,6 +41,8 @@ namespace TrainingApp.Tests
             Assert.True(Engine.RunUntil(() => Shown("Canvas/Login") || Shown("Canvas/Dashboard")));
             Engine.RunFor(0.5f);
         }
+
+        internal Backend Backend => _backend;
 
         internal DiContainer Main => SceneManager.GetSceneByName("Main").GetRootGameObjects().Select(r => r.GetComponent<SceneContext>()).Single(c => c).Container;
 

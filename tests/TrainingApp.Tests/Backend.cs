@@ -1,9 +1,11 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.ExceptionServices;
+using Newtonsoft.Json.Linq;
 using UniRx;
 using UnityEngine;
 using Zallabex.TrainingApp.Data;
@@ -52,6 +54,17 @@ namespace TrainingApp.Tests
         {
             _server.StandardInput.Close();
             if (!_server.WaitForExit(5000)) _server.Kill();
+        }
+
+        /// <summary>Every product and workflow of the copy licensed from today for the days given (the shipped licences have expired).</summary>
+        internal void License(int days = 365)
+        {
+            foreach (var file in new[] { "devices.json", "workflows.json" }.Select(name => Path.Combine(Data, "eg", name)))
+            {
+                var entities = JArray.Parse(File.ReadAllText(file));
+                foreach (var entity in entities) entity["LicenseInformation"] = JObject.FromObject(new { LicenseStart = $"{DateTime.Today:yyyy-MM-dd} 00:00:00", LicenseDuration = days });
+                File.WriteAllText(file, entities.ToString());
+            }
         }
 
         internal ISessionProvider Session

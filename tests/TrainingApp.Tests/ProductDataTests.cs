@@ -13,7 +13,7 @@ using Xunit;
 
 namespace TrainingApp.Tests
 {
-    /// <summary>Products against ContentServer: the catalogue, downloads, updates and removal, the installed content read back.</summary>
+    /// <summary>Products against ContentServer: the installed content read back, the credentials, the offline state and incomplete data.</summary>
     [Collection("Engine")]
     public sealed class ProductDataTests : IDisposable
     {
@@ -35,48 +35,16 @@ namespace TrainingApp.Tests
         public void Dispose() => _backend.Dispose();
 
         [Fact]
-        public void ProductsAreListedDownloadedWithProgressUpdatedAndRemoved()
-        {
-            Assert.Equal(new[] { "BiplaneX1 (1.0.0)", "CeilingC2 (2.1.0)" }, List());
-
-            var progress = Install("BiplaneX1");
-            Assert.Equal(new[] { "BiplaneX1 1.0.0 (1.0.0)", "CeilingC2 (2.1.0)" }, List());
-            Assert.Equal(1f, progress.Last().Progress);
-            Assert.Contains("product/hotspots", progress.Select(p => p.Description));
-            var folder = Path.Combine(_backend.Content, "devices", "BiplaneX1");
-            Assert.Equal(new[] { "assets", "assets.json", "axes.json", "features", "features.json", "hotspots", "hotspots.json", "product1.png" },
-                         Directory.GetFileSystemEntries(Path.Combine(folder, "1.0.0")).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
-
-            var server = Path.Combine(_backend.Data, "eg", "devices", "1");
-            File.WriteAllText(Path.Combine(server, "versions.json"), @"{ ""ID"": 11, ""Name"": ""1.1.0"", ""AppVersion"": 1000000 }");
-            Assert.Equal("BiplaneX1 1.0.0 (1.1.0)", List()[0]);
-            Install("BiplaneX1");
-            Assert.Equal("BiplaneX1 1.1.0 (1.1.0)", List()[0]);
-            Assert.Equal(new[] { "1.1.0", "versions.json" }, Directory.GetFileSystemEntries(folder).Select(Path.GetFileName).OrderBy(n => n));
-
-            Backend.Run(_products.Removal.Remove(Installed("BiplaneX1")));
-            Assert.Equal("BiplaneX1 (1.1.0)", List()[0]);
-            Assert.False(Directory.Exists(Path.Combine(folder, "1.1.0")));
-        }
-
-        [Fact]
-        public void AnInstalledProductReadsBackItsTrainingsModulesAxesAndAssets()
+        public void AnInstalledProductReadsBackItsAxesAndAssets()
         {
             Install("BiplaneX1");
             var product = new CurrentEntityService<InstallableProduct>();
             product.Select(Installed("BiplaneX1"));
             var paths = new InstallableProductPathResolver();
 
-            var trainings = Backend.Run(new TrainingRepository(_backend.Local, paths).GetAll(product.Current));
-            var module = Backend.Run(new SystemIntroductionModuleRepository(_backend.Local, product, paths).GetAll()).Single();
             var floor = Backend.Run(new ContentAxisRepository<InstallableProduct>(_backend.Local, product, paths).GetDeviceAxisSetup("floor")).Single();
             var assets = new AssetRepository<InstallableProduct>(product, paths, _backend.Local, new CurrentAssetPlatformFilter());
 
-            Assert.Equal(new[] { ("BiplaneSimulation", "Simulation"), ("SystemIntroduction", "Systemeinführung") },
-                         trainings.Select(t => (t.Scene, t.Title.GetText("de"))).OrderBy(t => t.Scene));
-            Assert.Equal(new[] { "front", "panel" }, module.Select(s => s.Key));
-            Assert.Equal(new[] { "panel", "front" }, module.SelectMany(s => s.Hotspots).Select(h => (h as SystemIntroductionNavigationHotspot)?.TargetKey
-                                                                                                 ?? (h as SystemIntroductionBackHotspot)?.TargetKey).Where(k => k != null));
             Assert.Equal(new[] { "floor-arc", "floor-rotation", "floor-detector", "floor-x", "floor-z" },
                          floor.RotationAxes.Select(a => a.Key).Concat(floor.TranslationAxes.Select(a => a.Key)).Concat(floor.VirtualAxes.Select(a => a.Key)));
             Assert.True(File.Exists(assets.GetAbsoluteAssetPath("biplanex1")));

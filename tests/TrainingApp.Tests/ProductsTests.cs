@@ -2,182 +2,165 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using TMPro;
-using UniRx;
+using System.Text.RegularExpressions;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using Zallabex.ALRAREL;
-using ISelectableItem = Zallabex.TrainingApp.Domain.ISelectableItem;
-using Zallabex.ALRAREL.StyleComponents;
-using Zallabex.Common.Localization;
-using Zallabex.TrainingApp;
-using Zallabex.TrainingApp.Data;
-using Zallabex.TrainingApp.Data.Equipment;
-using Zallabex.TrainingApp.Domain;
-using Zallabex.TrainingApp.Domain.Equipment;
-using Zallabex.TrainingApp.Host.Scenes;
-using Zallabex.TrainingApp.UI;
-using Zallabex.TrainingApp.UI.Equipment;
+using UnityEngine.UI;
+using Zallabex.TrainingApp.Host;
 using Xunit;
-using Zenject;
-using Object = UnityEngine.Object;
+using static TrainingApp.Tests.App;
 
 namespace TrainingApp.Tests
 {
-    /// <summary>
-    /// Jobs 15 and 16 on the Products scene the host builds, loaded as ProductSectionState loads it beside a main context
-    /// that binds what MainInstaller binds for it: the products catalogue on ContentServer (licences made current) and
-    /// the installed content, the current product and training, back navigation, progress, and the secondary
-    /// navigation, whose view this test stands in for.
-    /// </summary>
+    /// <summary>Jobs 12-16 from the program's start: the products section opened from the dashboard, driven as the host drives it.</summary>
     [Collection("Engine")]
-    public sealed class ProductsTests : ISecondaryNavigationView, ISelectableItem, IDisposable
+    public sealed class ProductsTests
     {
-        private readonly Backend _backend = new Backend();
-        private readonly List<string> _navigation = new List<string>();
-        private readonly DiContainer _main;
-        private string _selected;
-
-        public ProductsTests()
-        {
-            var devices = Path.Combine(_backend.Data, "eg", "devices.json");
-            File.WriteAllText(devices, File.ReadAllText(devices).Replace("2020-01-01", DateTime.Today.ToString("yyyy-MM-dd")));
-            var products = ProductDataTests.Products(_backend);
-            var context = new GameObject("SceneContext").AddComponent<SceneContext>();
-            context.ContractNames = new[] { MainScene.Name };
-            var c = _main = context.Container;
-            c.Bind<ICurrentEntityProvider<InstallableProduct>, IEntitySelector<InstallableProduct>>().To<CurrentEntityService<InstallableProduct>>().AsSingle();
-            c.Bind<ICurrentEntityProvider<Training>, IEntitySelector<Training>>().To<CurrentEntityService<Training>>().AsSingle();
-            c.Bind<IRepository<InstallableProduct>>().FromInstance(products.Entities);
-            c.Bind<ILocalRepository<InstallableProduct>>().FromInstance(products.Entities);
-            c.Bind<IEntityInstallationService>().FromInstance(products.Installation);
-            c.Bind<IContentRemovalService<InstallableProduct>>().FromInstance(products.Removal);
-            c.Bind<IRemoteLoaderRelativePathProcessor>().To<DeviceRemoteLoaderRelativePathProcessor>().AsSingle();
-            c.Bind<ICacheContentHandler>().FromInstance(new CacheContentHandler(new CacheEntity(ScriptableObject.CreateInstance<CachedData>())));
-            c.Bind<RemoteThumbnailPathRepository>().AsSingle();
-            c.Bind<ISiteType>().To<SiteType>().AsSingle();
-            c.Bind<Translations>().FromInstance(ScriptableObject.CreateInstance<Translations>());
-            c.Bind<IDataLoader>().FromInstance(_backend.Local);
-            c.Bind<IEntityPathResolver<InstallableProduct>>().To<InstallableProductPathResolver>().AsSingle();
-            c.Bind<ISubRepository<InstallableProduct, Training>>().To<TrainingRepository>().AsSingle();
-            c.Bind<IContentEntityService<InstallableProduct, Training>>().To<TrainingService>().AsSingle();
-            c.Bind<IRepository<Training>>().To<CurrentProductTrainingRepository>().AsSingle();
-            c.Bind<ISystemIntroductionModuleRepository>().To<SystemIntroductionModuleRepository>().AsSingle();
-            c.Bind<IBackNavigationNotificationService, IBackNavigationRequestService>().To<BackNavigationService>().AsSingle();
-            c.Bind<IProgressReporterService>().To<ProgressReportingService>().AsSingle();
-            c.Bind<ISecondaryNavigationView>().FromInstance(this);
-            c.Bind<SecondaryNavigationPresenter>().AsSingle();
-            c.Bind<ISecondaryNavigationService>().To<SecondaryNavigationPresenter>().FromResolve();
-            c.Bind<IAddressableSceneLoader>().To<AddressableSceneLoader>().AsSingle();
-            c.Resolve<ZenjectSceneLoader>().LoadSceneAsync(ProductsScene.Name, LoadSceneMode.Additive);
-        }
-
-        public void Dispose() => _backend.Dispose();
+        private const string Items = "Canvas/ProductSelection/ItemContainer/ProductSelectionItemView(Clone)";
+        private const string Biplane = Items + "[1]", Ceiling = Items + "[2]", Confirm = "Canvas/DownloadConfirmation/ConfirmButton";
+        private const string Trainings = "Canvas/TrainingSelection/ItemContainer/TrainingSelectionItemView(Clone)";
+        private const string Module = "Canvas/ModuleSelection/Container/SystemIntroductionModuleSelectionItem(Clone)", Back = "Canvas/SecondaryNavigation/BackButton";
 
         [Fact]
-        public void AnInstalledProductsTrainingLoadsItsSceneAndBackLeavesIt()
+        public void TheListMergesServerAndInstalledAtTheNewestVersionWithTheLicenceState()
         {
-            OpenBiplane();
-            Assert.Equal(new[] { "Biplane X1" }, _navigation);
-            Assert.NotNull(Shown<TrainingSelectionItemView>("Simulation"));
-            Click(Shown<TrainingSelectionItemView>("System introduction").gameObject);
-            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == SystemIntroductionScene.Name, 600));
+            using var app = new App(true);
+            var devices = Path.Combine(app.Backend.Data, "eg", "devices.json");
+            File.WriteAllText(devices, File.ReadAllText(devices).Replace("2024-01-01", DateTime.Today.AddDays(-80).ToString("yyyy-MM-dd")));
+            Click("Canvas/Dashboard/Products", 2f);
+            Download(Biplane);
+            NewerVersion(app);
+            Click("Canvas/ProductSelection/Refresh", 2f);
 
-            Assert.NotNull(Shown<SystemIntroductionModuleSelectionItem>("Overview"));
-            Assert.Equal(new[] { "System introduction", "Simulation" }, _navigation.OrderByDescending(t => t));
-            Assert.Equal("System introduction", _selected);
-
-            Back();
-            Assert.False(SceneManager.GetSceneByName(SystemIntroductionScene.Name).isLoaded);
-            Assert.NotNull(Shown<TrainingSelectionItemView>("System introduction"));
-            Back();
-            Assert.NotNull(Shown<ProductSelectionItemView>("Biplane X1"));
+            Assert.Equal(("1.0.0 (1.1.0)", "(2.1.0)"), (Text(Biplane + "/Version"), Text(Ceiling + "/Version")));
+            Assert.StartsWith("Licence expired.", Text(Biplane + "/LicenseInfo"));
+            Assert.False(ScreenDump.Find(Biplane + "/StartButton").GetComponent<Button>().interactable);
+            Assert.False(Shown(Biplane + "/UpdateButton"));
+            Assert.StartsWith("Licence expires in 10 day(s)", Text(Ceiling + "/LicenseInfo"));
         }
 
         [Fact]
-        public void AModulesHotspotsLeadFromScreenToScreenAndBackLeavesTheModule()
+        public void ADownloadConfirmedWithTheFreeSpaceShowsProgressAndIsCancelledUpdatedAndRemoved()
         {
-            OpenBiplane();
-            Click(Shown<TrainingSelectionItemView>("System introduction").gameObject);
+            using var app = new App(true, true);
+            Click("Canvas/Dashboard/Products", 2f);
+            Click(Biplane + "/DownloadButton");
+            var asked = (Text("Canvas/DownloadConfirmation/RequiredMemoryValueLabel"), Text("Canvas/DownloadConfirmation/DeviceMemoryValueLabel"));
+            Click(Confirm, 0f);
+            Assert.True(Engine.RunUntil(() => Shown(Biplane + "/LoadingProgress")));
+            Click(Biplane + "/LoadingProgress/Cancel");
+            var cancelled = (Shown(Biplane + "/DownloadButton"), Text(Biplane + "/Version"));
+            var progress = Download(Biplane);
+            var installed = Text(Biplane + "/Version");
+            NewerVersion(app);
+            Click("Canvas/ProductSelection/Refresh", 2f);
+            Click(Biplane + "/UpdateButton");
+            Click(Confirm);
+            Assert.True(Engine.RunUntil(() => Text(Biplane + "/Version") == "1.1.0"));
+            Click(Biplane + "/RemoveButton");
+            var removing = Text("Canvas/RemoveConfirmation/itemDescription");
+            Click("Canvas/RemoveConfirmation/ConfirmButton");
 
-            Click(Shown<SystemIntroductionModuleSelectionItem>("Overview").gameObject);
-            Assert.Equal(new[] { "Overview" }, _navigation);
-            Assert.Equal(new[] { "ForwardNavigation (0.7, 0.4)", "Information (0.3, 0.6)" }, Hotspots());
-            Click(Hotspot(HotspotType.ForwardNavigation));
-            Assert.Equal(new[] { "BackwardNavigation (0.1, 0.1)", "Information (0.5, 0.5)" }, Hotspots());
-            Click(Hotspot(HotspotType.BackwardNavigation));
-            Assert.Equal(new[] { "ForwardNavigation (0.7, 0.4)", "Information (0.3, 0.6)" }, Hotspots());
-
-            Back();
-            Assert.False(Object.FindObjectOfType<HotspotScreensContainer>(true).gameObject.activeSelf);
-            Assert.Equal(SystemIntroductionScene.Name, SceneManager.GetActiveScene().name);
-            Assert.Equal(new[] { "System introduction", "Simulation" }, _navigation.OrderByDescending(t => t));
+            Assert.Equal("1 MB", asked.Item1);
+            Assert.Matches(@"^\d+(\.\d)? [MG]B$", asked.Item2);
+            Assert.Equal((true, "(1.0.0)"), cancelled);
+            Assert.Contains(progress, p => p > 0f && p < 1f);
+            Assert.Equal("1.0.0", installed);
+            Assert.Equal(("Biplane X1", "(1.1.0)"), (removing, Text(Biplane + "/Version")));
+            Assert.True(Shown(Biplane + "/DownloadButton"));
         }
 
-        // The biplane product downloaded from its list item and started.
+        [Fact]
+        public void WithTheServerUnreachableTheListComesFromTheCacheAndARefreshKeepsTheInstalled()
+        {
+            using var app = new App(true);
+            Click("Canvas/Dashboard/Products", 2f);
+            Download(Biplane);
+            Click("Canvas/NavigationBar/LoggedIn/Home", 2f);
+            app.Backend.Dispose();
+            Click("Canvas/Dashboard/Products", 2f);
+            var cached = (Text(Biplane + "/Version"), Text(Ceiling + "/Version"));
+            var thumbnail = ((Texture2D)ScreenDump.Find(Ceiling + "/Thumbnail").GetComponent<RawImage>().texture).EncodeToPNG();
+            Click("Canvas/ProductSelection/Refresh", 2f);
+
+            Assert.Equal(("1.0.0", "(2.1.0)"), cached);
+            Assert.Equal(File.ReadAllBytes(Path.Combine(app.Backend.Data, "eg", "media", "product2.png")), thumbnail);
+            Assert.Equal(("Biplane X1", "1.0.0"), (Text(Items + "/title"), Text(Items + "/Version")));
+        }
+
+        [Fact]
+        public void AnOpenedProductsTrainingLoadsItsSceneAndBackLeavesIt()
+        {
+            using var app = new App(true, true);
+            OpenBiplane();
+            var trainings = Titles(Trainings);
+            Click(Titled("System introduction"), 2f);
+            var loaded = (SceneManager.GetSceneByName("SystemIntroduction").isLoaded, Text(Module + "/title"));
+            Click(Back, 2f);
+            var left = SceneManager.GetSceneByName("SystemIntroduction").isLoaded;
+            Click(Back);
+
+            Assert.Equal(new[] { "Simulation", "System introduction" }, trainings.Order());
+            Assert.Equal((true, "Overview"), loaded);
+            Assert.False(left);
+            Assert.True(Shown(Biplane + "/StartButton"));
+        }
+
+        [Fact]
+        public void AModulesHotspotsLeadFromScreenToScreen()
+        {
+            using var app = new App(true, true);
+            OpenBiplane();
+            Click(Titled("System introduction"), 2f);
+            Click(Module);
+            var first = Hotspots();
+            Click(Hotspot("ForwardNavigation"));
+            var second = Hotspots();
+            Click(Hotspot("BackwardNavigation"));
+
+            Assert.Equal(new[] { "Information at (0.30, 0.60)", "ForwardNavigation at (0.70, 0.40)" }, first);
+            Assert.Equal(new[] { "Information at (0.50, 0.50)", "BackwardNavigation at (0.10, 0.10)" }, second);
+            Assert.Equal(first, Hotspots());
+            Click(Back, 2f);
+            Assert.Empty(Hotspots());
+        }
+
+        // Download and confirmation; the progress bar's fill at each frame until the item can be started.
+        private static List<float> Download(string item)
+        {
+            Click(item + "/DownloadButton");
+            Click(Confirm, 0f);
+            var fills = new List<float>();
+            Assert.True(Engine.RunUntil(() =>
+            {
+                if (Shown(item + "/LoadingProgress")) fills.Add(ScreenDump.Find(item + "/LoadingProgress/Fill").GetComponent<Image>().fillAmount);
+                return Shown(item + "/StartButton");
+            }));
+            return fills;
+        }
+
         private static void OpenBiplane()
         {
-            var biplane = Shown<ProductSelectionItemView>("Biplane X1");
-            Click(Child(biplane, "DownloadButton"));
-            Assert.True(Engine.RunUntil(() => Child(biplane, "StartButton").activeSelf, 3000));
-            Click(Child(biplane, "StartButton"));
+            Click("Canvas/Dashboard/Products", 2f);
+            Download(Biplane);
+            Click(Biplane + "/StartButton");
         }
 
-        // The shown item whose title reads so, once listed.
-        private static T Shown<T>(string title) where T : Component
-        {
-            T item = null;
-            Assert.True(Engine.RunUntil(() => (item = Object.FindObjectsOfType<T>().FirstOrDefault(i =>
-                i.gameObject.activeInHierarchy && i.GetComponentsInChildren<TMP_Text>().Any(t => t.text == title))) != null, 600), title);
-            return item;
-        }
+        // The server's Biplane X1 at 1.1.0.
+        private static void NewerVersion(App app) =>
+            File.WriteAllText(Path.Combine(app.Backend.Data, "eg", "devices", "1", "versions.json"), @"{ ""ID"": 11, ""Name"": ""1.1.0"", ""AppVersion"": 1000000 }");
 
-        private static GameObject Child(Component item, string name) => item.transform.Find(name).gameObject;
+        // The hotspots shown, as the screen dump describes them.
+        private static string[] Hotspots() =>
+            ScreenDump.Dump().Split('\n').Select(l => Regex.Match(l, @": hotspot (.*?), toggle")).Where(m => m.Success).Select(m => m.Groups[1].Value).ToArray();
 
-        private static void Click(GameObject target)
-        {
-            Assert.True(PointerInput.Click(target), target.name);
-            Engine.RunFrames(30);
-        }
+        // The titles of the items shown under the path, and the item a title names.
+        private static string[] Titles(string items) =>
+            ScreenDump.Dump().Split('\n').Select(l => Regex.Match(l, "^" + Regex.Escape(items) + @"\S*/title: text '(.*)'$")).Where(m => m.Success).Select(m => m.Groups[1].Value).ToArray();
 
-        private void Back()
-        {
-            _main.Resolve<IBackNavigationRequestService>().NavigateBack();
-            Engine.RunFrames(60);
-        }
+        private static string Titled(string title) => ScreenDump.Dump().Split('\n').Single(l => l.EndsWith($"/title: text '{title}'")).Split("/title:")[0];
 
-        private static GameObject Hotspot(HotspotType type) =>
-            Object.FindObjectsOfType<HotspotStyle>().Single(h => h.Type == type).gameObject;
-
-        private static string[] Hotspots() => Object.FindObjectsOfType<HotspotStyle>()
-            .Select(h => $"{h.Type} ({((RectTransform)h.transform).anchorMin.x}, {((RectTransform)h.transform).anchorMin.y})").OrderBy(h => h).ToArray();
-
-        // The secondary navigation's view: the captions of its items, the one selected.
-        public event Action NavigatingBack, RefreshButtonClick, Showing;
-
-        public ISelectableItem AppendItem(IImmediateTranslations caption, Action action)
-        {
-            _navigation.Add(caption.GetText("en"));
-            return this;
-        }
-
-        public void Select() => _selected = _navigation.Last();
-
-        public void Clear() => _navigation.Clear();
-
-        public void SetNavigationBackground(bool isActive) { }
-
-        public void ShowRefreshButton(bool visible) { }
-
-        public IObservable<Unit> FadeIn() => Observable.Empty<Unit>();
-
-        public IObservable<Unit> FadeOut() => Observable.Empty<Unit>();
-
-        public void Hide() { }
-
-        public void Show() { }
-
-        public void ShowView() { }
+        private static string Hotspot(string type) =>
+            ScreenDump.Dump().Split('\n').Single(l => l.Contains(": hotspot " + type)).Split(':')[0];
     }
 }

@@ -112,7 +112,7 @@ namespace Zallabex.TrainingApp.Domain
 		{
 			EntityVariants<TEntity> variants = new EntityVariants<TEntity>(entities);
 
-			if (variants.Remote != null || _applicationStateProvider.Current == ApplicationState.Authentication) return true;
+			if (variants.Remote != null || _applicationStateProvider.Current != ApplicationState.Online) return true;
 
 			_removalService.Remove(variants.Master).Subscribe();
 			return false;
