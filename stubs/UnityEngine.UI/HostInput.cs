@@ -183,8 +183,9 @@ namespace UnityEngine.UI
 {
     public static class UiDescribe
     {
-        // "text 'Hello'", "image 4x4" (a texture shown), "fill 0.5" (a filled image), "button (interactable)", "toggle on (not interactable)", "slider 0.5", "input 'abc'" (as
-        // shown: passwords masked), "dropdown 'B' [A|B|C]"; null for components that are not UI controls or text.
+        // "text 'Hello'", "image 4x4" (a texture shown), "fill 0.5" (a filled image), "button (interactable)", "toggle on
+        // (not interactable)", "slider 0.5", "input 'abc'" (as shown: passwords masked), "dropdown 'B' [A|B|C]"; null for
+        // components that are not UI controls or text.
         public static string Describe(Component component)
         {
             switch (component)

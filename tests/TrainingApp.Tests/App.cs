@@ -24,7 +24,7 @@ namespace TrainingApp.Tests
         private readonly List<string> _errors = new List<string>();
         private readonly TextWriter _stderr = Console.Error;
 
-        /// <summary>Started until it shows the login, or (with the demo user's session stored) the dashboard; licensed: the backend's copy licensed.</summary>
+        /// <summary>Started until it shows the login, or (with the demo user's session stored) the dashboard; licensed: on a copy whose licences run.</summary>
         internal App(bool signedIn = false, bool licensed = false)
         {
             _backend = new Backend();
