@@ -1,6 +1,6 @@
 // The host: does Unity's part of starting the program. It registers the scene builders, loads the first scene and
 // runs the player loop, reading typed input lines in place of pointer and keyboard:
-//   screen | click <path> | type <path> <text> | wait <seconds> | quit
+//   screen | click <path> | type <path> <text> | drag <path> <dx> <dy> <seconds> [right] | scroll <path> <amount> | wait <seconds> | quit
 // A path is the names of the objects from a scene root down, joined by '/'.
 using System;
 using System.Globalization;
@@ -59,11 +59,49 @@ namespace Zallabex.TrainingApp.Host
                 case "type" when parts.Length > 1:
                     Report(ScreenDump.Find(parts[1]), target => PointerInput.Type(target, parts.Length > 2 ? parts[2] : ""));
                     return true;
+                case "drag" when parts.Length > 2:
+                    Report(ScreenDump.Find(parts[1]), target => Drag(target, parts[2].Split(' ')));
+                    return true;
+                case "scroll" when parts.Length > 2:
+                    Report(ScreenDump.Find(parts[1]), target => Scroll(target, Number(parts[2])));
+                    return true;
                 default:
-                    Console.WriteLine("commands: screen | click <path> | type <path> <text> | wait <seconds> | quit");
+                    Console.WriteLine("commands: screen | click <path> | type <path> <text> | drag <path> <dx> <dy> <seconds> [right] | scroll <path> <amount> | wait <seconds> | quit");
                     return true;
             }
         }
+
+        // The mouse (its left button, or the right one) pressed on the object, moved by dx, dy pixels (Input sees it in a
+        // frame) with the object's UI drag, held for the seconds, released.
+        private static bool Drag(GameObject target, string[] words)
+        {
+            var (from, right) = (At(target), words.Length > 3 && words[3] == "right");
+            var to = from + new Vector2(Number(words[0]), Number(words[1]));
+            Engine.SetMouse(from, false);
+            Engine.RunFrame();
+            Engine.SetMouse(from, !right, right);
+            Engine.RunFrame();
+            Engine.SetMouse(to, !right, right);
+            var dragged = PointerInput.Drag(target, from, to, words.Length > 2 ? Number(words[2]) : 0f);
+            Engine.SetMouse(to, false);
+            return dragged;
+        }
+
+        // The mouse wheel turned by the amount over the object for a frame.
+        private static bool Scroll(GameObject target, float amount)
+        {
+            Engine.SetMouse(At(target), false);
+            Engine.SetAxis("Mouse ScrollWheel", amount);
+            Engine.RunFrame();
+            Engine.SetAxis("Mouse ScrollWheel", 0f);
+            return true;
+        }
+
+        // Where the pointer goes on the object: the middle of a camera's view, else as PointerInput places it.
+        private static Vector2 At(GameObject target) =>
+            target.TryGetComponent<Camera>(out var camera) ? Vector2.Scale(camera.rect.center, new Vector2(Screen.width, Screen.height)) : PointerInput.ScreenPosition(target);
+
+        private static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
 
         private static void Report(GameObject target, Func<GameObject, bool> action)
         {

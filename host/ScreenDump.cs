@@ -1,15 +1,18 @@
 // The host's screen dump and path lookup over the loaded scenes' active objects.
+using System.IO;
 using System.Linq;
 using System.Text;
+using Paroxe.PdfRenderer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Zallabex.TrainingApp.UI.Simulation;
 
 namespace Zallabex.TrainingApp.Host
 {
     internal static class ScreenDump
     {
-        // Every active root and every active object that shows text or a control, by its path, with what it shows.
+        // Every active root and every active object that shows something (Describe), by its path, with what it shows.
         internal static string Dump()
         {
             var text = new StringBuilder();
@@ -25,7 +28,7 @@ namespace Zallabex.TrainingApp.Host
         private static void Dump(Transform transform, string path, StringBuilder text)
         {
             if (!transform.gameObject.activeInHierarchy) return;
-            var shown = transform.GetComponents<Component>().Select(UiDescribe.Describe).Where(d => d != null).ToArray();
+            var shown = transform.GetComponents<Component>().Select(Describe).Where(d => d != null).ToArray();
             if (shown.Length > 0) text.AppendLine($"{path}: {string.Join(", ", shown)}");
             else if (transform.parent == null) text.AppendLine(path);
             for (var i = 0; i < transform.childCount; i++)
@@ -34,6 +37,16 @@ namespace Zallabex.TrainingApp.Host
                 Dump(child, path + "/" + Name(child), text);
             }
         }
+
+        // What a component shows: a control or text, a camera's view, a model's extent, a joystick's direction, an open PDF.
+        private static string Describe(Component component) => component switch
+        {
+            Camera { enabled: true } camera => $"camera at {camera.transform.position} turned {camera.transform.eulerAngles}, field of view {camera.fieldOfView}",
+            MeshRenderer mesh => $"mesh from {mesh.bounds.min} to {mesh.bounds.max}",
+            VirtualJoystickView joystick => $"joystick {joystick.Direction}",
+            PDFViewer { IsLoaded: true } pdf => $"pdf '{Path.GetFileName(pdf.FilePath)}' page {pdf.CurrentPageIndex + 1} of {pdf.Document.GetPageCount()}",
+            _ => UiDescribe.Describe(component)
+        };
 
         // The active object at the path (root name, then child names, joined by '/'), in any loaded scene. Of children
         // with the same name, "name[n]" is the n-th (as the dump names them), the plain name the first.

@@ -1,8 +1,9 @@
 // The SiteViewer scene (Site.Scene), loaded by SiteLoadState as a child of the Main scene's context when a site is
 // opened: its context with the site simulation installer (the PDF tab's template), the site with its loader (the roots
 // the model, its pivot and its waypoints go under), the simulation camera with its orbit, input and waypoint
-// controllers, the AR part (session origin, plane manager, placer, tutorials, the mode switch), and on the canvas the
-// simulation area with the walking joystick, the right panel with the details and PDF tabs and the AR/VR toggles.
+// controllers, the AR part (session origin, plane manager with the floor the device detects, placer, tutorials, the mode
+// switch), and on the canvas the simulation area with the walking joystick, the right panel with the details and PDF
+// tabs and the AR/VR toggles.
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -43,6 +44,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
             Set(simulation.GetComponent<InputController>(), "_smoothResetCurve", AnimationCurve.Linear(0f, 1f, 0.25f, 0f));
             var cameraParent = Node("CameraParent", simulation.transform, Vector3.zero).transform;
             var camera = Node("SimulationCamera", cameraParent, Vector3.zero, typeof(Camera)).GetComponent<Camera>();
+            camera.fieldOfView = 40f;
             Set(simulation.GetComponent<CustomCameraController>(), "_cameraParent", cameraParent);
             Set(simulation.GetComponent<CustomCameraController>(), "_simulationCamera", camera.transform);
 
@@ -50,7 +52,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
             var area = Panel(canvas, "SiteSimulation").gameObject.AddComponent<SiteSimulationView>();
             ((RectTransform)area.transform).offsetMax = new Vector2(-PanelWidth, 0f);
             var joystick = Ui<VirtualJoystickView>(area.transform, "Joystick", typeof(Image));
-            Anchor((RectTransform)joystick.transform, 0.02f, 0.02f, 0.12f, 0.2f);
+            Anchor((RectTransform)joystick.transform, 0.1f, 0f, 0.1f, 0f).sizeDelta = new Vector2(200f, 200f);
             Ui<Image>(joystick.transform, "Knob");
             Set(joystick, "_autoHide", false);
             joystick.gameObject.SetActive(false);
@@ -84,8 +86,8 @@ namespace Zallabex.TrainingApp.Host.Scenes
             Engine.FillSerializedFields(pdf.gameObject);
 
             var xr = Anchor(Panel(canvas, "XRPanel"), 0f, 0.9f, 0.2f, 1f).gameObject.AddComponent<SiteplannerXRPanelView>();
-            Set(xr, "_arToggle", Labelled<ARToggle>(xr.transform, "ARToggle"));
-            Set(xr, "_vrToggle", Labelled<VRToggle>(xr.transform, "VRToggle"));
+            Set(xr, "_arToggle", Labelled<ARToggle>(xr.transform, "ARToggle", "siteplanner/ar"));
+            Set(xr, "_vrToggle", Labelled<VRToggle>(xr.transform, "VRToggle", "siteplanner/vr"));
             Set(area, "_ARCamera", AR(site.gameObject, canvas, camera.gameObject));
         }
 
@@ -94,7 +96,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
         private static Camera AR(GameObject site, Transform canvas, GameObject simulationCamera)
         {
             var ar = new GameObject("AR", typeof(SwitchARVR), typeof(ModeSwitch));
-            var origin = Node("ARSessionOrigin", ar.transform, Vector3.zero, typeof(ARSessionOrigin), typeof(ARPlaneManager));
+            var origin = Node("ARSessionOrigin", ar.transform, Vector3.zero, typeof(ARSessionOrigin), typeof(ARPlaneManager), typeof(FloorDetection));
             var camera = Node("ARCamera", origin.transform, Vector3.zero, typeof(Camera), typeof(ARCameraBackground)).GetComponent<Camera>();
             var placer = Node("Placer", ar.transform, Vector3.zero).AddComponent<BasicObjectPlacer>();
             Set(placer, "_planeManager", origin.GetComponent<ARPlaneManager>());
@@ -113,11 +115,13 @@ namespace Zallabex.TrainingApp.Host.Scenes
             return camera;
         }
 
-        // A toggle with its localized label.
-        private static T Labelled<T>(Transform parent, string name) where T : Component
+        // A toggle with its localized label, the same off and on.
+        private static T Labelled<T>(Transform parent, string name, string key) where T : Component
         {
             var toggle = Ui<T>(parent, name);
-            Ui<LocalizedText>(toggle.transform, "Label", typeof(TextMeshProUGUI), typeof(TextMeshProTextAdapter));
+            WorkflowsScene.Key(Ui<LocalizedText>(toggle.transform, "Label", typeof(TextMeshProUGUI), typeof(TextMeshProTextAdapter)), "_translation", key);
+            WorkflowsScene.Key(toggle, "_offTranslation", key);
+            WorkflowsScene.Key(toggle, "_onTranslation", key);
             return toggle;
         }
 
@@ -142,6 +146,20 @@ namespace Zallabex.TrainingApp.Host.Scenes
             var view = go.AddComponent<WayPointView>();
             Set(view, "_autoHide", false);
             Set(view, "_button", Button(go.transform, "Button", "Waypoint").transform);
+        }
+    }
+
+    // Stands in for the AR device's camera: the floor in front of it (1.5 m down, 2 m ahead) is detected once the plane
+    // manager has looked for planes for a second.
+    internal sealed class FloorDetection : MonoBehaviour
+    {
+        private float _looking;
+
+        private void Update()
+        {
+            var planes = GetComponent<ARPlaneManager>();
+            _looking = planes.enabled && planes.trackables.count == 0 ? _looking + Time.deltaTime : 0f;
+            if (_looking > 1f) planes.AddDetectedPlane(new Vector3(0f, -1.5f, 2f), Quaternion.identity, new Vector2(4f, 4f));
         }
     }
 

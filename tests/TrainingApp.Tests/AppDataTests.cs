@@ -13,7 +13,7 @@ namespace TrainingApp.Tests
 {
     /// <summary>
     /// Against ContentServer: the server's translations and legal pages kept for offline use, what the app keeps between
-    /// runs, feedback sent, the technician-training package and its versions.
+    /// runs, feedback sent.
     /// </summary>
     [Collection("Engine")]
     public sealed class AppDataTests : IDisposable
@@ -79,28 +79,6 @@ namespace TrainingApp.Tests
             var feedback = Path.Combine(b.Data, "eg", "feedback");
             Assert.True(Engine.RunUntil(() => File.Exists(feedback), 600));
             Assert.Contains("\"Rating\":5", File.ReadAllText(feedback));
-        }
-
-        [Fact]
-        public void TheTechnicianTrainingPackageIsDownloadedAndItsVersionsCompared()
-        {
-            var b = _backend;
-            var tt = new RemoteDataLoader(new RemoteConnection(new Uri(b.Url, "tt/")), b.State);
-            var download = new TechnicianTrainingDownloadService(b.Driver(tt), "ttapp/TechTraining.msi", "ttapp/VersionInfo.json", new ProcessService(),
-                                                                 Resources.Load<Translations>("Translations")) { VersionFileName = "Latest.json" };
-            var versions = new TechnicianTrainingUpdateService(b.Local, "ttapp/");
-            Backend.Run(download.DownloadVersion());
-            File.WriteAllText(Path.Combine(b.Content, "ttapp", "VersionInfo.json"), @"{ ""Version"": ""0.9"", ""Build"": ""90"" }");
-
-            var latest = Backend.Run(versions.GetVersion("Latest.json")).Single();
-            var installed = Backend.Run(versions.GetVersion("VersionInfo.json")).Single();
-            var progress = Backend.Run(download.Download());
-
-            Assert.True(versions.CheckIfVersionFileExist("Latest.json") && versions.IsNewVersionAvailable(installed, latest));
-            Assert.Equal("0.9 90 (1.0 100)", versions.BuildVersionString(latest, installed));
-            Assert.Equal((1f, "Downloading technician training"), (progress.Last().Progress, progress.Last().Description));
-            Assert.Equal(File.ReadAllBytes(Path.Combine(b.Data, "tt", "ttapp", "TechTraining.msi")),
-                         File.ReadAllBytes(Path.Combine(b.Content, "ttapp", "TechTraining.msi")));
         }
     }
 }

@@ -72,6 +72,11 @@ namespace Zallabex.TrainingApp.UI.TechnicianTraining
         [CanBeNull] private IDisposable _launchSubscription;
 
         /// <summary>
+        /// Notifies the user of the errors of the download, the installation and the launch.
+        /// </summary>
+        [NotNull] private readonly IExceptionNotificationEmitter _exceptionNotifications;
+
+        /// <summary>
         /// Represents the action to be performed when launch simulation is requested.
         /// </summary>
         public event Action LaunchSimulationRequested;
@@ -94,7 +99,8 @@ namespace Zallabex.TrainingApp.UI.TechnicianTraining
                                                     [NotNull] ITechnicianTrainingDownloadService technicianTrainingDownloadService, 
                                                     [NotNull] ITechnicianTrainingUpdateService updateService,
                                                     [NotNull] Translations translations,
-                                                    [NotNull] IProcessService processService)
+                                                    [NotNull] IProcessService processService,
+                                                    [NotNull] IExceptionNotificationEmitter exceptionNotifications)
         {
             _view = view ?? throw new ArgumentNullException(nameof(view));
             _technicianTrainingExePath = technicianTrainingExePath ?? throw new ArgumentNullException(nameof(technicianTrainingExePath));
@@ -103,6 +109,7 @@ namespace Zallabex.TrainingApp.UI.TechnicianTraining
             _updateService = updateService ?? throw new ArgumentNullException(nameof(updateService));
             _translations = translations ?? throw new ArgumentNullException(nameof(translations));
             _processService = processService ?? throw new ArgumentNullException(nameof(processService));
+            _exceptionNotifications = exceptionNotifications ?? throw new ArgumentNullException(nameof(exceptionNotifications));
             _view.LaunchSimulationRequested += HandleSimulationLaunch;
             _technicianTrainingExePath = Path.Combine(Application.dataPath.Substring(0, Application.dataPath.LastIndexOf('/')), _technicianTrainingExePath);
             _downloadView.Cancel += HandleCancel;
@@ -154,7 +161,7 @@ namespace Zallabex.TrainingApp.UI.TechnicianTraining
                                                       .Subscribe(status =>
                                                       {
                                                           EnableTechnicianTrainingSimulatorButtonInteractivity();
-                                                      });
+                                                      }, error => HideProgress(error));
             }
         }
 
@@ -314,7 +321,7 @@ namespace Zallabex.TrainingApp.UI.TechnicianTraining
         {
             _downloadSubscription = _technicianTrainingDownloadService.Install()
                                                                         .ObserveOnMainThread()
-                                                                        .Subscribe(OnComplete, OnCompleteInstall);
+                                                                        .Subscribe(OnComplete, HideProgress, OnCompleteInstall);
         }
 
         /// <summary>
@@ -330,6 +337,7 @@ namespace Zallabex.TrainingApp.UI.TechnicianTraining
         /// </summary>
         private void HideProgress(Exception ex)
         {
+            _exceptionNotifications.EmitNotification(ex);
             HideProgress();
         }
 

@@ -40,7 +40,7 @@ namespace Zallabex.TrainingApp.UI.SitePlanner
 
         private void OnDisable()
         {
-            GetComponentInChildren<Button>().onClick.RemoveListener(WayPointClicked);
+            GetComponentInChildren<Button>(true).onClick.RemoveListener(WayPointClicked);
         }
     }
 }

@@ -34,11 +34,11 @@ namespace Zalvalor.Base.SiteFileData
             public Vector2 _size;
             public List<Waypoint> _waypoints = new List<Waypoint>();
 
-            /// <summary>Gives the floor's size and its lower corner, or its centre when <paramref name="center"/> is set.</summary>
-            public void GetSizeAndCenter(out Vector2 position, out Vector2 size, bool center)
+            /// <summary>Gives the floor's centre, which the loader puts where the camera looks, and its size; the flag is not read.</summary>
+            public void GetSizeAndCenter(out Vector2 center, out Vector2 size, bool flag)
             {
                 size = _size;
-                position = center ? new Vector2 { _x = _pivot._x + _size._x / 2, _y = _pivot._y + _size._y / 2 } : _pivot;
+                center = new Vector2 { _x = _pivot._x + _size._x / 2, _y = _pivot._y + _size._y / 2 };
             }
         }
 
