@@ -97,9 +97,19 @@ namespace Zallabex.TrainingApp.Host
             return true;
         }
 
-        // Where the pointer goes on the object: the middle of a camera's view, else as PointerInput places it.
-        private static Vector2 At(GameObject target) =>
-            target.TryGetComponent<Camera>(out var camera) ? Vector2.Scale(camera.rect.center, new Vector2(Screen.width, Screen.height)) : PointerInput.ScreenPosition(target);
+        // Where the pointer goes on the object: the middle of a camera's view; where a camera's ray reaches a 3D object; else
+        // as PointerInput places it.
+        private static Vector2 At(GameObject target)
+        {
+            if (target.TryGetComponent<Camera>(out var view)) return Vector2.Scale(view.rect.center, new Vector2(Screen.width, Screen.height));
+            var at = PointerInput.ScreenPosition(target);
+            foreach (var camera in Camera.allCameras)
+            {
+                Vector2 point = camera.WorldToScreenPoint(target.transform.position);
+                if (Physics.Raycast(camera.ScreenPointToRay(point), out var hit) && hit.transform.IsChildOf(target.transform)) at = point;
+            }
+            return at;
+        }
 
         private static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
 
