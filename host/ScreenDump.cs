@@ -1,17 +1,21 @@
 // The host's screen dump and path lookup over the loaded scenes' active objects.
+using System.IO;
 using System.Linq;
 using System.Text;
+using Paroxe.PdfRenderer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Zallabex.ALRAREL.StyleComponents;
 using Zallabex.TrainingApp.Simulation.Axis;
 using Zallabex.TrainingApp.Simulation.Input;
+using Zallabex.TrainingApp.UI.Simulation;
 
 namespace Zallabex.TrainingApp.Host
 {
     internal static class ScreenDump
     {
-        // Every active root and every active object that shows text or a control, by its path, with what it shows.
+        // Every active root and every active object that shows something (Describe), by its path, with what it shows.
         internal static string Dump()
         {
             var text = new StringBuilder();
@@ -37,10 +41,15 @@ namespace Zallabex.TrainingApp.Host
             }
         }
 
-        // A UI control or text as UiDescribe gives it; in a simulation, in place of its picture, an axis's relative position and
-        // the panel's virtual controls.
+        // What a component shows: a control or text, a camera's view, a model's extent, a joystick's direction, a hotspot,
+        // an open PDF; in a simulation an axis's relative position and the panel's virtual controls.
         private static string Describe(Component component) => component switch
         {
+            Camera { enabled: true } camera => $"camera at {camera.transform.position} turned {camera.transform.eulerAngles}, field of view {camera.fieldOfView}",
+            MeshRenderer mesh => $"mesh from {mesh.bounds.min} to {mesh.bounds.max}",
+            VirtualJoystickView joystick => $"joystick {joystick.Direction}",
+            HotspotStyle hotspot => $"hotspot {hotspot.Type} at {((RectTransform)hotspot.transform).anchorMin}",
+            PDFViewer { IsLoaded: true } pdf => $"pdf '{Path.GetFileName(pdf.FilePath)}' page {pdf.CurrentPageIndex + 1} of {pdf.Document.GetPageCount()}",
             IAxis axis => $"axis {axis.CurrentPosition:0.###}",
             VirtualJoystick stick => $"joystick {stick.Position.x:0.##} {stick.Position.y:0.##}",
             VirtualButton button => button.IsPressed ? "virtual button (pressed)" : "virtual button",
