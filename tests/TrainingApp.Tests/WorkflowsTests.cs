@@ -125,16 +125,16 @@ namespace TrainingApp.Tests
             using var app = new App(true, true);
             Open();
             Tap(Phase + "[2]/WorkflowButton", Hold);
-            Click(Next, 2f);
+            Click(Next, 1f);
             Tap("Canvas/NavigationBar/LoggedIn/Home", "Canvas/Dashboard/Workflows");
             Open(false);
             var kept = Time(app);
             Tap(Phase + "[2]/WorkflowButton", "Canvas/ContinueOrRestart");
             Click("Canvas/ContinueOrRestart/ContinueButton");
 
-            Assert.InRange(kept, 2f, 10f);
+            Assert.InRange(kept, 1f, 10f);
             Assert.Equal(("Rotate the C-arm to 45°.", "2 / 3"), (Text(Instructions), Text(Player + "Progress/Label")));
-            Assert.Equal(kept, Time(app), 0.5f);
+            Assert.Equal(kept, Time(app));
         }
 
         // Job 22.
@@ -185,7 +185,7 @@ namespace TrainingApp.Tests
             using var app = new App(true, true);
             Simulation();
             Input("click TouchDisplay/PatientTransfer/Back");
-            Input("drag ControlUnitSiemens/TableStick 100 0 5");
+            Input("drag ControlUnitSiemens/TableStick 300 0 4");
 
             var top = ScreenDump.Find(Table + "/Longitudinal/Transversal/TableTop").GetComponent<BoxCollider>();
             Assert.InRange(Axis(Table + "/Longitudinal"), 0.7f, 0.85f);
@@ -198,16 +198,16 @@ namespace TrainingApp.Tests
         {
             using var app = new App(true, true);
             Simulation();
-            Input("drag TouchDisplay/PatientTransfer/Hold 0 0 3");
+            Input("drag TouchDisplay/PatientTransfer/Hold 0 0 2");
             var held = Axis(Rack);
-            Input("wait 1");
+            Input("wait 0.5");
             var released = Axis(Rack);
             Input("click TouchDisplay/PatientTransfer/Back");
             Input("drag ControlUnitSiemens/RightStick 0 100 1");
             var turned = Axis(Tilt);
             Input("drag ControlUnitSiemens/Home 0 0 1");
 
-            Assert.InRange(held, 0.3f, 0.45f);
+            Assert.InRange(held, 0.35f, 0.47f);
             Assert.Equal(held, released, 2);
             Assert.True(turned > 0.52f);
             Assert.Equal(0.5f, Axis(Tilt), 2);
@@ -260,6 +260,9 @@ namespace TrainingApp.Tests
             Tap(Workflow + "/StartButton", $"Canvas/Configuration/{table}/ConfigurationButton");
             Tap($"Canvas/Configuration/{table}/ConfigurationButton", Phase + "[2]/WorkflowButton");
         }
+
+        // A tap, then the host's half second after a command.
+        private static void Click(string path, float seconds = 0.5f) => App.Click(path, seconds);
 
         // A tap, then the loop run until the object at the path shows, and half a second more.
         private static void Tap(string path, string until)
