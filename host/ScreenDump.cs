@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Paroxe.PdfRenderer;
+using RenderHeads.Media.AVProVideo;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -42,7 +43,7 @@ namespace Zallabex.TrainingApp.Host
         }
 
         // What a component shows: a control or text, a camera's view, a model's extent, a joystick's direction, a hotspot,
-        // an open PDF; in a simulation an axis's relative position and the panel's virtual controls.
+        // an open PDF, a video's time; in a simulation an axis's relative position and the panel's virtual controls.
         private static string Describe(Component component) => component switch
         {
             Camera { enabled: true } camera => $"camera at {camera.transform.position} turned {camera.transform.eulerAngles}, field of view {camera.fieldOfView}",
@@ -50,6 +51,7 @@ namespace Zallabex.TrainingApp.Host
             VirtualJoystickView joystick => $"joystick {joystick.Direction}",
             HotspotStyle hotspot => $"hotspot {hotspot.Type} at {((RectTransform)hotspot.transform).anchorMin}",
             PDFViewer { IsLoaded: true } pdf => $"pdf '{Path.GetFileName(pdf.FilePath)}' page {pdf.CurrentPageIndex + 1} of {pdf.Document.GetPageCount()}",
+            MediaPlayer { Control: var video } when video.IsPlaying() || video.IsPaused() => $"video at {video.GetCurrentTimeMs() / 1000f:0.##} s",
             IAxis axis => $"axis {axis.CurrentPosition:0.###}",
             VirtualJoystick stick => $"joystick {stick.Position.x:0.##} {stick.Position.y:0.##}",
             VirtualButton button => button.IsPressed ? "virtual button (pressed)" : "virtual button",
