@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using RenderHeads.Media.AVProVideo;
@@ -9,6 +8,7 @@ using Zallabex.TrainingApp.Domain;
 using Zallabex.TrainingApp.Domain.Workflows;
 using Zallabex.TrainingApp.Host;
 using Zallabex.TrainingApp.Simulation.Axis;
+using Zallabex.TrainingApp.Simulation.Input;
 using Xunit;
 using static TrainingApp.Tests.App;
 
@@ -79,7 +79,7 @@ namespace TrainingApp.Tests
             Click(Icon);
             var video = Text(Instructions);
             Input("click Canvas/StepPlayer/Video/Scrubber/Slider");
-            var seeked = UnityEngine.Object.FindObjectsOfType<MediaPlayer>().Max(p => p.Control.GetCurrentTimeMs());
+            var seeked = Object.FindObjectsOfType<MediaPlayer>().Max(p => p.Control.GetCurrentTimeMs());
             Tap(Next, Hold);
             var phase = Text(Player + "StepInformation/phaseTitle");
             Click(Next);
@@ -130,11 +130,11 @@ namespace TrainingApp.Tests
             Open(false);
             var kept = Time(app);
             Tap(Phase + "[2]/WorkflowButton", "Canvas/ContinueOrRestart");
-            Click("Canvas/ContinueOrRestart/ContinueButton");
+            Click("Canvas/ContinueOrRestart/ContinueButton", 1f);
 
             Assert.InRange(kept, 1f, 10f);
             Assert.Equal(("Rotate the C-arm to 45°.", "2 / 3"), (Text(Instructions), Text(Player + "Progress/Label")));
-            Assert.Equal(kept, Time(app));
+            Assert.InRange(app.Main.Resolve<ITimeTrackingService>().FinishTracking() - kept, 1f, 2f);
         }
 
         // Job 22.
@@ -223,7 +223,7 @@ namespace TrainingApp.Tests
             Input("drag ControlUnitSiemens/TableUp 0 0 1");
             var raised = Axis(Table);
             Input("click ControlUnitSiemens/RightStickToggle");
-            var toggled = ScreenDump.Find(Unit + "RightStickToggle").GetComponent<Zallabex.TrainingApp.Simulation.Input.VirtualToggle>().IsToggleOn;
+            var toggled = ScreenDump.Find(Unit + "RightStickToggle").GetComponent<VirtualToggle>().IsToggleOn;
             Input("drag ControlUnitSiemens/RightStick 0 100 1");
 
             Assert.True(raised > 0.52f);
