@@ -107,7 +107,13 @@ namespace Zallabex.TrainingApp.Host.Scenes
                 Set(view, "_headerTemplate", Prefab<PageTabHeaderEntry>(typeof(Toggle)));
                 Set(view, "_contentTemplate", Prefab<PageTabContentEntry>());
             });
-            Child<LegalPageViewHardcoded>(canvas, "LegalPagesFixed");
+            // The fixed legal page works the login's toggles: it restores them, and stores what they say when the login ends.
+            var login = canvas.Find("Login").GetComponent<LoginView>();
+            Child<LegalPageViewHardcoded>(canvas, "LegalPagesFixed", view =>
+            {
+                Set(view, "termsOfUseToggle", Get<Toggle>(login, "termsOfUseToggle"));
+                Set(view, "dataConsentToggle", Get<Toggle>(login, "dataConsentToggle"));
+            });
         }
 
         // The bar: home and the sections, the user menu's button while logged in; back to the login from the sample sites.
