@@ -103,6 +103,21 @@ namespace TrainingApp.Tests
         }
 
         [Fact]
+        public void TheDataConsentTickedAtTheLoginIsStoredForTheUser()
+        {
+            using var app = new App();
+            var users = JObject.Parse(File.ReadAllText(AmazonCognitoIdentityProviderClient.UsersFile));
+            users[Start.Demo]["attributes"]["custom:data_consent"] = "0";
+            File.WriteAllText(AmazonCognitoIdentityProviderClient.UsersFile, users.ToString());
+            Type("Canvas/Login/UsernameField", Start.Demo);
+            Click("Canvas/Login/DataConsent", 0.1f);
+            LogIn(Start.Demo, Start.DemoPassword);
+
+            users = JObject.Parse(File.ReadAllText(AmazonCognitoIdentityProviderClient.UsersFile));
+            Assert.Equal("1", (string)users[Start.Demo]["attributes"]["custom:data_consent"]);
+        }
+
+        [Fact]
         public void ChoosingALanguageChangesTheTexts()
         {
             using var app = new App(true);
