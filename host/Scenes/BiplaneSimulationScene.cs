@@ -42,7 +42,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
             var imp = new GameObject("ControllerImp").AddComponent<ControllerImp>();
             Set(imp, "_siemens_controller", siemens);
             Set(imp, "_magnus_controller", magnus);
-            StartUp(system);
+            StartUp(system, TableConfiguration(systemNode.transform, siemensUnit, magnusUnit));
         }
 
         // Two links swivelling about the vertical carry the C-arm; the virtual x/z axes place its centre, which the

@@ -37,7 +37,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
             var imp = new GameObject("ControllerImp").AddComponent<ControllerImp>();
             Set(imp, "_siemens_controller", siemens);
             Set(imp, "_magnus_controller", magnus);
-            StartUp(system);
+            StartUp(system, TableConfiguration(systemNode.transform, siemens.gameObject, magnus.gameObject));
         }
 
         // A rack along the table carries the swivelling arm; its two links are BioIK joints (limited to ±90°, the

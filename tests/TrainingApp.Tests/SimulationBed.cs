@@ -9,7 +9,10 @@ using Zallabex.TrainingApp.Content.Biplanar.Simulation.Devices;
 using Zallabex.TrainingApp.Domain;
 using Zallabex.TrainingApp.Domain.Simulation;
 using Zallabex.TrainingApp.Domain.Workflows;
+using Zallabex.TrainingApp;
+using Zallabex.TrainingApp.Data;
 using Zallabex.TrainingApp.Host.Scenes;
+using Zallabex.TrainingApp.UI;
 using Xunit;
 using Zenject;
 using Object = UnityEngine.Object;
@@ -19,7 +22,8 @@ namespace TrainingApp.Tests
     /// <summary>
     /// A simulation scene as the host builds it, loaded under a parent container that binds what the Main scene gives
     /// it: the device configuration, the axis repository (in memory: the device setups a test pushes), the axis target
-    /// listener, the foot-pedal commands and the current sub-step's simulation setup. Logged errors fail the test.
+    /// listener, the foot-pedal commands, the current sub-step's simulation setup and what the table configuration takes.
+    /// Logged errors fail the test.
     /// </summary>
     internal sealed class SimulationBed : IAxisRepository, IAxisTargetStateListener, IControllerWarlock, IDisposable
     {
@@ -43,6 +47,11 @@ namespace TrainingApp.Tests
             parent.Bind<IControllerWarlock>().FromInstance(this);
             parent.Bind<ICurrentEntityProvider<WorkflowSubStepSimulationSetup>>().FromInstance(_subStep);
             parent.Bind<IObservable<WorkflowSubStepSimulationSetup>>().FromInstance(_subStepSetup);
+            parent.Bind<IConfigurationService>().To<ConfigurationService>().AsSingle();
+            parent.Bind<IGameObjectWrapper>().To<GameObjectWrapper>().AsSingle();
+            parent.Bind<IProgressReporterService>().To<ProgressReportingService>().AsSingle();
+            parent.Bind<IAddressableSceneLoader>().To<AddressableSceneLoader>().AsSingle();
+            parent.Bind<SceneContext>().FromMethodMultiple(_ => Object.FindObjectsOfType<SceneContext>());
             SceneContext.ParentContainers = new[] { parent };
             SceneManager.LoadScene(scene);
             Engine.RunFrames(2);
