@@ -178,6 +178,19 @@ namespace TrainingApp.Tests
             Assert.Equal((turned, 0.5f), (Axis(Tilt), Axis(Floor)));
         }
 
+        // Jobs 18 and 23 on the Magnus table: its table and control unit are switched on, the Iconos ones off.
+        [Fact]
+        public void TheMagnusTableChosenItsControlUnitsStickTurnsTheArm()
+        {
+            using var app = new App(true, true);
+            Simulation("Magnus");
+            Click(Next);
+            Input("drag ControlUnitMagnus/RightStick 0 100 1");
+
+            Assert.Equal((false, false, true), (Shown("ControlUnitSiemens"), Shown("BiplaneSystem/Table"), Shown("BiplaneSystem/MagnusTable")));
+            Assert.True(Axis(Tilt) > 0.52f);
+        }
+
         // Job 24.
         [Fact]
         public void TheTablePushedIntoTheFloorStandsColumnStopsAndIsRolledBack()
@@ -273,9 +286,9 @@ namespace TrainingApp.Tests
         }
 
         // The C-arm phase opened in learning mode: its first sub-step, a free simulation in the patient transfer position.
-        private static void Simulation()
+        private static void Simulation(string table = "Siemens")
         {
-            Open();
+            Open(table: table);
             Tap(Phase + "[2]/WorkflowButton", Hold);
         }
 
