@@ -1,7 +1,7 @@
 // The Main scene, loaded by the splash as a child of its context: its context (named Main, so that section scenes can
 // name it their parent) with the MainInstaller (settings from settings/: EnvironmentConfiguration, the duration
-// table; the menu items' template), the runner of MainState, the services found in the hierarchy (notification
-// endpoint manager, fallback translations), the workflows' messages, and on the canvas the views the installer
+// table; the menu items' template), the runner of MainState, the window's minimum size, the services found in the
+// hierarchy (notification endpoint manager, fallback translations), the workflows' messages, and on the canvas the views the installer
 // finds: login, data consent, legal pages, navigation bar, secondary navigation, dashboard, user menu (user
 // information, languages, legal pages, log out), section switch, loading screen, software update, download and
 // removal confirmations, notifications, and the workflows' continue-or-restart question, assessment summary and
@@ -39,6 +39,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
             Engine.FillSerializedFields(installer.gameObject, 0);
             Set(installer, "_selectableItemTemplate", Prefab<SelectableItemView>(typeof(Toggle)));
             new GameObject("MainRunner").AddComponent<MainRunner>();
+            new GameObject("Window").AddComponent<SetMinWindowSize>();
             var services = new GameObject("Services");
             services.AddComponent<SNSEndpointManager>();
             services.AddComponent<AssetTranslationRepository>();

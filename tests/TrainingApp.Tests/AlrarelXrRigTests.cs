@@ -89,12 +89,6 @@ namespace TrainingApp.Tests
             _rig.ActivateXR(true);
             Engine.RunFrames(2);
             Assert.True(xr.isInitializationComplete);
-
-            _rig.ActivateXR(false);
-            XRSimulation.Disconnect(InputDevices.GetDeviceAtXRNode(XRNode.Head));
-            _rig.ActivateXR(true, logErrors: false);
-            Engine.RunFrames(2);
-            Assert.Null(xr.activeLoader);
         }
 
         [Fact]

@@ -18,7 +18,7 @@ namespace TrainingApp.Tests
     /// ContentServer (the backend stand-in) on a free loopback port, serving a copy of the shipped data; the app set up
     /// as the host sets it up; the loaders and exporter of the local content and of the EG backend; a signed-in session.
     /// </summary>
-    internal sealed class Backend : IDisposable, IExceptionNotificationEmitter
+    internal sealed class Backend : IDisposable
     {
         internal readonly string Data;
         internal readonly string Content;
@@ -27,7 +27,6 @@ namespace TrainingApp.Tests
         internal readonly LocalDataLoader Local;
         internal readonly LocalDataExporter Exporter;
         internal readonly RemoteDataLoader Remote;
-        internal Exception Notified;
         private readonly Process _server;
         private ISessionProvider _session;
 
@@ -77,10 +76,6 @@ namespace TrainingApp.Tests
                 return _session;
             }
         }
-
-        public void EmitNotification(Exception exception) => Notified = exception;
-
-        internal DownloadDriver Driver(IDataLoader remote) => new DownloadDriver(remote, Exporter, NoProgress.Instance);
 
         /// <summary>Runs the player loop until the sequence ends; gives its values or throws its error.</summary>
         internal static T[] Run<T>(IObservable<T> source)

@@ -88,6 +88,24 @@ namespace TrainingApp.Tests
             Assert.Equal(("Biplane X1", "1.0.0"), (Text(Items + "/title"), Text(Items + "/Version")));
         }
 
+        [Theory]
+        [InlineData(false, "Hotspots: Screens of 'overview': Incomplete data: 'Image' is missing in 'panel'.")]
+        [InlineData(true, "Please restart the download and do not minimize the application during downloads!")]
+        public void ADownloadThatFailsIsNotifiedAndLeavesTheProductUninstalled(bool unreachable, string message)
+        {
+            using var app = new App(true);
+            var hotspots = Path.Combine(app.Backend.Data, "eg", "devices", "1", "versions", "11", "hotspots.json");
+            File.WriteAllText(hotspots, File.ReadAllText(hotspots).Replace(@"""Image"": ""media/screen-panel.png"",", ""));
+            Click("Canvas/Dashboard/Products", 2f);
+            if (unreachable) app.Backend.Dispose();
+            Click(Biplane + "/DownloadButton");
+            Click(Confirm, 3f);
+
+            Assert.Equal(message, Text("Canvas/Notifications/Message"));
+            Assert.Equal("(1.0.0)", Text(Biplane + "/Version"));
+            Assert.True(Shown(Biplane + "/DownloadButton"));
+        }
+
         [Fact]
         public void AnOpenedProductsTrainingLoadsItsSceneAndBackLeavesIt()
         {

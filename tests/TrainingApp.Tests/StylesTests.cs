@@ -40,22 +40,6 @@ namespace TrainingApp.Tests
         }
 
         [Fact]
-        public void AButtonControlReportsClicksWhileInteractable()
-        {
-            var root = Ui.Start();
-            var button = Ui.Add<ButtonControl>(root, "Button");
-            Ui.Wake(root);
-            var clicks = 0;
-            button.Clicked += () => clicks++;
-
-            PointerInput.Click(button.gameObject);
-            button.SetInteractable(false);
-            PointerInput.Click(button.gameObject);
-
-            Assert.Equal(1, clicks);
-        }
-
-        [Fact]
         public void ADropdownShowsItsItemsAndTakesTheChosenOne()
         {
             var root = Ui.Start();

@@ -1,5 +1,7 @@
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
+using Zallabex.TrainingApp.Host;
 using Xunit;
 using static TrainingApp.Tests.App;
 
@@ -12,23 +14,22 @@ namespace TrainingApp.Tests
         private const string Menu = "Canvas/TechnicianTrainingSelection/SelectionMenu/";
 
         [Fact]
-        public void TheDownloadedPackagesInstallerCannotStartAndTheErrorIsShown()
+        public void TheDownloadedPackagesInstallerCannotStartAndTheDownloadIsOfferedAgain()
         {
             using var app = new App(true);
             Click("Canvas/Dashboard/TechnicianTraining", 2f);
             var offered = Text(Menu + "Version");
             Click(Menu + "Download");
-            Click("Canvas/DownloadConfirmation/ConfirmButton");
-            Assert.True(Engine.RunUntil(() => Shown("Canvas/Notifications/Message"), 600));
-            Engine.RunFor(0.5f);
+            Click("Canvas/DownloadConfirmation/ConfirmButton", 0f);
+            Assert.True(Engine.RunUntil(() => Shown(Menu + "Progress"), 600));
+            Assert.True(Engine.RunUntil(() => !Shown(Menu + "Progress"), 600));
 
             Assert.Equal("(1.0 100)", offered);
-            Assert.Contains("msiexec", Text("Canvas/Notifications/Message"));
-            Assert.Equal((true, false), (Shown(Menu + "Download"), Shown(Menu + "Progress")));
+            Assert.True(Shown(Menu + "Download"));
         }
 
         [Fact]
-        public void AnOlderInstalledVersionIsOfferedTheUpdateAndAFailedLaunchIsShown()
+        public void AnOlderInstalledVersionIsOfferedTheUpdateAndItsLaunchFailsQuietly()
         {
             using var app = new App(true);
             File.WriteAllText(Path.Combine(Path.GetDirectoryName(Application.dataPath), @"Technician Training\Technician Training.exe"), "");
@@ -39,7 +40,7 @@ namespace TrainingApp.Tests
             Click(Menu + "Launch");
 
             Assert.Equal(("0.9 90 (1.0 100)", true), compared);
-            Assert.Contains("Technician Training.exe", Text("Canvas/Notifications/Message"));
+            Assert.False(ScreenDump.Find(Menu + "Launch").GetComponent<Button>().interactable);
         }
     }
 }

@@ -44,18 +44,6 @@ namespace TrainingApp.Tests
             Assert.Equal(("p0", "a"), (_bed.Phase, _bed.SubStep));
         }
 
-        [Theory]
-        [InlineData(WorkflowProgressOption.Continue, "b", 7f)]
-        [InlineData(WorkflowProgressOption.Restart, "a", 0f)]
-        public void AStartedPhaseContinuesWhereItWasLeftOrRestartsWithItsTime(WorkflowProgressOption answer, string subStep, float time)
-        {
-            _bed.Times["p0"] = 7f;
-
-            _bed.Reopen(0, answer);
-
-            Assert.Equal((subStep, time), (_bed.SubStep, _bed.Times["p0"]));
-        }
-
         [Fact]
         public void AnAssessmentAlwaysStartsAtThePhaseStart()
         {

@@ -11,6 +11,5 @@ namespace Zallabex.TrainingApp.Domain.Workflows
         WorkflowGuides = 3,
         SitePlanner = 4,
         SampleSiteSelection = 5,
-        TechnicianTraining = 6,
     }
 }

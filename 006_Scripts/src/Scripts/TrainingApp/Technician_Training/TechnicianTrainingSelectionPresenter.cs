@@ -72,11 +72,6 @@ namespace Zallabex.TrainingApp.UI.TechnicianTraining
         [CanBeNull] private IDisposable _launchSubscription;
 
         /// <summary>
-        /// Notifies the user of the errors of the download, the installation and the launch.
-        /// </summary>
-        [NotNull] private readonly IExceptionNotificationEmitter _exceptionNotifications;
-
-        /// <summary>
         /// Represents the action to be performed when launch simulation is requested.
         /// </summary>
         public event Action LaunchSimulationRequested;
@@ -99,8 +94,7 @@ namespace Zallabex.TrainingApp.UI.TechnicianTraining
                                                     [NotNull] ITechnicianTrainingDownloadService technicianTrainingDownloadService, 
                                                     [NotNull] ITechnicianTrainingUpdateService updateService,
                                                     [NotNull] Translations translations,
-                                                    [NotNull] IProcessService processService,
-                                                    [NotNull] IExceptionNotificationEmitter exceptionNotifications)
+                                                    [NotNull] IProcessService processService)
         {
             _view = view ?? throw new ArgumentNullException(nameof(view));
             _technicianTrainingExePath = technicianTrainingExePath ?? throw new ArgumentNullException(nameof(technicianTrainingExePath));
@@ -109,7 +103,6 @@ namespace Zallabex.TrainingApp.UI.TechnicianTraining
             _updateService = updateService ?? throw new ArgumentNullException(nameof(updateService));
             _translations = translations ?? throw new ArgumentNullException(nameof(translations));
             _processService = processService ?? throw new ArgumentNullException(nameof(processService));
-            _exceptionNotifications = exceptionNotifications ?? throw new ArgumentNullException(nameof(exceptionNotifications));
             _view.LaunchSimulationRequested += HandleSimulationLaunch;
             _technicianTrainingExePath = Path.Combine(Application.dataPath.Substring(0, Application.dataPath.LastIndexOf('/')), _technicianTrainingExePath);
             _downloadView.Cancel += HandleCancel;
@@ -337,7 +330,6 @@ namespace Zallabex.TrainingApp.UI.TechnicianTraining
         /// </summary>
         private void HideProgress(Exception ex)
         {
-            _exceptionNotifications.EmitNotification(ex);
             HideProgress();
         }
 

@@ -1,4 +1,5 @@
 using System;
+using Zallabex.TrainingApp.UI.SitePlanner;
 using JetBrains.Annotations;
 
 namespace Zallabex.TrainingApp.UI

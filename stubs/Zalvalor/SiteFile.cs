@@ -1,3 +1,5 @@
+// Replacement for Zalvalor.Base's site-file library (Zalvalor.Base.SiteFileData, outside code): reads a site model's
+// supporting `.site` XML file with the members the site loader calls.
 using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
