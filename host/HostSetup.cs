@@ -34,6 +34,8 @@ namespace Zallabex.TrainingApp.Host
             Engine.RegisterSceneBuilder(BiplaneSimulationScene.Name, BiplaneSimulationScene.Build);
             Engine.RegisterSceneBuilder(CeilingSimulationScene.Name, CeilingSimulationScene.Build);
             Engine.RegisterSceneBuilder(MultitomRaxSimulationScene.Name, MultitomRaxSimulationScene.Build);
+            Engine.RegisterSceneBuilder(FloorSimulationScene.Name, FloorSimulationScene.Build);
+            Engine.RegisterSceneBuilder(PhenoSimulationScene.Name, PhenoSimulationScene.Build);
             Engine.RegisterSceneBuilder(WorkflowsScene.Name, WorkflowsScene.Build);
             Engine.RegisterSceneBuilder(TechnicianTrainingScene.Name, TechnicianTrainingScene.Build);
             Engine.RegisterSceneBuilder(SiteViewerScene.Name, SiteViewerScene.Build);

@@ -141,17 +141,5 @@ namespace Zallabex.TrainingApp.Host.Scenes
             Set(controller, "_tableMapping", table);
             Set(controller, "_collimatorMapping", collimator);
         }
-
-        private static void Map<TSetting, TMovement>(object mapping, params (string field, TMovement movement, bool inverted)[] settings)
-            where TSetting : ManualMovementSettingBase<TMovement> where TMovement : System.Enum
-        {
-            foreach (var (field, movement, inverted) in settings)
-            {
-                var setting = (TSetting)System.Activator.CreateInstance(typeof(TSetting), true);
-                Set(setting, "_movement", movement);
-                Set(setting, "_inverted", inverted);
-                Set(mapping, field, setting);
-            }
-        }
     }
 }

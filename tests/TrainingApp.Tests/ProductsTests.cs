@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Zallabex.TrainingApp.Host;
+using Zallabex.TrainingApp.Simulation.Axis;
 using Xunit;
 using static TrainingApp.Tests.App;
 
@@ -123,6 +124,32 @@ namespace TrainingApp.Tests
             Assert.Equal(first, Hotspots());
             Click(Back, 2f);
             Assert.Empty(Hotspots());
+        }
+
+        // Jobs 15 and 25: the Simulation training of Floor F4, Multitom R3 and Pheno P5, each device moved by its control unit.
+        [Fact]
+        public void EachDevicesSimulationLoadsItsSceneWhoseControlsMoveItsAxes()
+        {
+            using var app = new App(true, true);
+            Click("Canvas/Dashboard/Products", 2f);
+            var moved = new[]
+            {
+                ("[3]", "drag ControlUnit/ArmStick 0 100 1", "FloorSystem/FloorArm/LowerSwivel/UpperSwivel/ArcRotation/ArcTilt"),
+                ("[4]", "click ControlUnit/tubeUnit\ndrag ControlUnit/moveLeftX 0 0 1", "MultitomRaxSystem/MultitomRax/TubeYellow"),
+                ("[5]", "drag ControlUnit/ArmStick 0 100 1", "PhenoSystem/PhenoArm/TranslationX/TranslationZ/TranslationY/Swivel/LaoRao/CranCaud")
+            }.Select(device =>
+            {
+                Download(Items + device.Item1);
+                Click(Items + device.Item1 + "/StartButton");
+                Click(Trainings, 2f);
+                foreach (var line in device.Item2.Split('\n')) Program.Execute(line);
+                var position = ScreenDump.Find(device.Item3).GetComponent<IAxis>().CurrentPosition;
+                Click(Back, 2f);
+                Click(Back);
+                return position;
+            }).ToArray();
+
+            Assert.All(moved, position => Assert.True(position > 0.52f));
         }
 
         // Download and confirmation; the progress bar's fill at each frame until the item can be started.
