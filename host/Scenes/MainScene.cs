@@ -14,6 +14,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Zallabex.ALRAREL.Components;
 using Zallabex.ALRAREL.StyleComponents;
+using Zallabex.ALRAREL.StyleSettings;
 using Zallabex.Common.Localization;
 using Zallabex.TrainingApp.Domain.Workflows;
 using Zallabex.TrainingApp.UI;
@@ -198,7 +199,12 @@ namespace Zallabex.TrainingApp.Host.Scenes
                     typeof(ToggleGroup)));
                 Set(view, "_explanations", Child<DropdownControl>(view.transform, "Explanations", t =>
                 {
-                    Set(t, "_template", Prefab<DropdownItem>(typeof(HoverToggle)));
+                    Set(t, "_template", Prefab<DropdownItem>(item =>
+                    {
+                        var style = item.GetComponent<ToggleColorStyle>();
+                        Set(style, "_toggleOffStyle", Resources.Load<SelectableUIStyleSettings>("ToggleOffStyleSettings"));
+                        Set(style, "_toggleOnStyle", Resources.Load<SelectableUIStyleSettings>("ToggleOnStyleSettings"));
+                    }, typeof(HoverToggle)));
                     Child<DropdownValue>(t.transform, "Value", typeof(Text));
                 }, typeof(Button), typeof(ToggleGroup)));
             });

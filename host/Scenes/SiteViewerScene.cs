@@ -11,6 +11,7 @@ using UnityEngine.UI;
 using UnityEngine.XR.ARFoundation;
 using ALRAREL;
 using Zallabex.ALRAREL.StyleComponents;
+using Zallabex.ALRAREL.StyleSettings;
 using Zallabex.Common.Localization;
 using Zallabex.TrainingApp.AR;
 using Zallabex.TrainingApp.Content.Siteplanner.Simulation;
@@ -81,7 +82,11 @@ namespace Zallabex.TrainingApp.Host.Scenes
             Set(pdf, "_ContentBox", tabs.transform);
             var tab = Ui<Toggle>(pdf.transform, "PdfTabButton");
             tab.graphic = Ui<Image>(tab.transform, "Checkmark");
-            Set(pdf, "_PDFTabButton", tab.gameObject.AddComponent<PDFTabButtonStyle>());
+            var tabStyle = tab.gameObject.AddComponent<PDFTabButtonStyle>();
+            Set(tabStyle, "_toggleOffStyle", Resources.Load<SelectableUIStyleSettings>("ToggleOffStyleSettings"));
+            Set(tabStyle, "_toggleDisabled", Resources.Load<SelectableUIStyleSettings>("ToggleOffStyleSettings"));
+            Set(tabStyle, "_toggleOnStyle", Resources.Load<SelectableUIStyleSettings>("ToggleOnStyleSettings"));
+            Set(pdf, "_PDFTabButton", tabStyle);
             Engine.FillSerializedFields(tab.gameObject);
             Engine.FillSerializedFields(pdf.gameObject);
 

@@ -1,10 +1,12 @@
 // The SystemIntroduction scene, a product's training loaded by TrainingLoadState as a child of the Products scene's
 // context: its context with the system introduction installer, the module list and the screens container, whose
-// screen container shows a module's screens as an image with hotspots from its pool.
+// screen container shows a module's screens as an image with hotspots from its pool (styled by settings/).
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Zallabex.ALRAREL.Components;
+using Zallabex.ALRAREL.StyleComponents;
+using Zallabex.ALRAREL.StyleSettings;
 using Zallabex.TrainingApp.UI.Equipment;
 using Zenject;
 using static Zallabex.TrainingApp.Host.Scenes.SimulationParts;
@@ -26,9 +28,21 @@ namespace Zallabex.TrainingApp.Host.Scenes
                 Set(view, "_template", Prefab<SystemIntroductionModuleSelectionItem>());
             });
             var screens = Child<HotspotScreensContainer>(canvas, "HotspotScreens");
-            var pool = Child<HotspotPool>(screens.transform, "HotspotPool", p => Set(p, "_hotspotTemplate", Prefab<Hotspot>()));
+            // the hotspot holds its Toggle first: the style's RequireComponent(Selectable) would add a plain Selectable
+            var pool = Child<HotspotPool>(screens.transform, "HotspotPool", p => Set(p, "_hotspotTemplate",
+                Prefab<Hotspot>(h => Set(h.GetComponent<HotspotStyle>(), "_styles", HotspotStyles()), typeof(Toggle))));
             pool.GetComponent<ToggleGroup>().allowSwitchOff = true;
             Child<HotspotScreenContainer>(screens.transform, "Screen", s => Set(s, "_hotspotPool", pool));
+        }
+
+        // The hotspot styles asset with the settings of its three types (fields of an abstract type, which the asset file
+        // can't name): the three share HotspotUIStyleSettings.
+        private static HotspotStylesSettings HotspotStyles()
+        {
+            var styles = Resources.Load<HotspotStylesSettings>(nameof(HotspotStylesSettings));
+            var marker = Resources.Load<HotspotUIStyleSettings>(nameof(HotspotUIStyleSettings));
+            foreach (var type in new[] { "_information", "_forwardNavigation", "_backwardNavigation" }) Set(styles, type, marker);
+            return styles;
         }
     }
 }

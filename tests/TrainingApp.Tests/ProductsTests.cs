@@ -152,7 +152,7 @@ namespace TrainingApp.Tests
 
         // The hotspots shown, as the screen dump describes them.
         private static string[] Hotspots() =>
-            ScreenDump.Dump().Split('\n').Select(l => Regex.Match(l, @": hotspot (.*?), toggle")).Where(m => m.Success).Select(m => m.Groups[1].Value).ToArray();
+            ScreenDump.Dump().Split('\n').Select(l => Regex.Match(l, @"hotspot (\w+ at \(.*?\))")).Where(m => m.Success).Select(m => m.Groups[1].Value).ToArray();
 
         // The titles of the items shown under the path, and the item a title names.
         private static string[] Titles(string items) =>
@@ -161,6 +161,6 @@ namespace TrainingApp.Tests
         private static string Titled(string title) => ScreenDump.Dump().Split('\n').Single(l => l.EndsWith($"/title: text '{title}'")).Split("/title:")[0];
 
         private static string Hotspot(string type) =>
-            ScreenDump.Dump().Split('\n').Single(l => l.Contains(": hotspot " + type)).Split(':')[0];
+            ScreenDump.Dump().Split('\n').Single(l => l.Contains("hotspot " + type)).Split(':')[0];
     }
 }
