@@ -57,9 +57,43 @@ PointerInput.Click(tabs.GetComponentsInChildren<ALRAREL_TabButton>()[1].gameObje
 Console.WriteLine($"pages shown: {string.Join(", ", pages.Where(p => p.activeSelf).Select(p => p.name))}");
 Engine.RunFor(0.5f);
 
+var table = Create<ALRAREL_Table>(ALRAREL_Prefabs.Table);
+((RectTransform)table.transform).sizeDelta = new Vector2(600f, 300f);
+ITableRow Row(string name) => new TableRow(new List<ITableCell> { new TableCell(name), new TableCell(name.Length) }, null, true);
+table.CreateTableGameObjects(new Table(new List<TableHeader> { new TableHeader("Part", ALRAREL_Table.CellType.TEXT),
+    new TableHeader("Letters", ALRAREL_Table.CellType.TEXT) }, new List<ITableRow> { Row("Tube"), Row("Detector") }));
+table.AddListenerOnRowChecked((row, on) => Console.WriteLine($"table row '{row.GetCells()[0].GetValueText()}': {(on ? "checked" : "unchecked")}"));
+var card = Create<ALRAREL_Card>(ALRAREL_Prefabs.Card);
+card.SetTitle("Biplane X1");
+card.SetHeaderIcon(Resources.Load<Sprite>("Icons/Info"));
+var info = Create<ALRAREL_Text>(ALRAREL_Prefabs.Text);
+info.SetText("Installed, version 1.0.0");
+card.SetContent(info);
+var open = Create<ALRAREL_Button>(ALRAREL_Prefabs.Button);
+open.SetText("Open");
+open.AddListener(() => Console.WriteLine("card button 'Open': clicked"));
+card.GetFooterContainer().AddElement(open);
+var scrollbar = Create<ALRAREL_Scrollbar>(ALRAREL_Prefabs.Scrollbar).GetComponent<Scrollbar>();
+var cursor = new GameObject("Cursor", typeof(RectTransform), typeof(Image), typeof(ALRAREL_MouseCursor)).GetComponent<ALRAREL_MouseCursor>();
+info.gameObject.AddComponent<ALRAREL_MouseCursorField>().SetCursorType(ALRAREL_MouseCursor.CursorType.TEXT);
+Engine.RunFrame();
+
+PointerInput.Click(table.transform.Find("Scroll/Content").GetComponentInChildren<ALRAREL_Checkbox>().gameObject);
+Console.WriteLine($"card '{card.GetComponentInChildren<TMP_Text>().text}' shows '{info.GetComponent<TMP_Text>().text}'");
+PointerInput.Click(open.gameObject);
+var scrollbarAlpha = scrollbar.GetComponent<CanvasGroup>().alpha;
+scrollbar.size = 0.5f;
+scrollbar.value = 0.3f;
+Console.WriteLine($"scrollbar: alpha {scrollbarAlpha}, scrolled to {scrollbar.value} over twice the view: alpha {scrollbar.GetComponent<CanvasGroup>().alpha}");
+PointerInput.Hover(info.gameObject);
+Console.WriteLine($"cursor over the card's text: {cursor.GetCurrentCursor()}");
+PointerInput.Exit(info.gameObject);
+Console.WriteLine($"cursor after leaving it: {cursor.GetCurrentCursor()}");
+
 foreach (var dark in new[] { true, false })
 {
     scheme.ToggleScheme(!dark);
     Console.WriteLine($"scheme {scheme.GetScheme()}: title colour {title.GetComponent<TMP_Text>().color}, " +
-                      $"slider track {slider.GetComponentInChildren<Slider>().GetComponentInChildren<Image>().color}");
+                      $"slider track {slider.GetComponentInChildren<Slider>().GetComponentInChildren<Image>().color}, " +
+                      $"scrollbar {scrollbar.GetComponent<Image>().color}");
 }

@@ -129,6 +129,22 @@ namespace ALRAREL
             Add(go, typeof(ALRAREL_Table));
         }
 
+        public static void Scrollbar(GameObject go) => Add(go, typeof(Image), typeof(UnityEngine.UI.Scrollbar), typeof(CanvasGroup), typeof(ALRAREL_Scrollbar));
+
+        // header (icon, title, functions slot), body > scroll view > viewport > content container, footer container
+        public static void Card(GameObject go)
+        {
+            var header = Child(go, "Header", typeof(HorizontalLayoutGroup));
+            Child(header, "HeaderIcon", typeof(Image));
+            Text(Child(Child(header, "TitleContainer"), "Title"));
+            Child(header, "Functions", typeof(HorizontalLayoutGroup), typeof(ALRAREL_GlobalFunctionsContainer));
+            var scroll = Child(Child(go, "Body"), "ScrollView", typeof(ScrollRect)).GetComponent<ScrollRect>();
+            scroll.viewport = (RectTransform)Child(scroll.gameObject, "Viewport").transform;
+            scroll.content = (RectTransform)Child(scroll.viewport.gameObject, "Content", typeof(VerticalLayoutGroup), typeof(ALRAREL_ElementContainer)).transform;
+            Child(go, "Footer", typeof(HorizontalLayoutGroup), typeof(ALRAREL_ElementContainer));
+            Add(go, typeof(VerticalLayoutGroup), typeof(ALRAREL_Card));
+        }
+
         private static void Add(GameObject go, params Type[] components)
         {
             go.AddComponent<RectTransform>();
