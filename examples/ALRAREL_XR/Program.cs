@@ -49,11 +49,17 @@ void Teleport()
     var activate = actions.FindAction("XRI LeftHand/Teleport Mode Activate");
     activate.Perform();
     Engine.RunFrame();
+    var hovered = interactions.HoverEnter(teleportRay, anchor);
+    var onEntering = teleportRay.xrController.lastHapticImpulse;
     interactions.SelectEnter(teleportRay, anchor);
     interactions.SelectExit(teleportRay, anchor);
+    interactions.HoverExit(teleportRay, anchor);
+    Engine.RunFor(0.2f);
+    var onLeaving = teleportRay.xrController.lastHapticImpulse;
     activate.Cancel();
     Engine.RunFrame();
-    Console.WriteLine($"teleport ({rig.GetLocomotion().GetLocomotionType()}): camera at {camera.position}");
+    Console.WriteLine($"teleport ({rig.GetLocomotion().GetLocomotionType()}): camera at {camera.position}; " +
+                      (hovered ? $"haptic impulse on entering the target {onEntering}, on leaving it {onLeaving}" : "target not hovered"));
 }
 Teleport();
 Console.WriteLine($"ray lines: interact {ray.lineType}, teleport {teleportRay.lineType}");

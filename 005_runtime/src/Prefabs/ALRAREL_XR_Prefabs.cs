@@ -92,7 +92,8 @@ namespace ALRAREL
             return rig;
         }
 
-        // Hand > Controller > Ray Interactor (haptics on hover and select), Direct Interactor, Teleport Interactor (curved ray).
+        // Hand > Controller > Ray Interactor (haptics on hover and select), Direct Interactor, Teleport Interactor (curved ray,
+        // haptics on entering and leaving a teleport target).
         private static void Hand(GameObject parent, ALRAREL_XR_Hand.Side side, InputActionAsset actions, ALRAREL_XR_HomeView homeView)
         {
             string map = side == ALRAREL_XR_Hand.Side.LEFT ? "XRI LeftHand" : "XRI RightHand";
@@ -107,6 +108,9 @@ namespace ALRAREL
             feedback.SetHapticFeedbackOnSelectEntered(new ALRAREL_XR_BaseFeedback.HapticFeedback(true, 0.5f, 0.1f));
             Child(controller, "Direct Interactor", typeof(ALRAREL_XR_DirectInteractor));
             var teleport = Child(controller, "Teleport Interactor", typeof(XRRayInteractor), typeof(ALRAREL_XR_RayInteractorLine), typeof(ALRAREL_XR_TeleportFeedback));
+            var teleportFeedback = teleport.GetComponent<ALRAREL_XR_TeleportFeedback>();
+            teleportFeedback.SetHapticFeedbackOnHoverEntered(new ALRAREL_XR_BaseFeedback.HapticFeedback(true, 0.2f, 0.05f));
+            teleportFeedback.SetHapticFeedbackOnHoverExited(new ALRAREL_XR_BaseFeedback.HapticFeedback(true, 0.1f, 0.05f));
             Set(teleport.GetComponent<ALRAREL_XR_RayInteractorLine>(), "_rayType", ALRAREL_XR_RayInteractorLine.ALRAREL_RayType.Teleport);
 
             var manager = hand.GetComponent<ActionBasedControllerManager>();
