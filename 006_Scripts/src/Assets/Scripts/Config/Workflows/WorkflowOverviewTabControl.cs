@@ -36,7 +36,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
         internal void Clear()
         {
             foreach (var child in transform.OfType<Transform>().Select(t => t.gameObject).ToArray())
-                Destroy(child);
+                DestroyImmediate(child);
         }
 
         void HandleTabChange(bool _)
