@@ -153,7 +153,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
 
 		public bool CanNavigateForward => _informationService.CanNavigateForward || _simInfo.HasTargetPosition;
 
-		public bool IsAtEnd => _informationService.IsAtEnd && !_simControl.PendingSimulation;
+		public bool IsAtEnd => _informationService.IsAtEnd && (!_simControl.PendingSimulation || _simInfo.CanNavigateForward);
 
 		private void HandleNavigateChanged()
 		{
