@@ -118,6 +118,7 @@ namespace Zallabex.TrainingApp.Domain.Workflows
       _countService.ReachablePoints = _stepService.TotalSteps * _pointsPerStep;
 
       _retrieveDataSubscription?.Dispose();
+      _countService.PreviousPoints = 0;
       _retrieveDataSubscription =
           _assessmentRepository
           .Retrieve(_stepService.CurrentPhase.Workflow.Key, _stepService.CurrentPhase.Key)
