@@ -42,10 +42,13 @@ namespace TrainingApp.Tests
             var second = Text("Canvas/Overview/Viewport/WorkflowOverviewPageView(Clone)[2]/WorkflowAuthorsBlockView(Clone)/Container/WorkflowAuthorView(Clone)/name");
             var firstShown = Shown("Canvas/Overview/Viewport/WorkflowOverviewPageView(Clone)[1]");
             Click("Canvas/Overview/CloseButton");
+            var closed = !Shown("Canvas/Overview");
+            Click("Canvas/PhaseSelection/Introduction/InfoButton");
 
             Assert.Equal("3 min", duration);
             Assert.Equal(("This workflow takes about ten minutes.", "Dr. A. Example", false), (first, second, firstShown));
-            Assert.False(Shown("Canvas/Overview"));
+            Assert.True(closed);
+            Assert.Equal(first, Text("Canvas/Overview/Viewport/WorkflowOverviewPageView(Clone)[1]/WorkflowTextBlockView(Clone)"));
         }
 
         // Job 18.
@@ -74,6 +77,7 @@ namespace TrainingApp.Tests
             using var app = new App(true, true);
             Open();
             Click(Phase + "[1]/WorkflowButton");
+            var back = ScreenDump.Find(Player + "Navigation/BackButton").GetComponent<Button>().interactable;
             var image = (Text(Icon + "/LabelView/text"), Text(Image + "/Hotspots/WorkflowHotspotFrameView(Clone)/LabelView/text"),
                          Text(Player + "ImageInstructions/instructions/Instructions/Container/WorkflowPopOutInstructionView(Clone)/Number"));
             Click(Icon);
@@ -84,6 +88,7 @@ namespace TrainingApp.Tests
             var phase = Text(Player + "StepInformation/phaseTitle");
             Click(Next);
 
+            Assert.False(back);
             Assert.Equal(("Table control", "Detector", "  1."), image);
             Assert.Equal(("Watch how the table is lowered.", 2250f), (video, seeked));
             Assert.Equal("C-arm", phase);
@@ -91,7 +96,7 @@ namespace TrainingApp.Tests
             Assert.False(ScreenDump.Find(Next).GetComponent<Button>().interactable);
         }
 
-        // Job 20.
+        // Job 20: the hotspot phase, then the C-arm phase (never assessed) whose last sub-step is a simulation target.
         [Fact]
         public void AnAssessmentTakesAnAttemptForEachMissNotifiesItAndSumsUpWithTheTimeBonusAndThePreviousScore()
         {
@@ -111,11 +116,16 @@ namespace TrainingApp.Tests
                 Click("Canvas/Notifications/Close");
                 return message;
             }).ToArray();
+            var summary = new[] { "ScoreText", "BonusText", "FinalText", "PreviousScoreText" }.Select(t => Text("Canvas/AssessmentSummary/" + t)).ToArray();
+            Click("Canvas/AssessmentSummary/FinishButton");
+            Tap(Phase + "[2]/AssessmentButton", Unit + "RightStick");
+            Input("drag ControlUnitSiemens/RightStick 0 100 4.4");
+            Click(Next);
 
             Assert.Equal(("That is right.", "3 / 3", "Where is the table control?"), (first.Item1, first.Item2, question));
             Assert.Equal(new[] { "Two attempts left.", "One attempt left.", "No attempts left." }, missed);
-            Assert.Equal(new[] { "0 / 3", "6", "6 / 3", "3" },
-                         new[] { "ScoreText", "BonusText", "FinalText", "PreviousScoreText" }.Select(t => Text("Canvas/AssessmentSummary/" + t)));
+            Assert.Equal(new[] { "0 / 3", "6", "6 / 3", "3" }, summary);
+            Assert.Equal(("3 / 3", "0"), (Text("Canvas/AssessmentSummary/ScoreText"), Text("Canvas/AssessmentSummary/PreviousScoreText")));
         }
 
         // Job 21.
@@ -127,11 +137,13 @@ namespace TrainingApp.Tests
             Tap(Phase + "[2]/WorkflowButton", Hold);
             Click(Next, 1f);
             Tap("Canvas/NavigationBar/LoggedIn/Home", "Canvas/Dashboard/Workflows");
+            var left = !Shown("BiplaneSystem");
             Open(false);
             var kept = Time(app);
             Tap(Phase + "[2]/WorkflowButton", "Canvas/ContinueOrRestart");
             Click("Canvas/ContinueOrRestart/ContinueButton", 1f);
 
+            Assert.True(left);
             Assert.InRange(kept, 1f, 10f);
             Assert.Equal(("Rotate the C-arm to 45°.", "2 / 3"), (Text(Instructions), Text(Player + "Progress/Label")));
             Assert.InRange(app.Main.Resolve<ITimeTrackingService>().FinishTracking() - kept, 1f, 2f);
