@@ -5,6 +5,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using Amazon.CognitoIdentityProvider;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -18,13 +19,17 @@ namespace Zallabex.TrainingApp.Host
 
         private static int Main(string[] args)
         {
+            // --offline: the sign-in stand-in times out and no backend starts, as on a start without the network.
+            var offline = args.Length > 0 && args[^1] == "--offline";
+            if (offline) args = args[..^1];
+            AmazonCognitoIdentityProviderClient.Offline = offline;
             // --content <folder>: the backend serves that data folder (a copy of the shipped data if it does not exist yet).
             var content = args.Length > 1 && args[^2] == "--content" ? Path.GetFullPath(args[^1]) : null;
             if (content != null) args = args[..^2];
             var root = args.Length > 0 ? Path.GetFullPath(args[0]) : Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../.."));
             var work = Path.Combine(root, ".artifacts", "host");
             HostSetup.Configure(root, work);
-            using var server = HostSetup.StartContentServer(root, work, content);
+            using var server = offline ? null : HostSetup.StartContentServer(root, work, content);
             SceneManager.LoadScene(HostSetup.FirstScene);
             Engine.RunFor(SettleSeconds);
 
@@ -38,8 +43,8 @@ namespace Zallabex.TrainingApp.Host
             }
 
             Engine.Quit();
-            server.StandardInput.Close();
-            server.WaitForExit();
+            server?.StandardInput.Close();
+            server?.WaitForExit();
             return 0;
         }
 

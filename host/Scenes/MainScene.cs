@@ -102,17 +102,24 @@ namespace Zallabex.TrainingApp.Host.Scenes
                 Set(view, "_closeButton", Button(view.transform, "Close", "legal/close"));
                 Set(view, "_acceptButton", Button(view.transform, "Accept", "legal/accept"));
                 Set(view, "_rejectButton", Button(view.transform, "Reject", "legal/reject"));
-                Set(view, "_headerContainer", Child<RectTransform>(view.transform, "Headers"));
+                // The page tabs share their container's group, so that one is on at a time.
+                var headers = Child<ToggleGroup>(view.transform, "Headers");
+                Set(view, "_headerContainer", headers.GetComponent<RectTransform>());
                 Set(view, "_contentContainer", Child<RectTransform>(view.transform, "Contents"));
-                Set(view, "_headerTemplate", Prefab<PageTabHeaderEntry>(typeof(Toggle)));
+                Set(view, "_headerTemplate", Prefab<PageTabHeaderEntry>(tab => tab.GetComponent<Toggle>().group = headers, typeof(Toggle)));
                 Set(view, "_contentTemplate", Prefab<PageTabContentEntry>());
             });
-            // The fixed legal page works the login's toggles: it restores them, and stores what they say when the login ends.
+            // The fixed legal page works the login's toggles: it restores them, its buttons set them, and it stores what they
+            // say when the login ends.
             var login = canvas.Find("Login").GetComponent<LoginView>();
             Child<LegalPageViewHardcoded>(canvas, "LegalPagesFixed", view =>
             {
                 Set(view, "termsOfUseToggle", Get<Toggle>(login, "termsOfUseToggle"));
                 Set(view, "dataConsentToggle", Get<Toggle>(login, "dataConsentToggle"));
+                Set(view, "_closeButton", Button(view.transform, "Close", "legal/close"));
+                Set(view, "_acceptButton", Button(view.transform, "Accept", "legal/accept"));
+                Set(view, "_rejectButton", Button(view.transform, "Reject", "legal/reject"));
+                Set(view, "_acceptButtonTermsOfUse", Button(view.transform, "AcceptTermsOfUse", "legal/accept"));
             });
         }
 

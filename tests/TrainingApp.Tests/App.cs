@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Amazon.CognitoIdentityProvider;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -24,8 +25,9 @@ namespace TrainingApp.Tests
         private readonly List<string> _errors = new List<string>();
         private readonly TextWriter _stderr = Console.Error;
 
-        /// <summary>Started until it shows the login, or (with the demo user's session stored) the dashboard; licensed: on a copy whose licences run.</summary>
-        internal App(bool signedIn = false, bool licensed = false)
+        /// <summary>Started until it shows the login, or (with the demo user's session stored) the dashboard; licensed: on a copy whose licences run;
+        /// offline: without the sign-in service and the backend (as the host's --offline).</summary>
+        internal App(bool signedIn = false, bool licensed = false, bool offline = false)
         {
             _backend = new Backend();
             if (licensed) _backend.License();
@@ -35,6 +37,8 @@ namespace TrainingApp.Tests
                 $"{{ \"_EGBackendURL\": \"{_backend.Url}eg/\", \"_VALBackendURL\": \"{_backend.Url}val/\", \"_technicianTrainingContentUri\": \"{_backend.Url}tt/\" }}");
             Engine.SettingsFolder = settings;
             if (signedIn) Start.Await(Start.Provider().LogIn(Start.Demo, Start.DemoPassword));
+            AmazonCognitoIdentityProviderClient.Offline = offline;
+            if (offline) _backend.Dispose();
             Console.SetError(Log);
             Application.logMessageReceived += OnLog;
             SceneManager.LoadScene(HostSetup.FirstScene);
@@ -84,6 +88,7 @@ namespace TrainingApp.Tests
         {
             Application.logMessageReceived -= OnLog;
             Console.SetError(_stderr);
+            AmazonCognitoIdentityProviderClient.Offline = false;
             _backend.Dispose();
             Assert.Empty(_errors);
         }

@@ -17,7 +17,7 @@ namespace TrainingApp.Tests
     [Collection("Engine")]
     public sealed class MainSceneTests
     {
-        private const string Login = "Canvas/Login", Dashboard = "Canvas/Dashboard", Menu = "Canvas/NavigationBar/LoggedIn/Menu";
+        private const string Login = "Canvas/Login", Dashboard = "Canvas/Dashboard", Menu = "Canvas/NavigationBar/LoggedIn/Menu", Feedback = "Canvas/FeedbackDialog";
 
         [Theory]
         [InlineData(false)]
@@ -75,11 +75,26 @@ namespace TrainingApp.Tests
         public void LoggingOutLeadsBackToTheLogin()
         {
             using var app = new App(true);
+            var offered = Shown(Feedback);
             Click(Menu);
             Click("Canvas/UserMenu/LogOut/Button");
 
-            Assert.Equal((true, false), (Shown(Login), Shown(Dashboard)));
+            Assert.True(offered);
+            Assert.Equal((true, false, false, false), (Shown(Login), Shown(Dashboard), Shown(Menu), Shown(Feedback)));
             Assert.Equal(AuthenticationState.NotAuthenticated, app.Main.Resolve<ISessionProvider>().CurrentSession.Authenticated);
+        }
+
+        [Fact]
+        public void OfflineTheStoredUserGoesOnToTheDashboardButACredentialsLoginStaysAtTheForm()
+        {
+            using var app = new App(true, offline: true);
+            var restored = (Shown(Dashboard), app.Main.Resolve<ISessionProvider>().CurrentSession.Authenticated);
+            Click(Menu);
+            Click("Canvas/UserMenu/LogOut/Button");
+            LogIn(Start.Demo, Start.DemoPassword);
+
+            Assert.Equal((true, AuthenticationState.Offline), restored);
+            Assert.Equal((true, false), (Shown(Login), Shown(Dashboard)));
         }
 
         [Fact]
@@ -115,6 +130,7 @@ namespace TrainingApp.Tests
 
             users = JObject.Parse(File.ReadAllText(AmazonCognitoIdentityProviderClient.UsersFile));
             Assert.Equal("1", (string)users[Start.Demo]["attributes"]["custom:data_consent"]);
+            Assert.Equal(DataConsent.Accepted, app.Main.Resolve<ISessionProvider>().CurrentSession.UserInformation.DataConsent);
         }
 
         [Fact]
@@ -183,11 +199,11 @@ namespace TrainingApp.Tests
             Engine.RunFor(0.5f);
             app.Main.Resolve<IExceptionNotificationEmitter>().EmitNotification(new IOException("Disk full"));
             Engine.RunFrames(2);
-            var notified = Text("Canvas/Notifications/Message");
+            var notified = (Text("Canvas/Notifications/Label"), Text("Canvas/Notifications/Message"));
             Click("Canvas/Notifications/Close");
 
             Assert.Equal(("40%", false), (loading, Shown("Canvas/LoadingScreen")));
-            Assert.Equal("Disk full", notified);
+            Assert.Equal(("Something went wrong", "Disk full"), notified);
             Assert.False(Shown("Canvas/Notifications/Message"));
         }
 

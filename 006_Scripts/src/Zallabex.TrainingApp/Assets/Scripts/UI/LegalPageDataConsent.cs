@@ -1,4 +1,5 @@
 using Zallabex.TrainingApp.Domain;
+using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
@@ -23,13 +24,13 @@ namespace Zallabex.TrainingApp.UI
         
         void DeclineConsent()
         {
-            _session.UserInformation.ChangeConsent(DataConsent.Rejected);
+            _session.UserInformation.ChangeConsent(DataConsent.Rejected).Subscribe();
             UpdateButtons();
         }
 
         void AcceptConsent()
         {
-            _session.UserInformation.ChangeConsent(DataConsent.Accepted);
+            _session.UserInformation.ChangeConsent(DataConsent.Accepted).Subscribe();
             UpdateButtons();
         }        
     }

@@ -2,13 +2,15 @@ using System;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.UI;
+using Zallabex.TrainingApp.Domain;
 using Zenject;
 
 namespace Zallabex.TrainingApp.UI
 {
     /// <summary>
     /// The application's navigation bar: home, the sections, the user menu, and the way back to the login.
-    /// The current section's button is highlighted by being the one not selectable.
+    /// The current section's button is highlighted by being the one not selectable. A log out takes the logged-in
+    /// items away.
     /// </summary>
     internal sealed class NavigationBarView : MonoBehaviour, INavigationBarView
     {
@@ -72,6 +74,12 @@ namespace Zallabex.TrainingApp.UI
                 button.interactable = button != current;
             }
         }
+
+        [Inject]
+        private void Construct(ISessionProvider sessions) => sessions.SessionChanged += session =>
+        {
+            if (session.Authenticated == AuthenticationState.NotAuthenticated) _loggedInItems.SetActive(false);
+        };
 
         private void Awake()
         {

@@ -55,13 +55,13 @@ namespace Zallabex.TrainingApp.UI.Legal
 
         private void HandleRejected()
         {
-            _currentSession.CurrentSession.UserInformation.ChangeConsent(DataConsent.Rejected);
+            _currentSession.CurrentSession.UserInformation.ChangeConsent(DataConsent.Rejected).Subscribe();
             _view.SetButtonState(false, true);
         }
 
         private void HandleAccepted()
         {
-            _currentSession.CurrentSession.UserInformation.ChangeConsent(DataConsent.Accepted);
+            _currentSession.CurrentSession.UserInformation.ChangeConsent(DataConsent.Accepted).Subscribe();
             _view.SetButtonState(true, false);
         }
 

@@ -56,19 +56,19 @@ namespace Zallabex.TrainingApp.UI.Legal
 
         private void HandleRejected()
         {
-            _currentSession.CurrentSession.UserInformation.ChangeConsent(DataConsent.Rejected);
+            _currentSession.CurrentSession.UserInformation.ChangeConsent(DataConsent.Rejected).Subscribe();
             _view.SetButtonState(false, true);
         }
 
         private void HandleAccepted()
         {
-            _currentSession.CurrentSession.UserInformation.ChangeConsent(DataConsent.Accepted);
+            _currentSession.CurrentSession.UserInformation.ChangeConsent(DataConsent.Accepted).Subscribe();
             _view.SetButtonState(true, false);
         }
 
         private void HandleAcceptedTermsOfUse()
         {
-            _currentSession.CurrentSession.UserInformation.ChangeTermsOfUseConsent(TermsOfUse.Accepted);
+            _currentSession.CurrentSession.UserInformation.ChangeTermsOfUseConsent(TermsOfUse.Accepted).Subscribe();
             _view.SetAcceptButtonState(false);
         }
 
