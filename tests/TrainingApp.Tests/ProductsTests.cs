@@ -40,6 +40,19 @@ namespace TrainingApp.Tests
         }
 
         [Fact]
+        public void ALicenceThatEndedYesterdayAfternoonHasExpired()
+        {
+            using var app = new App(true);
+            var devices = Path.Combine(app.Backend.Data, "eg", "devices.json");
+            File.WriteAllText(devices, File.ReadAllText(devices).Replace("2020-01-01 00:00:00", $"{DateTime.Today.AddDays(-366).AddHours(18):yyyy-MM-dd HH:mm:ss}"));
+            Click("Canvas/Dashboard/Products", 2f);
+            Download(Biplane);
+
+            Assert.StartsWith("Licence expired.", Text(Biplane + "/LicenseInfo"));
+            Assert.False(ScreenDump.Find(Biplane + "/StartButton").GetComponent<Button>().interactable);
+        }
+
+        [Fact]
         public void ADownloadConfirmedWithTheFreeSpaceShowsProgressAndIsCancelledUpdatedAndRemoved()
         {
             using var app = new App(true, true);

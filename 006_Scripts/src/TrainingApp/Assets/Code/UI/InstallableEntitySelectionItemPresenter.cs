@@ -356,7 +356,7 @@ namespace Zallabex.TrainingApp.UI
 
             var firstDuration = (licenseEndDate - checkingDate);
 
-            var daysLeft = Math.Round(firstDuration.TotalDays);
+            var daysLeft = Math.Floor(firstDuration.TotalDays);
 
             if (daysLeft >= 0.0 && daysLeft <= _thresholdLicenseDays)
             {
