@@ -1,10 +1,13 @@
 // The SystemIntroduction scene, a product's training loaded by TrainingLoadState as a child of the Products scene's
 // context: its context with the system introduction installer, the module list and the screens container, whose
-// screen container shows a module's screens as an image with hotspots from its pool.
+// screen container shows a module's screens as an image with hotspots from its pool, and whose information box (hidden
+// until a hotspot is selected) shows the hotspot's title and text, with a screen button for a navigation hotspot; the
+// main camera the box's touch scrolling reads.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Zallabex.ALRAREL.Components;
+using Zallabex.TrainingApp.UI.Components;
 using Zallabex.TrainingApp.UI.Equipment;
 using Zenject;
 using static Zallabex.TrainingApp.Host.Scenes.SimulationParts;
@@ -25,7 +28,10 @@ namespace Zallabex.TrainingApp.Host.Scenes
                 Set(view, "_autoHide", false);
                 Set(view, "_template", Prefab<SystemIntroductionModuleSelectionItem>());
             });
-            var screens = Child<HotspotScreensContainer>(canvas, "HotspotScreens");
+            new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+            var information = Child<ScrollBoxTextContentController>(canvas, "Information", box => Set(box.GetComponent<ScrollableBox>(), "rectTransform", box.transform));
+            information.gameObject.SetActive(false);
+            var screens = Child<HotspotScreensContainer>(canvas, "HotspotScreens", s => Set(s, "_information", information));
             var pool = Child<HotspotPool>(screens.transform, "HotspotPool", p => Set(p, "_hotspotTemplate", Prefab<Hotspot>()));
             pool.GetComponent<ToggleGroup>().allowSwitchOff = true;
             Child<HotspotScreenContainer>(screens.transform, "Screen", s => Set(s, "_hotspotPool", pool));

@@ -20,6 +20,7 @@ namespace TrainingApp.Tests
         private const string Biplane = Items + "[1]", Ceiling = Items + "[2]", Confirm = "Canvas/DownloadConfirmation/ConfirmButton";
         private const string Trainings = "Canvas/TrainingSelection/ItemContainer/TrainingSelectionItemView(Clone)";
         private const string Module = "Canvas/ModuleSelection/Container/SystemIntroductionModuleSelectionItem(Clone)", Back = "Canvas/SecondaryNavigation/BackButton";
+        private const string Box = "Canvas/Information";
 
         [Fact]
         public void TheListMergesServerAndInstalledAtTheNewestVersionWithTheLicenceState()
@@ -120,18 +121,25 @@ namespace TrainingApp.Tests
         }
 
         [Fact]
-        public void AModulesHotspotsLeadFromScreenToScreen()
+        public void AModulesHotspotsShowTheirTextsAndLeadFromScreenToScreen()
         {
             using var app = new App(true, true);
             OpenBiplane();
             Click(Titled("System introduction"), 2f);
             Click(Module);
             var first = Hotspots();
+            Click(Hotspot("Information"));
+            var information = (Text(Box + "/title"), Text(Box + "/description"), Shown(Box + "/ScreenButton"));
             Click(Hotspot("ForwardNavigation"));
+            var forward = (Text(Box + "/title"), Text(Box + "/description"));
+            Click(Box + "/ScreenButton");
             var second = Hotspots();
             Click(Hotspot("BackwardNavigation"));
 
             Assert.Equal(new[] { "Information at (0.30, 0.60)", "ForwardNavigation at (0.70, 0.40)" }, first);
+            Assert.Equal(("Detector", "Receives the X-rays.", false), information);
+            Assert.Equal(("Control panel", "Open the control panel."), forward);
+            Assert.False(Shown(Box));
             Assert.Equal(new[] { "Information at (0.50, 0.50)", "BackwardNavigation at (0.10, 0.10)" }, second);
             Assert.Equal(first, Hotspots());
             Click(Back, 2f);

@@ -1,12 +1,15 @@
 using System.Linq;
 using Zallabex.TrainingApp.Domain.Equipment;
+using Zallabex.TrainingApp.UI.Components;
 using JetBrains.Annotations;
+using UnityEngine;
 
 namespace Zallabex.TrainingApp.UI.Equipment
 {
     /// <summary>
     /// The system introduction's screen area: shows a module in the screen container whose key matches the module's
-    /// (else in the first one) and follows the module's navigation and back hotspots from screen to screen.
+    /// (else in the first one); a selected hotspot's title and text show in the information box, whose screen button
+    /// follows a navigation hotspot, and a back hotspot leads back, from screen to screen.
     /// </summary>
     public sealed class HotspotScreensContainer : ViewBase
     {
@@ -24,16 +27,22 @@ namespace Zallabex.TrainingApp.UI.Equipment
             _containers = GetComponentsInChildren<IHotspotScreenContainer>(true);
 
             foreach (var container in _containers) container.HotspotSelected += HandleHotspotSelected;
+
+            _information.Navigate += key => _current?.ShowScreen(key);
         }
 
         private void HandleHotspotSelected([CanBeNull] SystemIntroductionHotspotBase hotspot)
         {
-            if (hotspot is SystemIntroductionNavigationHotspot forward) _current?.ShowScreen(forward.TargetKey);
+            _information.gameObject.SetActive(hotspot is SystemIntroductionInfoHotspotBase);
+
+            if (hotspot is SystemIntroductionInfoHotspotBase) _information.LoadInformation(hotspot);
             else if (hotspot is SystemIntroductionBackHotspot back) _current?.ShowScreen(back.TargetKey);
         }
 
         [CanBeNull] private IHotspotScreenContainer _current;
 
         [NotNull] private IHotspotScreenContainer[] _containers = new IHotspotScreenContainer[0];
+
+        [SerializeField] private ScrollBoxTextContentController _information;
     }
 }
