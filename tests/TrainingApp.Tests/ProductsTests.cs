@@ -103,7 +103,7 @@ namespace TrainingApp.Tests
         }
 
         [Fact]
-        public void AnOpenedProductsTrainingLoadsItsSceneAndBackLeavesIt()
+        public void AnOpenedProductsTrainingLoadsItsSceneAndBackLeavesItAndItsPath()
         {
             using var app = new App(true, true);
             OpenBiplane();
@@ -113,11 +113,17 @@ namespace TrainingApp.Tests
             Click(Back, 2f);
             var left = SceneManager.GetSceneByName("SystemIntroduction").isLoaded;
             Click(Back);
+            var list = Shown(Biplane + "/StartButton");
+            Click("Canvas/SoftwareUpdate/No");
+            Click("Canvas/NavigationBar/LoggedIn/SitePlanner", 2f);
+            Click("Canvas/Contexts/CustomerArea", 2f);
 
             Assert.Equal(new[] { "Simulation", "System introduction" }, trainings.Order());
             Assert.Equal((true, "Overview"), loaded);
             Assert.False(left);
-            Assert.True(Shown(Biplane + "/StartButton"));
+            Assert.True(list);
+            Assert.True(Shown(Back));
+            Assert.False(Shown("Canvas/SecondaryNavigation/Container/SelectableItemView(Clone)"));
         }
 
         [Fact]

@@ -7,7 +7,7 @@ namespace Zallabex.TrainingApp.UI
 {
     /// <summary>
     /// The secondary navigation bar of a section: its items, its background and the back button,
-    /// which requests a back navigation.
+    /// which requests a back navigation. Hidden, it keeps no items: shown again, it holds only the path opened since.
     /// </summary>
     internal sealed class SecondaryNavigationPresenter : ISecondaryNavigationService
     {
@@ -26,7 +26,11 @@ namespace Zallabex.TrainingApp.UI
 
         public void Clear() => _view.Clear();
 
-        internal void Hide() => _view.Hide();
+        internal void Hide()
+        {
+            _view.Clear();
+            _view.Hide();
+        }
 
         internal void SetBackground(bool isActive) => _view.SetNavigationBackground(isActive);
 
