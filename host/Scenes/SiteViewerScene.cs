@@ -125,7 +125,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
             return toggle;
         }
 
-        // The PDF tab's template: a toggle in the tab group showing the file's name on an ALRAREL tool button.
+        // The PDF tab's template: an ALRAREL tool button showing the file's name, its toggle the one in the tab group.
         private static void PdfTab(GameObject go)
         {
             go.AddComponent<RectTransform>();
@@ -133,7 +133,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
             var button = new GameObject("ToolButton");
             button.transform.SetParent(go.transform, false);
             ALRAREL_Prefabs.ToolButton(button);
-            Set(view, "_showHidePDFRenderer", go.AddComponent<Toggle>());
+            Set(view, "_showHidePDFRenderer", button.GetComponent<Toggle>());
             Set(view, "_alrarelToolButton", button.GetComponent<ALRAREL_ToolButton>());
             go.AddComponent<PdfToggleWiring>();
         }
@@ -163,9 +163,10 @@ namespace Zallabex.TrainingApp.Host.Scenes
         }
     }
 
-    // Stands in for the PDF tab template's inspector wiring: its toggle's value goes to the item view.
+    // Stands in for the PDF tab template's inspector wiring: its tool button's toggle value goes to the item view (at
+    // Start, as the tool button's Awake clears its toggle's runtime listeners; Unity keeps the inspector's persistent one).
     internal sealed class PdfToggleWiring : MonoBehaviour
     {
-        private void Awake() => GetComponent<Toggle>().onValueChanged.AddListener(GetComponent<PDFToggleButtonItemView>().HandleToggleValueChanged);
+        private void Start() => GetComponentInChildren<ALRAREL_ToolButton>().GetComponent<Toggle>().onValueChanged.AddListener(GetComponent<PDFToggleButtonItemView>().HandleToggleValueChanged);
     }
 }

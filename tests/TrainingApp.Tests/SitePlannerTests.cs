@@ -45,7 +45,7 @@ namespace TrainingApp.Tests
         {
             using var app = new App(true);
             Open();
-            Click(Pdf + "ContentBox/PDFToggleButtonItem(Clone)");
+            Click(Pdf + "ContentBox/PDFToggleButtonItem(Clone)/ToolButton");
             var shown = Dump(Pdf + "PDFViewer");
             Click(Pdf + "PdfCloseButton");
 
