@@ -21,6 +21,7 @@ namespace TrainingApp.Tests
         private const string Biplane = Items + "[1]", Ceiling = Items + "[2]", Confirm = "Canvas/DownloadConfirmation/ConfirmButton";
         private const string Trainings = "Canvas/TrainingSelection/ItemContainer/TrainingSelectionItemView(Clone)";
         private const string Module = "Canvas/ModuleSelection/Container/SystemIntroductionModuleSelectionItem(Clone)", Back = "Canvas/SecondaryNavigation/BackButton";
+        private const string Box = "Canvas/Information";
 
         [Fact]
         public void TheListMergesServerAndInstalledAtTheNewestVersionWithTheLicenceState()
@@ -38,6 +39,19 @@ namespace TrainingApp.Tests
             Assert.False(ScreenDump.Find(Biplane + "/StartButton").GetComponent<Button>().interactable);
             Assert.False(Shown(Biplane + "/UpdateButton"));
             Assert.StartsWith("Licence expires in 10 day(s)", Text(Ceiling + "/LicenseInfo"));
+        }
+
+        [Fact]
+        public void ALicenceThatEndedYesterdayAfternoonHasExpired()
+        {
+            using var app = new App(true);
+            var devices = Path.Combine(app.Backend.Data, "eg", "devices.json");
+            File.WriteAllText(devices, File.ReadAllText(devices).Replace("2020-01-01 00:00:00", $"{DateTime.Today.AddDays(-366).AddHours(18):yyyy-MM-dd HH:mm:ss}"));
+            Click("Canvas/Dashboard/Products", 2f);
+            Download(Biplane);
+
+            Assert.StartsWith("Licence expired.", Text(Biplane + "/LicenseInfo"));
+            Assert.False(ScreenDump.Find(Biplane + "/StartButton").GetComponent<Button>().interactable);
         }
 
         [Fact]
@@ -108,7 +122,7 @@ namespace TrainingApp.Tests
         }
 
         [Fact]
-        public void AnOpenedProductsTrainingLoadsItsSceneAndBackLeavesIt()
+        public void AnOpenedProductsTrainingLoadsItsSceneAndBackLeavesItAndItsPath()
         {
             using var app = new App(true, true);
             OpenBiplane();
@@ -118,26 +132,39 @@ namespace TrainingApp.Tests
             Click(Back, 2f);
             var left = SceneManager.GetSceneByName("SystemIntroduction").isLoaded;
             Click(Back);
+            var list = Shown(Biplane + "/StartButton");
+            Click("Canvas/SoftwareUpdate/No");
+            Click("Canvas/NavigationBar/LoggedIn/SitePlanner", 2f);
+            Click("Canvas/Contexts/CustomerArea", 2f);
 
             Assert.Equal(new[] { "Simulation", "System introduction" }, trainings.Order());
             Assert.Equal((true, "Overview"), loaded);
             Assert.False(left);
-            Assert.True(Shown(Biplane + "/StartButton"));
+            Assert.True(list);
+            Assert.True(Shown(Back));
+            Assert.False(Shown("Canvas/SecondaryNavigation/Container/SelectableItemView(Clone)"));
         }
 
         [Fact]
-        public void AModulesHotspotsLeadFromScreenToScreen()
+        public void AModulesHotspotsShowTheirTextsAndLeadFromScreenToScreen()
         {
             using var app = new App(true, true);
             OpenBiplane();
             Click(Titled("System introduction"), 2f);
             Click(Module);
             var first = Hotspots();
+            Click(Hotspot("Information"));
+            var information = (Text(Box + "/title"), Text(Box + "/description"), Shown(Box + "/ScreenButton"));
             Click(Hotspot("ForwardNavigation"));
+            var forward = (Text(Box + "/title"), Text(Box + "/description"));
+            Click(Box + "/ScreenButton");
             var second = Hotspots();
             Click(Hotspot("BackwardNavigation"));
 
             Assert.Equal(new[] { "Information at (0.30, 0.60)", "ForwardNavigation at (0.70, 0.40)" }, first);
+            Assert.Equal(("Detector", "Receives the X-rays.", false), information);
+            Assert.Equal(("Control panel", "Open the control panel."), forward);
+            Assert.False(Shown(Box));
             Assert.Equal(new[] { "Information at (0.50, 0.50)", "BackwardNavigation at (0.10, 0.10)" }, second);
             Assert.Equal(first, Hotspots());
             Click(Back, 2f);
