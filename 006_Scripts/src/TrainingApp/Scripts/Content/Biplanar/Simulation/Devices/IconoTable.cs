@@ -164,9 +164,9 @@ namespace Zallabex.TrainingApp.Content.Biplanar.Simulation.Devices
 
             var downSequence = new Sequence.SequentialClipCollection();
 
-            downSequence.AppendClip(homeAxisUpOne);
-            downSequence.AppendClip(oneAxisUpOne);
-            downSequence.AppendClip(twoAxesUpOne);
+            downSequence.AppendClip(new Sequence.AxisClip(_upperHeightTranslation));
+            downSequence.AppendClip(new Sequence.AxisClip(_middleHeightTranslation));
+            downSequence.AppendClip(new Sequence.AxisClip(_lowerHeightTranslation));
 
             downSequence.SetDynamicCondition(() =>
             {
