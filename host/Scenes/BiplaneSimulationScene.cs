@@ -1,9 +1,11 @@
 // The BiplaneSimulation scene (the biplane product's simulation feature and its workflows): the biplane system with its
 // floor arm (plane A), ceiling arm (plane B) and table, the Siemens and Magnus control units (the Magnus one inactive
-// until the table configuration switches it on) with the controller that runs foot-pedal commands, and the device
-// display's pages. The axes' device keys (floor, ceiling, table) and axis keys are those of the product's axes.json.
+// until the table configuration switches it on) with the controller that runs foot-pedal commands, the device
+// display's pages, and the AR part that places the system on the detected floor. The axes' device keys (floor, ceiling,
+// table) and axis keys are those of the product's axes.json.
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Zallabex.TrainingApp.Content.Biplanar.Simulation;
 using Zallabex.TrainingApp.Content.Biplanar.Simulation.Controller;
 using Zallabex.TrainingApp.Content.Biplanar.Simulation.Devices;
 using static Zallabex.TrainingApp.Host.Scenes.SimulationParts;
@@ -36,13 +38,19 @@ namespace Zallabex.TrainingApp.Host.Scenes
             ControlUnit(siemens, system, camera, false);
             ControlUnit(magnus, system, camera, true);
             magnusUnit.SetActive(false);
-            Display(null, siemens, BiplaneSystemPosition.HeadSide, BiplaneSystemPosition.LeftSide, BiplaneSystemPosition.PatientTransfer);
+            var display = Display(null, siemens, BiplaneSystemPosition.HeadSide, BiplaneSystemPosition.LeftSide, BiplaneSystemPosition.PatientTransfer);
 
             Controllers(installer, siemens, magnus);
             var imp = new GameObject("ControllerImp").AddComponent<ControllerImp>();
             Set(imp, "_siemens_controller", siemens);
             Set(imp, "_magnus_controller", magnus);
-            StartUp(system, TableConfiguration(systemNode.transform, siemensUnit, magnusUnit));
+            // The AR part as the site viewer's, its interface on a canvas of its own; outside AR (and once the position
+            // is submitted) the simulation's tutorial interface shows.
+            var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).transform;
+            var ar = SiteViewerScene.AR<BiplanarARManager>(systemNode, "system", canvas);
+            Set(ar, "_tutorialUI", SectionParts.Panel(canvas, "TutorialUI").gameObject);
+            StartUp(system, TableConfiguration(systemNode.transform, siemensUnit, magnusUnit),
+                () => DisplayController(display, magnusUnit.activeSelf ? magnus : siemens));
         }
 
         // Two links swivelling about the vertical carry the C-arm; the virtual x/z axes place its centre, which the
@@ -67,6 +75,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
             Set(arm, "sensorRotation", sensorRotation);
             Set(arm, "xTranslation", x);
             Set(arm, "zTranslation", z);
+            UnlockDelay(arm);
             Category(arm, "floor", arc, tilt, sensor, x, z);
         }
 
@@ -92,6 +101,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
             Set(arm, "outerSensorTranslation", outerSensor);
             Set(arm, "innerSensorTranslation", innerSensor);
             Set(arm, "sensorRotation", sensorRotation);
+            UnlockDelay(arm);
             Category(arm, "ceiling", rack, yaw, outer, middle, inner, outerSensor, innerSensor);
         }
 

@@ -31,13 +31,14 @@ namespace Zallabex.TrainingApp.Host.Scenes
             ControlUnit(siemens, system, camera, false);
             ControlUnit(magnus, system, camera, true);
             magnus.gameObject.SetActive(false);
-            Display(null, siemens, BiplaneSystemPosition.HeadSide, BiplaneSystemPosition.LeftSide, BiplaneSystemPosition.PatientTransfer);
+            var display = Display(null, siemens, BiplaneSystemPosition.HeadSide, BiplaneSystemPosition.LeftSide, BiplaneSystemPosition.PatientTransfer);
 
             Controllers(installer, siemens, magnus);
             var imp = new GameObject("ControllerImp").AddComponent<ControllerImp>();
             Set(imp, "_siemens_controller", siemens);
             Set(imp, "_magnus_controller", magnus);
-            StartUp(system, TableConfiguration(systemNode.transform, siemens.gameObject, magnus.gameObject));
+            StartUp(system, TableConfiguration(systemNode.transform, siemens.gameObject, magnus.gameObject),
+                () => DisplayController(display, magnus.gameObject.activeSelf ? magnus : siemens));
         }
 
         // A rack along the table carries the swivelling arm; its two links are BioIK joints (limited to ±90°, the

@@ -88,31 +88,32 @@ namespace Zallabex.TrainingApp.Host.Scenes
             var xr = Anchor(Panel(canvas, "XRPanel"), 0f, 0.9f, 0.2f, 1f).gameObject.AddComponent<SiteplannerXRPanelView>();
             Set(xr, "_arToggle", Labelled<ARToggle>(xr.transform, "ARToggle", "siteplanner/ar"));
             Set(xr, "_vrToggle", Labelled<VRToggle>(xr.transform, "VRToggle", "siteplanner/vr"));
-            Set(area, "_ARCamera", AR(site.gameObject, canvas, camera.gameObject));
+            Set(area, "_ARCamera", AR<SitePlannerARManager>(site.gameObject, "site", canvas, camera.gameObject).GetComponentInChildren<Camera>(true));
         }
 
-        // The AR part: the mode switch shows the session origin and the AR interface in AR, the simulation camera
-        // otherwise; the manager hands the site to the placer and lets the position be submitted once placed.
-        private static Camera AR(GameObject site, Transform canvas, GameObject simulationCamera)
+        // The AR part (also the biplane simulation's): the mode switch shows the session origin and the AR interface in
+        // AR, the simulation camera otherwise; the manager (T) hands the site (or device) to the placer and lets the
+        // position be submitted once placed.
+        internal static T AR<T>(GameObject site, string placed, Transform canvas, params GameObject[] simulationCamera) where T : MonoBehaviour
         {
             var ar = new GameObject("AR", typeof(SwitchARVR), typeof(ModeSwitch));
             var origin = Node("ARSessionOrigin", ar.transform, Vector3.zero, typeof(ARSessionOrigin), typeof(ARPlaneManager), typeof(FloorDetection));
-            var camera = Node("ARCamera", origin.transform, Vector3.zero, typeof(Camera), typeof(ARCameraBackground)).GetComponent<Camera>();
+            Node("ARCamera", origin.transform, Vector3.zero, typeof(Camera), typeof(ARCameraBackground));
             var placer = Node("Placer", ar.transform, Vector3.zero).AddComponent<BasicObjectPlacer>();
             Set(placer, "_planeManager", origin.GetComponent<ARPlaneManager>());
             var ui = Panel(canvas, "ARInterface");
-            var manager = ar.AddComponent<SitePlannerARManager>();
+            var manager = ar.AddComponent<T>();
             Set(manager, "biplanar", site);
             Set(manager, "placer", placer);
             Set(manager, "planeManager", origin.GetComponent<ARPlaneManager>());
             Set(manager, "submitPosition", Button(ui, "SubmitPosition", "Place here"));
             Set(manager, "_arUI", ui.gameObject);
-            Set(manager, "placementTutorial", Button(ui, "PlacementTutorial", "Move the device to place the site").gameObject);
+            Set(manager, "placementTutorial", Button(ui, "PlacementTutorial", $"Move the device to place the {placed}").gameObject);
             Set(manager, "planeFindTutorial", Button(ui, "PlaneFindTutorial", "Move the device to find the floor").gameObject);
             Set(manager, "placerHighlight", Node("PlacerHighlight", placer.transform, Vector3.zero));
             Set(ar.GetComponent<SwitchARVR>(), "showInArMode", new[] { origin, ui.gameObject });
-            Set(ar.GetComponent<SwitchARVR>(), "showInVrMode", new[] { simulationCamera });
-            return camera;
+            Set(ar.GetComponent<SwitchARVR>(), "showInVrMode", simulationCamera);
+            return manager;
         }
 
         // A toggle with its localized label, the same off and on.
