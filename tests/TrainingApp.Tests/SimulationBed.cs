@@ -22,10 +22,11 @@ namespace TrainingApp.Tests
     /// <summary>
     /// A simulation scene as the host builds it, loaded under a parent container that binds what the Main scene gives
     /// it: the device configuration, the axis repository (in memory: the device setups a test pushes), the axis target
-    /// listener, the foot-pedal commands, the current sub-step's simulation setup and what the table configuration takes.
+    /// listener, the foot-pedal commands, the AR mode (off), the current sub-step's simulation setup and what the table
+    /// configuration takes.
     /// Logged errors fail the test.
     /// </summary>
-    internal sealed class SimulationBed : IAxisRepository, IAxisTargetStateListener, IControllerWarlock, IDisposable
+    internal sealed class SimulationBed : IAxisRepository, IAxisTargetStateListener, IControllerWarlock, IARSimulationService, IDisposable
     {
         internal readonly Dictionary<string, AxisTargetState> TargetStates = new Dictionary<string, AxisTargetState>();
         private readonly Dictionary<string, ReplaySubject<IDeviceAxisSetup>> _setups = new Dictionary<string, ReplaySubject<IDeviceAxisSetup>>();
@@ -45,6 +46,7 @@ namespace TrainingApp.Tests
             parent.Bind<IAxisRepository>().FromInstance(this);
             parent.Bind<IAxisTargetStateListener>().FromInstance(this);
             parent.Bind<IControllerWarlock>().FromInstance(this);
+            parent.Bind<IARSimulationService>().FromInstance(this);
             parent.Bind<ICurrentEntityProvider<WorkflowSubStepSimulationSetup>>().FromInstance(_subStep);
             parent.Bind<IObservable<WorkflowSubStepSimulationSetup>>().FromInstance(_subStepSetup);
             parent.Bind<IConfigurationService>().To<ConfigurationService>().AsSingle();
@@ -58,6 +60,15 @@ namespace TrainingApp.Tests
         }
 
         public event Action<BiplaneSystemPosition> Command { add { } remove { } }
+
+        // The app's AR mode, never switched on here.
+        public event Action<bool> ARModeChanged { add { } remove { } }
+        public event Action<bool> ARContentHidden { add { } remove { } }
+        public bool CurrentARMode => false;
+        public void EnableAR() { }
+        public void DisableAR() { }
+        public void HideAR() { }
+        public void ShowAR() { }
 
         public void Dispose()
         {

@@ -168,7 +168,7 @@ namespace TrainingApp.Tests
             using var app = new App(true, true);
             Simulation();
             Click(Next);
-            Input("drag ControlUnitSiemens/RightStick 0 100 4.4");
+            Input("drag ControlUnitSiemens/RightStick 0 100 4.5");
             var turned = Axis(Tilt);
             Input("click ControlUnitSiemens/RightStickToggle");
             Input("drag ControlUnitSiemens/RightStick 0 100 1");
@@ -178,16 +178,21 @@ namespace TrainingApp.Tests
             Assert.Equal((turned, 0.5f), (Axis(Tilt), Axis(Floor)));
         }
 
-        // Jobs 18 and 23 on the Magnus table: its table and control unit are switched on, the Iconos ones off.
+        // Jobs 18, 23 and 27 on the Magnus table: its table and control unit are switched on, the Iconos ones off; the
+        // display works its controller, whose stick turns the arm once the display's page is left.
         [Fact]
-        public void TheMagnusTableChosenItsControlUnitsStickTurnsTheArm()
+        public void TheMagnusTableChosenTheDisplayAndItsControlUnitsStickWorkTheArm()
         {
             using var app = new App(true, true);
             Simulation("Magnus");
-            Click(Next);
+            Input("drag " + Hold + " 0 0 2");
+            var held = Axis(Rack);
+            Input("click TouchDisplay/PatientTransfer/Back");
             Input("drag ControlUnitMagnus/RightStick 0 100 1");
 
             Assert.Equal((false, false, true), (Shown("ControlUnitSiemens"), Shown("BiplaneSystem/Table"), Shown("BiplaneSystem/MagnusTable")));
+            Assert.InRange(held, 0.35f, 0.47f);
+            Assert.Equal(held, Axis(Rack), 2);
             Assert.True(Axis(Tilt) > 0.52f);
         }
 
@@ -244,21 +249,50 @@ namespace TrainingApp.Tests
             Assert.Equal((0.5f, true), (Axis(Tilt), Axis(Floor) != 0.5f));
         }
 
-        // Job 27.
+        // Job 27 (and 25's sequences): the step's page, back to the menu, the table lowered, a page whose sequence held
+        // to its end turns the ceiling arm to its side, brings the table's columns back to their heights and returns to
+        // the menu.
         [Fact]
-        public void TheDisplayShowsTheStepsPageAndItsMenuOpensAPageAndGoesBack()
+        public void TheDisplayShowsTheStepsPageAndItsMenuOpensAPageWhoseSequenceEndsInTheMenu()
         {
             using var app = new App(true, true);
             Simulation();
             var step = Shown("TouchDisplay/PatientTransfer/Hold");
             Input("click TouchDisplay/PatientTransfer/Back");
             var menu = Shown("TouchDisplay/Menu/LeftSide");
+            Input("drag ControlUnitSiemens/TableDown 0 0 2");
+            var lowered = Axis("BiplaneSystem/Table/LowerHeight");
             Input("click TouchDisplay/Menu/LeftSide");
             var page = Shown("TouchDisplay/LeftSide/Hold");
-            Input("click TouchDisplay/LeftSide/Back");
+            Input("drag TouchDisplay/LeftSide/Hold 0 0 30");
 
-            Assert.Equal((true, true, true), (step, menu, page));
+            Assert.Equal((true, true, true, 0f), (step, menu, page, lowered));
             Assert.Equal((true, false), (Shown("TouchDisplay/Menu/LeftSide"), Shown("TouchDisplay/LeftSide")));
+            Assert.Equal(0.15f, Axis(Rack + "/YRotation"), 2);
+            Assert.All(new[] { "BiplaneSystem/Table/LowerHeight", "BiplaneSystem/Table/LowerHeight/MiddleHeight", Table }, p => Assert.Equal(0.5f, Axis(p), 2));
+        }
+
+        // Job 32 in a workflow: with the app's AR mode on (as the site viewer's AR toggle leaves it), a simulation step
+        // that can show in AR places the system on the floor the device detects; AR off puts it back.
+        [Fact]
+        public void WithArOnTheSimulationStepPlacesTheSystemOnTheDetectedFloorAndArOffPutsItBack()
+        {
+            using var app = new App(true, true);
+            var phase = Path.Combine(app.Backend.Data, "eg", "workflows", "positioning", "phases", "c-arm.json");
+            var (data, at) = (File.ReadAllText(phase), File.ReadAllText(phase).IndexOf("MainCamera"));
+            File.WriteAllText(phase, data[..at] + "SIMULATION" + data[(at + 10)..]);
+            var ar = app.Main.Resolve<IARSimulationService>();
+            ar.EnableAR();
+            Simulation();
+            var looking = (Shown("BiplaneSystem"), Text("Canvas/ARInterface/PlaneFindTutorial/Label"));
+            Engine.RunFor(1.5f);
+            var placed = (ScreenDump.Find("BiplaneSystem").transform.position.ToString(), Shown("Canvas/ARInterface/PlacementTutorial"));
+            ar.DisableAR();
+            Engine.RunFrames(2);
+
+            Assert.Equal((false, "Move the device to find the floor"), looking);
+            Assert.Equal(("(0.00, -1.40, 2.00)", true), placed);
+            Assert.Equal(("(0.00, 0.00, 0.00)", false), (ScreenDump.Find("BiplaneSystem").transform.position.ToString(), Shown("Canvas/ARInterface")));
         }
 
         // From the dashboard: the workflow list, Patient positioning (downloaded first) started on the table given.
