@@ -119,7 +119,7 @@ namespace TrainingApp.Tests
             var summary = new[] { "ScoreText", "BonusText", "FinalText", "PreviousScoreText" }.Select(t => Text("Canvas/AssessmentSummary/" + t)).ToArray();
             Click("Canvas/AssessmentSummary/FinishButton");
             Tap(Phase + "[2]/AssessmentButton", Unit + "RightStick");
-            Input("drag ControlUnitSiemens/RightStick 0 100 4.4");
+            Input("drag ControlUnitSiemens/RightStick 0 100 4.5");
             Click(Next);
 
             Assert.Equal(("That is right.", "3 / 3", "Where is the table control?"), (first.Item1, first.Item2, question));
