@@ -55,7 +55,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
 
         // Two links swivelling about the vertical carry the C-arm; the virtual x/z axes place its centre, which the
         // arm turns into the links' angles. The column below collides with the table top pushed too far to the head.
-        private static void FloorArm(Transform parent)
+        internal static void FloorArm(Transform parent)
         {
             var arm = Add<IconoFloorArm>("FloorArm", parent, new Vector3(1.4f, 0f, -0.8f));
             Node("Column", arm.transform, new Vector3(0.1f, 0.55f, 0.3f)).AddComponent<BoxCollider>().size = new Vector3(0.4f, 1.1f, 0.6f);

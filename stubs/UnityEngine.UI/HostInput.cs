@@ -40,9 +40,11 @@ namespace UnityEngine.EventSystems
             {
                 var data = Press(target, ScreenPosition(target));
                 var pressed = data.pointerPress;
+                // taken once pressed, also where the press closes the object (a display page's button)
+                clicked = pressed != null;
                 ExecuteEvents.Execute<IPointerUpHandler>(pressed, data, (h, d) => h.OnPointerUp((PointerEventData)d));
                 if (pressed != null && pressed == ExecuteEvents.GetEventHandler<IPointerClickHandler>(target))
-                    clicked = ExecuteEvents.Execute<IPointerClickHandler>(pressed, data, (h, d) => h.OnPointerClick((PointerEventData)d));
+                    ExecuteEvents.Execute<IPointerClickHandler>(pressed, data, (h, d) => h.OnPointerClick((PointerEventData)d));
                 Leave(target, data);
             });
             return clicked;
