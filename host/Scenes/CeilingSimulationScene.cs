@@ -78,17 +78,8 @@ namespace Zallabex.TrainingApp.Host.Scenes
         // buttons on the panel, and the mapping of its table side (the Magnus table runs the other way round).
         private static void ControlUnit(CeilingController controller, CeilingSystem system, Camera camera, bool magnus)
         {
-            var panel = controller.transform;
-            panel.position = PanelPosition;
+            var panel = ArmControlUnit(controller, system, camera);
             StepCameras(panel);
-            Set(controller, "_system", system);
-            Set(controller, "_homeButton", Button(panel, "Home", new Vector3(0f, 0.3f, 0f)));
-            Set(controller, "_armStick", Joystick(panel, "ArmStick", new Vector3(-0.6f, 0f, 0f), camera));
-            Set(controller, "_armToggle", Toggle(panel, "ArmStickToggle", new Vector3(-0.6f, 0.2f, 0f)));
-            Set(controller, "_armStickRight", Joystick(panel, "ArmStickRight", new Vector3(0.6f, 0f, 0f), camera));
-            Set(controller, "_tableStick", Joystick(panel, "TableStick", new Vector3(0f, -0.5f, 0f), camera));
-            Set(controller, "_tableUp", Button(panel, "TableUp", new Vector3(0.2f, -0.4f, 0f)));
-            Set(controller, "_tableDown", Button(panel, "TableDown", new Vector3(0.2f, -0.6f, 0f)));
             Set(controller, "_ArmTableLinkToggle", Toggle(panel, "ArmTableLink", new Vector3(0f, 0.15f, 0f)));
 
             var mapping = new CeilingControlMapping();
