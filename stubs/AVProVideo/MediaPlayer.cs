@@ -3,7 +3,7 @@
 // the next frame (MetaDataReady, ReadyToPlay, FirstFrameReady; Started once playback begins); while playing, its time
 // advances with the player loop's unscaled time, and at the end it stops with FinishedPlaying (or wraps when looping).
 // A seek raises StartedSeeking and FinishedSeeking on the next frame. Events are raised in the player's Update.
-// Duration and size come from AVProVideoHost.Register (by file name), else its defaults.
+// Nothing is decoded: every file lasts 10 s at 1280 x 720.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,19 +27,20 @@ namespace RenderHeads.Media.AVProVideo
         void Seek(float timeMs);
         bool IsPlaying();
         bool IsPaused();
-        bool IsFinished();
         float GetCurrentTimeMs();
     }
 
     public interface IMediaInfo
     {
-        float GetDurationMs();
         int GetVideoWidth();
         int GetVideoHeight();
     }
 
     public class MediaPlayer : MonoBehaviour, IMediaControl, IMediaInfo
     {
+        private const float DurationMs = 10000f;
+        private const int Width = 1280, Height = 720;
+
         public enum FileLocation
         {
             AbsolutePathOrURL, RelativeToProjectFolder, RelativeToStreamingAssetsFolder, RelativeToDataFolder, RelativeToPersistentDataFolder
@@ -76,7 +77,7 @@ namespace RenderHeads.Media.AVProVideo
                 Raise(MediaPlayerEvent.EventType.Error, ErrorCode.LoadFailed);
                 return true;
             }
-            (m_DurationMs, m_Width, m_Height) = AVProVideoHost.Lookup(Path.GetFileName(local ?? new Uri(fullPath).AbsolutePath));
+            (m_DurationMs, m_Width, m_Height) = (DurationMs, Width, Height);
             m_Opening = true;
             return true;
         }
@@ -113,9 +114,7 @@ namespace RenderHeads.Media.AVProVideo
 
         public bool IsPlaying() => m_Playing;
         public bool IsPaused() => m_Paused;
-        public bool IsFinished() => m_Finished;
         public float GetCurrentTimeMs() => m_TimeMs;
-        public float GetDurationMs() => m_Ready ? m_DurationMs : 0f;
         public int GetVideoWidth() => m_Ready ? m_Width : 0;
         public int GetVideoHeight() => m_Ready ? m_Height : 0;
 
@@ -164,22 +163,5 @@ namespace RenderHeads.Media.AVProVideo
             FileLocation.RelativeToPersistentDataFolder => Path.Combine(Application.persistentDataPath, path),
             _ => path
         };
-    }
-
-    // The host's hook into the AVPro stand-in (NOT AVPro API): the duration and size of the media files, by file name.
-    public static class AVProVideoHost
-    {
-        private static readonly Dictionary<string, (float durationMs, int width, int height)> s_Media =
-            new Dictionary<string, (float, int, int)>(StringComparer.OrdinalIgnoreCase);
-
-        public static float DefaultDurationSeconds { get; set; } = 10f;
-        public static int DefaultWidth { get; set; } = 1280;
-        public static int DefaultHeight { get; set; } = 720;
-
-        public static void Register(string fileName, float durationSeconds, int width = 1280, int height = 720) =>
-            s_Media[fileName] = (durationSeconds * 1000f, width, height);
-
-        internal static (float durationMs, int width, int height) Lookup(string fileName) =>
-            s_Media.TryGetValue(fileName ?? "", out var media) ? media : (DefaultDurationSeconds * 1000f, DefaultWidth, DefaultHeight);
     }
 }

@@ -137,7 +137,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         internal AsyncOperationHandle(AsyncOperationBase<TObject> operation) { m_Operation = operation; }
 
         public bool IsDone => m_Operation == null || m_Operation.Status != AsyncOperationStatus.None;
-        public AsyncOperationStatus Status => m_Operation?.Status ?? AsyncOperationStatus.None;
         public TObject Result => m_Operation != null ? m_Operation.Result : default;
         public float PercentComplete => IsDone ? 1f : m_Operation.PercentComplete;
     }

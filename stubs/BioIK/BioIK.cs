@@ -1,7 +1,7 @@
 // Stand-in for BioIK (asset-store package): no IK solver, only its joints. A BioIK component lists its segments (the
 // objects below it with a BioJoint or BioSegment; Refresh, run in Awake when the list is empty, rebuilds it). Each
 // joint's motions (X/Y/Z) clamp their target values to the limits when constrained, and in LateUpdate the current
-// values move to the targets (at once, or at MaximumVelocity per second with MotionType.Realistic) and pose the joint:
+// values move to the targets at once (MotionType.Instantaneous) and pose the joint:
 // a rotation (degrees) or a translation (metres) about/along the motion axes from the pose it had when first moved.
 using System;
 using System.Collections.Generic;
@@ -9,9 +9,9 @@ using UnityEngine;
 
 namespace BioIK
 {
-    public enum JointType { Rotational, Translational }
+    public enum JointType { Rotational }
 
-    public enum MotionType { Instantaneous, Realistic }
+    public enum MotionType { Instantaneous }
 
     public class BioIK : MonoBehaviour
     {

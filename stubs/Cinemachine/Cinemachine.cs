@@ -57,11 +57,8 @@ namespace Cinemachine
 
     public abstract class CinemachineVirtualCameraBase : MonoBehaviour
     {
-        [SerializeField] private int m_Priority = 10;
         [SerializeField] private Transform m_Follow;
         [SerializeField] private Transform m_LookAt;
-
-        public int Priority { get => m_Priority; set => m_Priority = value; }
         public Transform Follow { get => m_Follow; set => m_Follow = value; }
         public Transform LookAt { get => m_LookAt; set => m_LookAt = value; }
     }
@@ -106,37 +103,10 @@ namespace Cinemachine
 
     public abstract class CinemachinePathBase : MonoBehaviour
     {
-        public enum PositionUnits { PathUnits, Distance, Normalized }
+        public enum PositionUnits { PathUnits, Distance }
 
         public abstract float PathLength { get; }
         public abstract bool Looped { get; }
-    }
-
-    // A path through waypoints (local to the path's transform); its length is that of the straight segments between them.
-    public sealed class CinemachineSmoothPath : CinemachinePathBase
-    {
-        [Serializable]
-        public struct Waypoint
-        {
-            public Vector3 position;
-        }
-
-        public bool m_Looped;
-        public Waypoint[] m_Waypoints = Array.Empty<Waypoint>();
-
-        public override bool Looped => m_Looped;
-
-        public override float PathLength
-        {
-            get
-            {
-                var length = 0f;
-                var count = m_Waypoints.Length;
-                for (var i = 1; i < count + (m_Looped && count > 1 ? 1 : 0); i++)
-                    length += Vector3.Distance(m_Waypoints[i - 1].position, m_Waypoints[i % count].position);
-                return length;
-            }
-        }
     }
 
     public sealed class CinemachineTrackedDolly : CinemachineComponentBase

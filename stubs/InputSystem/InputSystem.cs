@@ -10,7 +10,7 @@ using System.Linq;
 
 namespace UnityEngine.InputSystem
 {
-    public enum InputActionPhase { Disabled, Waiting, Started, Performed, Canceled }
+    public enum InputActionPhase { Disabled, Waiting, Started, Performed }
 
     public interface IInputInteraction { }
 
@@ -27,8 +27,6 @@ namespace UnityEngine.InputSystem
 
         public string name => m_Name;
         public bool enabled => m_Phase != InputActionPhase.Disabled;
-        public InputActionPhase phase => m_Phase;
-        public bool triggered => m_PerformedFrame == Time.frameCount && enabled;
 
         public event Action<CallbackContext> started;
         public event Action<CallbackContext> performed;
@@ -85,7 +83,6 @@ namespace UnityEngine.InputSystem
 
             public InputAction action { get; }
             public IInputInteraction interaction { get; }
-            public TValue ReadValue<TValue>() where TValue : struct => action.ReadValue<TValue>();
         }
     }
 
@@ -99,7 +96,6 @@ namespace UnityEngine.InputSystem
         public InputActionMap(string name) { m_Name = name; }
 
         public string name => m_Name;
-        public IReadOnlyList<InputAction> actions => m_Actions;
 
         public InputAction AddAction(string name)
         {
@@ -152,7 +148,6 @@ namespace UnityEngine.InputSystem
         }
 
         public void Enable() => m_ActionMaps.ForEach(m => m.Enable());
-        public void Disable() => m_ActionMaps.ForEach(m => m.Disable());
     }
 
     public class InputActionReference : ScriptableObject
@@ -162,13 +157,6 @@ namespace UnityEngine.InputSystem
         [NonSerialized] private InputAction m_Action;
 
         public InputAction action => m_Action ??= m_Asset != null && !string.IsNullOrEmpty(m_ActionId) ? m_Asset.FindAction(m_ActionId) : null;
-
-        public void Set(InputActionAsset asset, string mapName, string actionName)
-        {
-            m_Asset = asset;
-            m_ActionId = mapName + "/" + actionName;
-            m_Action = null;
-        }
 
         public static InputActionReference Create(InputAction action)
         {
@@ -216,6 +204,5 @@ namespace UnityEngine.InputSystem.Interactions
 {
     public class HoldInteraction : IInputInteraction
     {
-        public float duration;
     }
 }

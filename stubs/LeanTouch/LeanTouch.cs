@@ -1,6 +1,6 @@
 // Stand-in for Lean Touch (Lean.Touch, Lean.Common; asset-store package): a LeanTouch component in the scene turns
 // the legacy Input's touches (or, with none, the held left mouse button as finger -1) into LeanFingers each frame and
-// raises OnFingerDown, OnFingerUpdate, OnFingerUp and OnGesture. The host feeds fingers with Engine.SetTouches /
+// raises OnFingerDown, OnFingerUpdate, OnFingerUp and OnGesture. The host feeds the finger with
 // Engine.SetMouse. Fingers never count as over the GUI (no UI raycast here).
 using System;
 using System.Collections.Generic;

@@ -40,7 +40,6 @@ namespace TMPro
         private GameObject m_List;
 
         public RectTransform template { get => m_Template; set => m_Template = value; }
-        public TMP_Text captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
         public TMP_Text itemText { get => m_ItemText; set => m_ItemText = value; }
         public Image itemImage { get => m_ItemImage; set => m_ItemImage = value; }
         public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }

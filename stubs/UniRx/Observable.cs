@@ -139,7 +139,6 @@ namespace UniRx
 
     public interface IGroupedObservable<out TKey, out TElement> : IObservable<TElement>
     {
-        TKey Key { get; }
     }
 
     internal sealed class Grouped<TKey, T> : IGroupedObservable<TKey, T>
@@ -147,8 +146,6 @@ namespace UniRx
         private readonly System.Reactive.Linq.IGroupedObservable<TKey, T> _group;
 
         internal Grouped(System.Reactive.Linq.IGroupedObservable<TKey, T> group) => _group = group;
-
-        public TKey Key => _group.Key;
 
         public IDisposable Subscribe(IObserver<T> observer) => _group.Subscribe(observer);
     }

@@ -1,5 +1,6 @@
-// Stand-in for UniRx.Triggers (Reactive Extensions for Unity): a component's Update and OnTriggerExit messages as
-// observables, raised by trigger components added to its GameObject; they complete when that component is destroyed.
+// Stand-in for UniRx.Triggers (Reactive Extensions for Unity): a component's Update messages (and its trigger exits,
+// which no physics here sends) as observables, raised by trigger components added to its GameObject; they complete when
+// that component is destroyed.
 namespace UniRx.Triggers
 {
     using System;
@@ -29,8 +30,6 @@ namespace UniRx.Triggers
     internal sealed class ObservableTriggerTrigger : MonoBehaviour
     {
         internal readonly Subject<Collider> Exits = new Subject<Collider>();
-
-        private void OnTriggerExit(Collider other) => Exits.OnNext(other);
 
         private void OnDestroy() => Exits.OnCompleted();
     }

@@ -24,7 +24,6 @@ namespace UnityEngine.UI
         protected bool m_Focused;
 
         public TLabel textComponent { get => m_TextComponent; set { m_TextComponent = value; ForceLabelUpdate(); } }
-        public Graphic placeholder { get => m_Placeholder; set { m_Placeholder = value; ForceLabelUpdate(); } }
         public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
         public bool isFocused => m_Focused;

@@ -28,7 +28,7 @@ namespace UnityEngine.EventSystems
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
+    public interface IScrollHandler : IEventSystemHandler { }
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
     public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
 
@@ -100,7 +100,7 @@ namespace UnityEngine.EventSystems
     public enum EventTriggerType
     {
         PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected, Select, Deselect,
-        Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel
+        Move, InitializePotentialDrag, BeginDrag, EndDrag
     }
 
     public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler,
@@ -134,7 +134,6 @@ namespace UnityEngine.EventSystems
         public virtual void OnBeginDrag(PointerEventData eventData) => Raise(EventTriggerType.BeginDrag, eventData);
         public virtual void OnDrag(PointerEventData eventData) => Raise(EventTriggerType.Drag, eventData);
         public virtual void OnEndDrag(PointerEventData eventData) => Raise(EventTriggerType.EndDrag, eventData);
-        public virtual void OnScroll(PointerEventData eventData) => Raise(EventTriggerType.Scroll, eventData);
     }
 
     // The first enabled EventSystem is `current`. RaycastAll finds the raycast-target Graphics of active objects under

@@ -4,7 +4,7 @@ namespace UnityEngine.UI
 {
     public class InputField : EditableText<Text>
     {
-        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
+        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin }
 
         [SerializeField] private ContentType m_ContentType;
 

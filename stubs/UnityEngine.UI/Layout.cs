@@ -8,15 +8,10 @@ namespace UnityEngine.UI
 {
     public interface ILayoutElement
     {
-        void CalculateLayoutInputHorizontal();
-        void CalculateLayoutInputVertical();
         float minWidth { get; }
         float preferredWidth { get; }
-        float flexibleWidth { get; }
         float minHeight { get; }
         float preferredHeight { get; }
-        float flexibleHeight { get; }
-        int layoutPriority { get; }
     }
 
     [RequireComponent(typeof(RectTransform))]
@@ -50,7 +45,7 @@ namespace UnityEngine.UI
 
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
+        public enum Constraint { Flexible, FixedColumnCount }
 
         [SerializeField] protected Vector2 m_CellSize = new Vector2(100f, 100f);
         [SerializeField] protected Vector2 m_Spacing;
@@ -71,21 +66,12 @@ namespace UnityEngine.UI
         [SerializeField] private float m_MinHeight = -1f;
         [SerializeField] private float m_PreferredWidth = -1f;
         [SerializeField] private float m_PreferredHeight = -1f;
-        [SerializeField] private float m_FlexibleWidth = -1f;
-        [SerializeField] private float m_FlexibleHeight = -1f;
-        [SerializeField] private int m_LayoutPriority = 1;
 
         public virtual bool ignoreLayout { get => m_IgnoreLayout; set => m_IgnoreLayout = value; }
         public virtual float minWidth { get => m_MinWidth; set => m_MinWidth = value; }
         public virtual float minHeight { get => m_MinHeight; set => m_MinHeight = value; }
         public virtual float preferredWidth { get => m_PreferredWidth; set => m_PreferredWidth = value; }
         public virtual float preferredHeight { get => m_PreferredHeight; set => m_PreferredHeight = value; }
-        public virtual float flexibleWidth { get => m_FlexibleWidth; set => m_FlexibleWidth = value; }
-        public virtual float flexibleHeight { get => m_FlexibleHeight; set => m_FlexibleHeight = value; }
-        public virtual int layoutPriority { get => m_LayoutPriority; set => m_LayoutPriority = value; }
-
-        public virtual void CalculateLayoutInputHorizontal() { }
-        public virtual void CalculateLayoutInputVertical() { }
     }
 
     [RequireComponent(typeof(RectTransform))]

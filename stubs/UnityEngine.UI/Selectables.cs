@@ -39,7 +39,7 @@ namespace UnityEngine.UI
     [Serializable]
     public struct Navigation
     {
-        public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+        public enum Mode { None = 0, Automatic = 3 }
 
         [SerializeField] private Mode m_Mode;
 
@@ -49,7 +49,7 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler,
         ISelectHandler, IDeselectHandler
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+        public enum Transition { None, ColorTint }
 
         protected enum SelectionState { Normal, Highlighted, Pressed, Selected, Disabled }
 

@@ -65,7 +65,7 @@ namespace UnityEngine.UI
 
     public class Scrollbar : Selectable
     {
-        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+        public enum Direction { LeftToRight, RightToLeft, BottomToTop }
 
         [Serializable]
         public class ScrollEvent : UnityEvent<float> { }

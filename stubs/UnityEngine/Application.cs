@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's Application (Unity engine): the app's folders (set by the host through Engine.SetFolders;
-// by default folders under the system temp folder), version and platform facts, OpenURL (logged), Quit (raises
-// Engine.QuitRequested for the host), log events.
+// by default folders under the system temp folder), version and platform facts, OpenURL (logged), log events.
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -9,11 +8,9 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16
+        OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11,
+        LinuxPlayer = 13
     }
-
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -34,7 +31,6 @@ namespace UnityEngine
         public static bool isPlaying => true;
         public static bool isEditor => false;
         public static bool isFocused => true;
-        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static RuntimePlatform platform =>
             RuntimeInformation.IsOSPlatform(OSPlatform.Windows) ? RuntimePlatform.WindowsPlayer
@@ -42,8 +38,6 @@ namespace UnityEngine
             : RuntimePlatform.LinuxPlayer;
 
         public static void OpenURL(string url) => Debug.Log($"Application.OpenURL: {url}");
-
-        public static void Quit() => Engine.RequestQuit();
 
         internal static void SetFolders(string persistent, string streaming, string data, string cache)
         {

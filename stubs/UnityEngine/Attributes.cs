@@ -24,8 +24,6 @@ namespace UnityEngine
 
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
         public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-            : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -55,7 +53,6 @@ namespace UnityEngine
     {
         public string menuName { get; set; }
         public string fileName { get; set; }
-        public int order { get; set; }
     }
 
     public abstract class PropertyAttribute : Attribute
@@ -96,7 +93,6 @@ namespace UnityEngine
     public sealed class MultilineAttribute : PropertyAttribute
     {
         public MultilineAttribute() { }
-        public MultilineAttribute(int lines) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -124,6 +120,7 @@ namespace UnityEngine.Serialization
 
 namespace UnityEngine.Scripting
 {
+    // The namespace a project file imports; nothing in it is used.
     [AttributeUsage(AttributeTargets.All, Inherited = false)]
     public class PreserveAttribute : Attribute
     {

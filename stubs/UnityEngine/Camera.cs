@@ -5,8 +5,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ColorSpace { Uninitialized = -1, Gamma = 0, Linear = 1 }
-    public enum CursorMode { Auto, ForceSoftware }
+    public enum ColorSpace { Gamma = 0, Linear = 1 }
+    public enum CursorMode { Auto }
 
     public class Camera : Behaviour
     {
@@ -33,11 +33,9 @@ namespace UnityEngine
         public float fieldOfView { get => m_FieldOfView; set => m_FieldOfView = value; }
         public float nearClipPlane { get => m_NearClipPlane; set => m_NearClipPlane = value; }
         public float farClipPlane { get => m_FarClipPlane; set => m_FarClipPlane = value; }
-        public bool orthographic { get => m_Orthographic; set => m_Orthographic = value; }
         public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
         public float depth { get => m_Depth; set => m_Depth = value; }
         public int cullingMask { get => m_CullingMask; set => m_CullingMask = value; }
-        public Color backgroundColor { get => m_BackgroundColor; set => m_BackgroundColor = value; }
         public RenderTexture targetTexture { get => m_TargetTexture; set => m_TargetTexture = value; }
         public Rect rect { get => m_Rect; set => m_Rect = value; }
 
@@ -115,12 +113,6 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-        }
     }
 
     public static class Cursor

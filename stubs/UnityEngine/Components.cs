@@ -47,10 +47,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         private readonly Dictionary<int, object> m_Parameters = new Dictionary<int, object>();
-        private readonly HashSet<int> m_Triggers = new HashSet<int>();
-
-        public float speed { get; set; } = 1f;
-        private int m_State;
 
         public static int StringToHash(string name)
         {
@@ -61,39 +57,20 @@ namespace UnityEngine
                 return hash;
             }
         }
-
-        public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
         public void SetBool(int id, bool value) => m_Parameters[id] = value;
-        public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
-        public void SetFloat(int id, float value) => m_Parameters[id] = value;
-        public void SetTrigger(string name) => SetTrigger(StringToHash(name));
-        public void SetTrigger(int id) => m_Triggers.Add(id);
-        public void Play(string stateName) => m_State = StringToHash(stateName);
-        public void Play(string stateName, int layer) => Play(stateName);
     }
 
     public sealed class AudioClip : Object
     {
-        public float length { get; set; }
     }
 
     public sealed class AudioSource : Behaviour
     {
-        [SerializeField] private AudioClip m_Clip;
-        [SerializeField] private float m_Volume = 1f;
         [SerializeField] private bool m_Loop;
         [SerializeField] private bool m_PlayOnAwake = true;
-
-        public AudioClip clip { get => m_Clip; set => m_Clip = value; }
-        public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
         public bool loop { get => m_Loop; set => m_Loop = value; }
         public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
-        public bool isPlaying { get; private set; }
-
-        public void Play() => isPlaying = m_Clip != null;
-        public void Stop() => isPlaying = false;
         public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
     public sealed class AssetBundle : Object

@@ -34,24 +34,6 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private float m_WaitUntil = -1f;
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public float waitTime { get; set; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_WaitUntil < 0f) m_WaitUntil = Time.realtimeSinceStartup + waitTime;
-                var wait = Time.realtimeSinceStartup < m_WaitUntil;
-                if (!wait) m_WaitUntil = -1f;
-                return wait;
-            }
-        }
-    }
-
     public sealed class WaitUntil : CustomYieldInstruction
     {
         private readonly Func<bool> m_Predicate;
@@ -179,12 +161,6 @@ namespace UnityEngine
         internal static void Stop(MonoBehaviour owner, Coroutine routine)
         {
             if (routine != null && routine.m_Owner == owner) Finish(routine, false);
-        }
-
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (var co in s_Running.ToArray())
-                if (co.m_Owner == owner && co.m_Routine == routine) Finish(co, false);
         }
 
         internal static void StopAll(MonoBehaviour owner)

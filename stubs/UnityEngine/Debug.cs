@@ -12,7 +12,6 @@ namespace UnityEngine
 
         public static void Log(object message) => Write(LogType.Log, message);
         public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
         public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
@@ -21,9 +20,6 @@ namespace UnityEngine
         public static void LogException(Exception exception) => LogException(exception, null);
         public static void LogException(Exception exception, Object context) =>
             Application.Log(LogType.Exception, $"{exception.GetType().Name}: {exception.Message}", exception.StackTrace ?? "");
-        public static void LogAssertion(object message) => Write(LogType.Assert, message);
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
 
         private static void Write(LogType type, object message) => Application.Log(type, message?.ToString() ?? "Null", "");
     }
@@ -31,11 +27,8 @@ namespace UnityEngine
 
 namespace UnityEngine.Assertions
 {
+    // The namespace the project's files import; nothing in it is called.
     public static class Assert
     {
-        public static void IsTrue(bool condition, string message = null)
-        {
-            if (!condition) Debug.LogAssertion(message ?? "Assertion failure. Value was False");
-        }
     }
 }

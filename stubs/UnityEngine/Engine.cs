@@ -152,18 +152,14 @@ namespace UnityEngine
             set => SerializedFields.SettingsFolder = value;
         }
 
-        // Input the next frame sees: the pointer (screen pixels, origin bottom-left) and its buttons; the fingers on
-        // the screen (finger id = index; phases and deltas are worked out frame to frame); named axes (kept until changed).
+        // Input the next frame sees: the pointer (screen pixels, origin bottom-left) and its buttons; named axes (kept
+        // until changed).
         public static void SetMouse(Vector2 position, bool leftButton, bool rightButton = false, bool middleButton = false) =>
             Input.SetMouse(position, leftButton, rightButton, middleButton);
-        public static void SetTouches(params Vector2[] positions) => Input.SetTouches(positions);
         public static void SetAxis(string axisName, float value) => Input.SetAxis(axisName, value);
 
         // Sends OnApplicationQuit to every object, as Unity does when the player quits.
         public static void Quit() => Lifecycle.Broadcast(i => i.OnApplicationQuit);
-
-        public static event Action QuitRequested;
-        internal static void RequestQuit() => QuitRequested?.Invoke();
     }
 
     // Unity's main-thread SynchronizationContext: async/await continuations posted from any thread run in the player loop.

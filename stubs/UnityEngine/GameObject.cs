@@ -145,12 +145,9 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type) => m_Components.FirstOrDefault(c => c.GetType().Name == type && !c.m_Destroyed);
-
         public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
 
         public T[] GetComponents<T>() => m_Components.Where(c => !c.m_Destroyed).OfType<T>().ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
         public Component[] GetComponents(Type type) => m_Components.Where(c => type.IsInstanceOfType(c) && !c.m_Destroyed).ToArray();
 
         private IEnumerable<GameObject> SelfAndDescendants(bool includeInactive)
@@ -171,13 +168,9 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) =>
             SelfAndDescendants(includeInactive).Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null);
-        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
-        public Component GetComponentInChildren(Type type, bool includeInactive) =>
-            SelfAndDescendants(includeInactive).Select(go => go.GetComponent(type)).FirstOrDefault(c => c != null);
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) =>
             SelfAndDescendants(includeInactive).SelectMany(go => go.GetComponents<T>()).ToArray();
-        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
         {
             results.Clear();
@@ -189,9 +182,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
         public T GetComponentInParent<T>(bool includeInactive) =>
             SelfAndAncestors(includeInactive).Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null);
-        public Component GetComponentInParent(Type type) =>
-            SelfAndAncestors(false).Select(go => go.GetComponent(type)).FirstOrDefault(c => c != null);
-        public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
         public T[] GetComponentsInParent<T>(bool includeInactive) =>
             SelfAndAncestors(includeInactive).SelectMany(go => go.GetComponents<T>()).ToArray();
 
@@ -221,8 +211,6 @@ namespace UnityEngine
             }
             return Lifecycle.AllGameObjects().FirstOrDefault(go => go.name == name && go.activeInHierarchy);
         }
-
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Lifecycle.AllGameObjects().Where(go => go.m_Tag == tag && go.activeInHierarchy).ToArray();

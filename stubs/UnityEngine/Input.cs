@@ -1,7 +1,6 @@
-// Stand-in for UnityEngine's legacy Input (Unity engine), fed by the host through Engine.SetMouse/SetTouches/SetAxis:
-// the state set between frames is what the next frame sees; button-down and touch phases are worked out per frame.
+// Stand-in for UnityEngine's legacy Input (Unity engine), fed by the host through Engine.SetMouse/SetAxis: the state
+// set between frames is what the next frame sees; button-down is worked out per frame. There is no touch screen.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -22,9 +21,7 @@ namespace UnityEngine
         private static Vector2 s_MousePosition, s_NextMousePosition, s_MouseDelta;
         private static readonly bool[] s_Buttons = new bool[3], s_NextButtons = new bool[3], s_Down = new bool[3];
         private static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
-        private static Dictionary<int, Vector2> s_NextFingers = new Dictionary<int, Vector2>();
-        private static readonly Dictionary<int, Vector2> s_Fingers = new Dictionary<int, Vector2>();
-        private static Touch[] s_Touches = new Touch[0];
+        private static readonly Touch[] s_Touches = new Touch[0];
 
         public static Vector3 mousePosition => s_MousePosition;
         public static int touchCount => s_Touches.Length;
@@ -50,9 +47,6 @@ namespace UnityEngine
 
         internal static void SetAxis(string axisName, float value) => s_Axes[axisName] = value;
 
-        internal static void SetTouches(Vector2[] positions) =>
-            s_NextFingers = positions.Select((p, i) => (p, i)).ToDictionary(t => t.i, t => t.p);
-
         internal static void NewFrame()
         {
             s_MouseDelta = s_NextMousePosition - s_MousePosition;
@@ -62,23 +56,6 @@ namespace UnityEngine
                 s_Down[i] = s_NextButtons[i] && !s_Buttons[i];
                 s_Buttons[i] = s_NextButtons[i];
             }
-
-            var touches = new List<Touch>();
-            foreach (var finger in s_NextFingers)
-            {
-                var began = !s_Fingers.TryGetValue(finger.Key, out var previous);
-                var delta = began ? Vector2.zero : finger.Value - previous;
-                touches.Add(new Touch
-                {
-                    fingerId = finger.Key, position = finger.Value, deltaPosition = delta, deltaTime = Time.unscaledDeltaTime, tapCount = 1,
-                    phase = began ? TouchPhase.Began : delta.sqrMagnitude > 0f ? TouchPhase.Moved : TouchPhase.Stationary
-                });
-            }
-            foreach (var finger in s_Fingers.Where(f => !s_NextFingers.ContainsKey(f.Key)))
-                touches.Add(new Touch { fingerId = finger.Key, position = finger.Value, deltaTime = Time.unscaledDeltaTime, tapCount = 1, phase = TouchPhase.Ended });
-            s_Fingers.Clear();
-            foreach (var finger in s_NextFingers) s_Fingers[finger.Key] = finger.Value;
-            s_Touches = touches.ToArray();
         }
 
         internal static void Reset()
@@ -86,9 +63,6 @@ namespace UnityEngine
             s_MousePosition = s_NextMousePosition = s_MouseDelta = Vector2.zero;
             for (var i = 0; i < 3; i++) s_Buttons[i] = s_NextButtons[i] = s_Down[i] = false;
             s_Axes.Clear();
-            s_NextFingers = new Dictionary<int, Vector2>();
-            s_Fingers.Clear();
-            s_Touches = new Touch[0];
         }
     }
 }

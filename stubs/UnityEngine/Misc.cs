@@ -5,7 +5,7 @@ using System;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter }
 
     public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
@@ -24,8 +24,6 @@ namespace UnityEngine
         public int right { get => m_Right; set => m_Right = value; }
         public int top { get => m_Top; set => m_Top = value; }
         public int bottom { get => m_Bottom; set => m_Bottom = value; }
-        public int horizontal => m_Left + m_Right;
-        public int vertical => m_Top + m_Bottom;
     }
 
     public sealed class CanvasRenderer : Component

@@ -19,8 +19,6 @@ namespace UnityEngine
 
         [SerializeField] private int m_Mask;
 
-        public int value { get => m_Mask; set => m_Mask = value; }
-
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
 
@@ -55,20 +53,12 @@ namespace UnityEngine
         [SerializeField] private bool m_IsTrigger;
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-        public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
-        public Bounds bounds => Renderer.WorldBounds(transform, LocalBox);
 
         internal virtual Bounds LocalBox => new Bounds(Vector3.zero, Vector3.zero);
 
         internal bool Queryable(int layerMask, QueryTriggerInteraction triggers) =>
             m_Enabled && !m_Destroyed && gameObject.activeInHierarchy && (layerMask & (1 << gameObject.layer)) != 0
             && !(m_IsTrigger && triggers == QueryTriggerInteraction.Ignore);
-
-        public Vector3 ClosestPoint(Vector3 position)
-        {
-            var local = transform.InverseTransformPoint(position);
-            return transform.TransformPoint(LocalBox.ClosestPoint(local));
-        }
     }
 
     public class BoxCollider : Collider
@@ -158,10 +148,6 @@ namespace UnityEngine
             return Colliders(layerMask, queryTriggerInteraction).Where(c => Overlap(query, Box.Of(c))).ToArray();
         }
 
-        public static bool CheckBox(Vector3 center, Vector3 halfExtents, Quaternion orientation = default,
-            int layermask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            OverlapBox(center, halfExtents, orientation, layermask, queryTriggerInteraction).Length > 0;
-
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers,
             QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
@@ -176,9 +162,6 @@ namespace UnityEngine
             }
             return found;
         }
-
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Raycast(ray, out _, maxDistance, layerMask);
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity,
             int layerMask = DefaultRaycastLayers) =>

@@ -35,21 +35,11 @@ namespace UnityEngine
         internal static void Unload() => s_Store = null;
 
         public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out var v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Data.floats.TryGetValue(key, out var v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out var v) ? v : defaultValue;
-        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
 
         public static void SetInt(string key, int value) { Remove(key); Data.ints[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Remove(key); Data.floats[key] = value; Save(); }
         public static void SetString(string key, string value) { Remove(key); Data.strings[key] = value; Save(); }
         public static void DeleteKey(string key) { Remove(key); Save(); }
-
-        public static void DeleteAll()
-        {
-            s_Store = new Store();
-            s_Path = FilePath;
-            Save();
-        }
 
         public static void Save() => File.WriteAllText(FilePath, JsonConvert.SerializeObject(Data, Formatting.Indented));
 

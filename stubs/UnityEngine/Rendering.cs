@@ -8,8 +8,8 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum FontStyle { Normal, Bold }
+    public enum TextureFormat { RGBA32 = 4 }
 
     public class Texture : Object
     {
@@ -53,8 +53,6 @@ namespace UnityEngine
             m_Png = data.Length > 8 && data[0] == 0x89 && data[1] == (byte)'P' ? (byte[])data.Clone() : null;
             return true;
         }
-
-        public void Apply() { }
 
         public byte[] EncodeToPNG() => m_Png != null ? (byte[])m_Png.Clone() : Png.Encode(width, height, m_Pixels);
 
@@ -171,11 +169,7 @@ namespace UnityEngine
         [SerializeField] private Vector2 m_Pivot;
 
         private Sprite() { }
-
-        public Texture2D texture => m_Texture;
         public Rect rect => m_Rect;
-        public Vector2 pivot => m_Pivot;
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(m_Rect.width / 100f, m_Rect.height / 100f, 0f));
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
             new Sprite { m_Texture = texture, m_Rect = rect, m_Pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), name = texture?.name ?? "" };
@@ -192,8 +186,6 @@ namespace UnityEngine
         private static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
 
         private Shader() { }
-
-        public static Shader Find(string name) => new Shader { name = name };
 
         public static int PropertyToID(string name)
         {
@@ -219,9 +211,7 @@ namespace UnityEngine
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 
         public void SetColor(string name, Color value) => m_Properties[Shader.PropertyToID(name)] = value;
-        public void SetColor(int nameID, Color value) => m_Properties[nameID] = value;
         public Color GetColor(string name) => m_Properties.TryGetValue(Shader.PropertyToID(name), out var v) ? (Color)v : Color.white;
-        public void SetFloat(string name, float value) => m_Properties[Shader.PropertyToID(name)] = value;
         public void SetFloat(int nameID, float value) => m_Properties[nameID] = value;
         public void SetInt(string name, int value) => m_Properties[Shader.PropertyToID(name)] = value;
     }
@@ -314,12 +304,6 @@ namespace UnityEngine
     public sealed class LineRenderer : Renderer
     {
         [SerializeField] private Vector3[] m_Positions = Array.Empty<Vector3>();
-
-        public int positionCount
-        {
-            get => m_Positions.Length;
-            set => Array.Resize(ref m_Positions, value);
-        }
 
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;

@@ -11,8 +11,6 @@ namespace UnityEngine
         public static float deltaTime => s_InFixedStep ? fixedDeltaTime : s_DeltaTime;
         public static float unscaledTime => s_UnscaledTime;
         public static float unscaledDeltaTime => s_UnscaledDeltaTime;
-        public static float realtimeSinceStartup => s_UnscaledTime;
-        public static float fixedTime => s_FixedTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount => s_FrameCount;

@@ -28,8 +28,8 @@ namespace UnityEngine.XR
 
     public class XRDisplaySubsystem
     {
-        public enum ReprojectionMode { Unspecified, PositionAndOrientation, OrientationOnly, None }
-        public enum TextureLayout { Texture2DArray = 1, SingleTexture2D = 2, SeparateTexture2Ds = 4 }
+        public enum ReprojectionMode { Unspecified }
+        public enum TextureLayout { Texture2DArray = 1 }
 
         internal XRDisplaySubsystem(string id)
         {

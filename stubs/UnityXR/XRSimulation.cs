@@ -1,6 +1,5 @@
 // The host's and tests' hook into the XR stand-ins (NOT Unity API): connects and disconnects simulated XR devices
-// (InputDevices then lists them and raises deviceConnected/deviceDisconnected), sets their feature values (read back by
-// InputDevice.TryGetFeatureValue), reports the last haptic impulse sent to one, and resets all XR state for a new run.
+// (InputDevices then lists them and raises deviceConnected/deviceDisconnected) and resets all XR state for a new run.
 using UnityEngine.XR.Management;
 
 namespace UnityEngine.XR
@@ -23,13 +22,6 @@ namespace UnityEngine.XR
                 (left ? InputDeviceCharacteristics.Left : InputDeviceCharacteristics.Right));
 
         public static void Disconnect(InputDevice device) => InputDevices.Remove(device);
-
-        public static void SetFeatureValue<T>(InputDevice device, InputFeatureUsage<T> usage, T value)
-        {
-            if (device.isValid) device.m_State.Values[usage.name] = value;
-        }
-
-        public static (float amplitude, float duration)? LastHapticImpulse(InputDevice device) => device.m_State?.LastHaptic;
 
         // Disconnects every device (without events), drops the device event listeners, deinitializes the XR loader and
         // forgets the settings; call it beside Engine.Reset.

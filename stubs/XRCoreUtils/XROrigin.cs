@@ -1,5 +1,5 @@
 // Stand-in for Unity.XR.CoreUtils (XR Core Utilities): XROrigin, the rig whose camera the tracked headset moves; moving
-// or turning the user moves and turns the origin so that the camera lands where asked. GetOrAddComponent extension.
+// or turning the user moves and turns the origin so that the camera lands where asked.
 namespace Unity.XR.CoreUtils
 {
     using UnityEngine;
@@ -8,7 +8,6 @@ namespace Unity.XR.CoreUtils
     {
         [SerializeField] private Camera m_Camera;
         [SerializeField] private GameObject m_OriginBaseGameObject;
-        [SerializeField] private GameObject m_CameraFloorOffsetObject;
 
         // Unset, the camera is the rig's own (first camera below it), else the main camera.
         public Camera Camera
@@ -18,7 +17,6 @@ namespace Unity.XR.CoreUtils
         }
 
         public GameObject Origin { get => m_OriginBaseGameObject ? m_OriginBaseGameObject : gameObject; set => m_OriginBaseGameObject = value; }
-        public GameObject CameraFloorOffsetObject { get => m_CameraFloorOffsetObject; set => m_CameraFloorOffsetObject = value; }
 
         public Vector3 CameraInOriginSpacePos => Origin.transform.InverseTransformPoint(Camera.transform.position);
         public float CameraInOriginSpaceHeight => CameraInOriginSpacePos.y;
@@ -36,11 +34,5 @@ namespace Unity.XR.CoreUtils
             Origin.transform.RotateAround(Camera.transform.position, Origin.transform.up, angleDegrees);
             return true;
         }
-    }
-
-    public static class GameObjectExtensions
-    {
-        public static T GetOrAddComponent<T>(this GameObject gameObject) where T : Component =>
-            gameObject.TryGetComponent<T>(out var component) ? component : gameObject.AddComponent<T>();
     }
 }

@@ -56,7 +56,6 @@ public class ActionBasedControllerManager : MonoBehaviour
 
     public GameObject teleportControllerGameObject { get => m_TeleportControllerGameObject; set => m_TeleportControllerGameObject = value; }
     public InputActionReference teleportModeActivate { get => m_TeleportModeActivate; set => m_TeleportModeActivate = value; }
-    public InputActionReference teleportModeCancel { get => m_TeleportModeCancel; set => m_TeleportModeCancel = value; }
     public ControllerState selectState => m_SelectState;
     public ControllerState teleportState => m_TeleportState;
     public ControllerState interactState => m_InteractState;

@@ -69,7 +69,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
         [SerializeField] private bool m_HitClosestOnly;
 
         public LineType lineType { get => m_LineType; set => m_LineType = value; }
-        public float maxRaycastDistance { get => m_MaxRaycastDistance; set => m_MaxRaycastDistance = value; }
         public LayerMask raycastMask { get => m_RaycastMask; set => m_RaycastMask = value; }
         public bool enableUIInteraction { get => m_EnableUIInteraction; set => m_EnableUIInteraction = value; }
         public bool hitClosestOnly { get => m_HitClosestOnly; set => m_HitClosestOnly = value; }

@@ -15,8 +15,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
     {
         [SerializeField] private uint m_Bits;
 
-        public int value { get => (int)m_Bits; set => m_Bits = (uint)value; }
-
         public static implicit operator int(InteractionLayerMask mask) => (int)mask.m_Bits;
         public static implicit operator InteractionLayerMask(int intVal) => new InteractionLayerMask { m_Bits = (uint)intVal };
     }
@@ -31,9 +29,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
 
     public interface IXRSelectInteractable
     {
-        Transform transform { get; }
-        bool isSelected { get; }
-        List<IXRSelectInteractor> interactorsSelecting { get; }
     }
 
     public class SelectEnterEventArgs
@@ -149,8 +144,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
 
         internal readonly List<IXRSelectInteractable> m_Selected = new List<IXRSelectInteractable>();
         internal readonly List<XRBaseInteractable> m_Hovered = new List<XRBaseInteractable>();
-
-        public XRInteractionManager interactionManager { get => m_InteractionManager; set => m_InteractionManager = value; }
         public InteractionLayerMask interactionLayers { get => m_InteractionLayers; set => m_InteractionLayers = value; }
         public bool keepSelectedTargetValid { get => m_KeepSelectedTargetValid; set => m_KeepSelectedTargetValid = value; }
         public HoverEnterEvent hoverEntered => m_HoverEntered;
@@ -186,8 +179,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
 
         internal readonly List<IXRSelectInteractor> m_Selecting = new List<IXRSelectInteractor>();
         internal readonly List<XRBaseInteractor> m_Hovering = new List<XRBaseInteractor>();
-
-        public XRInteractionManager interactionManager { get => m_InteractionManager; set => m_InteractionManager = value; }
         public List<Collider> colliders => m_Colliders;
         public InteractionLayerMask interactionLayers { get => m_InteractionLayers; set => m_InteractionLayers = value; }
         public GameObject customReticle { get => m_CustomReticle; set => m_CustomReticle = value; }
@@ -195,10 +186,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
         public HoverExitEvent hoverExited => m_HoverExited;
         public SelectEnterEvent selectEntered => m_SelectEntered;
         public SelectExitEvent selectExited => m_SelectExited;
-
-        public bool isSelected => m_Selecting.Count > 0;
-        public bool isHovered => m_Hovering.Count > 0;
-        public List<IXRSelectInteractor> interactorsSelecting => m_Selecting;
 
         // Unset, the colliders are those on this object and below it.
         protected virtual void Awake()

@@ -10,7 +10,7 @@ using Unity.XR.CoreUtils;
 
 namespace UnityEngine.XR.Interaction.Toolkit
 {
-    public enum MatchOrientation { WorldSpaceUp, TargetUp, TargetUpAndForward, None }
+    public enum MatchOrientation { WorldSpaceUp, TargetUp, TargetUpAndForward }
 
     public struct TeleportRequest
     {
@@ -93,8 +93,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
             set => m_TeleportationProvider = value;
         }
 
-        public MatchOrientation matchOrientation { get => m_MatchOrientation; set => m_MatchOrientation = value; }
-
         protected abstract bool GenerateTeleportRequest(IXRSelectInteractor interactor, ref TeleportRequest teleportRequest);
 
         protected internal override void OnSelectExited(SelectExitEventArgs args)
@@ -103,17 +101,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
             if (args.isCanceled || teleportationProvider == null) return;
             var request = new TeleportRequest { matchOrientation = m_MatchOrientation };
             if (GenerateTeleportRequest(args.interactorObject, ref request)) teleportationProvider.QueueTeleportRequest(request);
-        }
-    }
-
-    public class TeleportationArea : BaseTeleportationInteractable
-    {
-        protected override bool GenerateTeleportRequest(IXRSelectInteractor interactor, ref TeleportRequest teleportRequest)
-        {
-            if (!(interactor is XRRayInteractor ray) || !ray.TryGetCurrent3DRaycastHit(out var hit) || !Owns(hit.collider)) return false;
-            teleportRequest.destinationPosition = hit.point;
-            teleportRequest.destinationRotation = transform.rotation;
-            return true;
         }
     }
 
@@ -139,10 +126,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
         [SerializeField] private bool m_EnableTurnAround = true;
 
         private float m_LastTurnTime = float.NegativeInfinity;
-
-        public float turnAmount { get => m_TurnAmount; set => m_TurnAmount = value; }
-        public float debounceTime { get => m_DebounceTime; set => m_DebounceTime = value; }
-        public bool enableTurnLeftRight { get => m_EnableTurnLeftRight; set => m_EnableTurnLeftRight = value; }
         public bool enableTurnAround { get => m_EnableTurnAround; set => m_EnableTurnAround = value; }
 
         protected abstract Vector2 ReadInput();
@@ -169,22 +152,12 @@ namespace UnityEngine.XR.Interaction.Toolkit
         [SerializeField] private InputActionProperty m_LeftHandSnapTurnAction;
         [SerializeField] private InputActionProperty m_RightHandSnapTurnAction;
 
-        public InputActionProperty leftHandSnapTurnAction { get => m_LeftHandSnapTurnAction; set => Swap(ref m_LeftHandSnapTurnAction, value); }
-        public InputActionProperty rightHandSnapTurnAction { get => m_RightHandSnapTurnAction; set => Swap(ref m_RightHandSnapTurnAction, value); }
-
         // As in XRI, the provider enables and disables only its direct actions; referenced ones belong to their asset.
         private static void SetDirect(InputActionProperty property, bool enable)
         {
             if (property.reference != null || property.action == null) return;
             if (enable) property.action.Enable();
             else property.action.Disable();
-        }
-
-        private void Swap(ref InputActionProperty field, InputActionProperty value)
-        {
-            SetDirect(field, false);
-            field = value;
-            SetDirect(field, isActiveAndEnabled);
         }
 
         protected void OnEnable()

@@ -78,13 +78,6 @@ namespace UnityEngine.XR.Management
             }
         }
 
-        public void InitializeLoaderSync()
-        {
-            if (activeLoader != null) return;
-            foreach (var loader in m_Loaders.ToList())
-                if (loader != null && TryInitialize(loader)) return;
-        }
-
         private bool TryInitialize(XRLoader loader)
         {
             if (!loader.Initialize()) return false;

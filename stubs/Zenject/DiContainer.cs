@@ -54,14 +54,6 @@ namespace Zenject
 
         public object Resolve(Type contractType) => Resolve(Request(contractType, null, false));
 
-        public TContract ResolveId<TContract>(object identifier) => (TContract)Resolve(Request(typeof(TContract), identifier, false));
-
-        public TContract TryResolve<TContract>() where TContract : class =>
-            (TContract)Resolve(Request(typeof(TContract), null, true));
-
-        public List<TContract> ResolveAll<TContract>() =>
-            ResolveAll(Request(typeof(TContract), null, false)).Cast<TContract>().ToList();
-
         public TContract Instantiate<TContract>(IEnumerable<object> extraArgs = null) =>
             (TContract)Instantiate(typeof(TContract), extraArgs);
 

@@ -11,8 +11,6 @@ namespace UnityEngine
         public float value;
         public float inTangent;
         public float outTangent;
-
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
             this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
@@ -31,9 +29,6 @@ namespace UnityEngine
             get => m_Keys.ToArray();
             set { m_Keys = new List<Keyframe>(value ?? Array.Empty<Keyframe>()); m_Keys.Sort((a, b) => a.time.CompareTo(b.time)); }
         }
-
-        public int length => m_Keys.Count;
-        public Keyframe this[int index] => m_Keys[index];
 
         public float Evaluate(float time)
         {

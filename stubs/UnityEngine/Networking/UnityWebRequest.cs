@@ -12,11 +12,10 @@ namespace UnityEngine.Networking
 {
     public class UnityWebRequest : IDisposable
     {
-        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
+        public enum Result { InProgress, Success, ConnectionError, ProtocolError }
 
         public const string kHttpVerbGET = "GET";
         public const string kHttpVerbPUT = "PUT";
-        public const string kHttpVerbPOST = "POST";
         public const string kHttpVerbDELETE = "DELETE";
 
         private static readonly HttpClient s_Client = new HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
@@ -26,7 +25,6 @@ namespace UnityEngine.Networking
         private UnityWebRequestAsyncOperation m_Operation;
 
         public UnityWebRequest() { }
-        public UnityWebRequest(string url) { this.url = url; }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
 
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
@@ -64,13 +62,6 @@ namespace UnityEngine.Networking
             m_Cancel = timeout > 0 ? new CancellationTokenSource(TimeSpan.FromSeconds(timeout)) : new CancellationTokenSource();
             m_Operation = new UnityWebRequestAsyncOperation(this, Task.Run(() => Run(m_Cancel.Token)));
             return m_Operation;
-        }
-
-        public void Abort()
-        {
-            if (isDone || m_Cancel == null) return;
-            m_Cancel.Cancel();
-            Finish((Result.ConnectionError, 0, null, "Request aborted"));
         }
 
         public void Dispose() => m_Cancel?.Dispose();

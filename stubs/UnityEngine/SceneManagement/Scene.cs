@@ -25,19 +25,11 @@ namespace UnityEngine.SceneManagement
         public int handle => m_Data?.handle ?? 0;
         public string name => m_Data?.name;
         public string path => m_Data == null ? "" : $"Assets/Scenes/{m_Data.name}.unity";
-        public int buildIndex => m_Data?.buildIndex ?? -1;
         public bool isLoaded => m_Data?.isLoaded ?? false;
-        public int rootCount => m_Data?.roots.Count ?? 0;
 
         public bool IsValid() => m_Data != null;
 
         public GameObject[] GetRootGameObjects() => m_Data?.roots.ToArray() ?? Array.Empty<GameObject>();
-
-        public void GetRootGameObjects(List<GameObject> rootGameObjects)
-        {
-            rootGameObjects.Clear();
-            if (m_Data != null) rootGameObjects.AddRange(m_Data.roots);
-        }
 
         public static bool operator ==(Scene a, Scene b) => a.m_Data == b.m_Data;
         public static bool operator !=(Scene a, Scene b) => a.m_Data != b.m_Data;

@@ -10,9 +10,6 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single, Additive }
 
-    [Flags]
-    public enum UnloadSceneOptions { None = 0, UnloadAllEmbeddedSceneObjects = 1 }
-
     public static class SceneManager
     {
         private static readonly Dictionary<string, Action<Scene>> s_Builders = new Dictionary<string, Action<Scene>>();
@@ -28,7 +25,6 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         public static int sceneCount => s_Scenes.Count;
-        public static int sceneCountInBuildSettings => s_BuildOrder.Count;
 
         internal static SceneData DontDestroyOnLoadScene =>
             s_DontDestroyOnLoad ??= new SceneData { name = "DontDestroyOnLoad", isLoaded = true };
@@ -70,17 +66,7 @@ namespace UnityEngine.SceneManagement
         public static Scene GetSceneByName(string name) =>
             new Scene(s_Scenes.FirstOrDefault(s => s.name == name || new Scene(s).path == name));
 
-        public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene(s_Scenes.FirstOrDefault(s => s.buildIndex == buildIndex));
-
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(sceneName, mode);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(sceneBuildIndex, mode);
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            if (sceneBuildIndex >= 0 && sceneBuildIndex < s_BuildOrder.Count) return LoadSceneAsync(s_BuildOrder[sceneBuildIndex], mode);
-            Debug.LogError($"Scene with build index {sceneBuildIndex} couldn't be loaded because it has not been added to the build settings.");
-            return null;
-        }
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
@@ -97,8 +83,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
-        public static AsyncOperation UnloadSceneAsync(Scene scene, UnloadSceneOptions options) => UnloadSceneAsync(scene);
 
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
