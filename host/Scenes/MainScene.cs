@@ -1,11 +1,11 @@
 // The Main scene, loaded by the splash as a child of its context: its context (named Main, so that section scenes can
-// name it their parent) with the MainInstaller (settings from settings/: EnvironmentConfiguration, the duration
-// table; the menu items' template), the runner of MainState, the window's minimum size, the services found in the
-// hierarchy (notification endpoint manager, fallback translations), the workflows' messages, and on the canvas the views the installer
-// finds: login, data consent, legal pages, navigation bar, secondary navigation, dashboard, user menu (user
-// information, languages, legal pages, log out), section switch, loading screen, software update, download and
-// removal confirmations, notifications, and the workflows' continue-or-restart question, assessment summary and
-// feedback dialog. Labels are localized by the keys of settings/Translations.json.
+// name it their parent) with the MainInstaller (settings from settings/: EnvironmentConfiguration, the duration table;
+// the menu items' template), the runner of MainState, the window's minimum size, the services found in the hierarchy
+// (notification endpoint manager, fallback translations), the workflows' messages, and on the canvas the views the
+// installer finds: login, data consent, legal pages, navigation bar, secondary navigation, dashboard, user menu (user
+// information, languages, legal pages, log out), section switch, loading screen, software update, download and removal
+// confirmations, notifications, and the workflows' continue-or-restart question, assessment summary and feedback
+// dialog. Labels are localized by the keys of settings/Translations.json.
 using System;
 using TMPro;
 using UnityEngine;

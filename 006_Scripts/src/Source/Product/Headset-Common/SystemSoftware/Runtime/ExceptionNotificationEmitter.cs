@@ -16,7 +16,8 @@ namespace Zallabex.TrainingApp
         [NotNull] private readonly IExceptionTranslationDictionary _translations;
         [NotNull] private readonly Translations _labels;
 
-        public ExceptionNotificationEmitter([NotNull] INotificationsDisplay notifications, [NotNull] IExceptionTranslationDictionary translations, [NotNull] Translations labels)
+        public ExceptionNotificationEmitter([NotNull] INotificationsDisplay notifications, [NotNull] IExceptionTranslationDictionary translations,
+                                            [NotNull] Translations labels)
         {
             _notifications = notifications ?? throw new ArgumentNullException(nameof(notifications));
             _translations = translations ?? throw new ArgumentNullException(nameof(translations));
@@ -26,7 +27,8 @@ namespace Zallabex.TrainingApp
         public void EmitNotification(Exception exception)
         {
             var message = _translations.GetTranslation(exception) ?? new StaticImmediateText(exception.Message);
-            _notifications.Display(new Notification(message) { LabelText = _labels.GetTranslations(new TranslationKey("error/title")), Type = NotificationType.Alert, Duration = NotificationDuration.Long });
+            var title = _labels.GetTranslations(new TranslationKey("error/title"));
+            _notifications.Display(new Notification(message) { LabelText = title, Type = NotificationType.Alert, Duration = NotificationDuration.Long });
         }
     }
 }
