@@ -3,6 +3,7 @@
 //   screen | click <path> | type <path> <text> | drag <path> <dx> <dy> <seconds> [right] | scroll <path> <amount> | wait <seconds> | quit
 // A path is the names of the objects from a scene root down, joined by '/'.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using Amazon.CognitoIdentityProvider;
@@ -20,13 +21,14 @@ namespace Zallabex.TrainingApp.Host
         private static int Main(string[] args)
         {
             // --offline: the sign-in stand-in times out and no backend starts, as on a start without the network.
-            var offline = args.Length > 0 && args[^1] == "--offline";
-            if (offline) args = args[..^1];
+            var rest = new List<string>(args);
+            var offline = rest.Remove("--offline");
             AmazonCognitoIdentityProviderClient.Offline = offline;
             // --content <folder>: the backend serves that data folder (a copy of the shipped data if it does not exist yet).
-            var content = args.Length > 1 && args[^2] == "--content" ? Path.GetFullPath(args[^1]) : null;
-            if (content != null) args = args[..^2];
-            var root = args.Length > 0 ? Path.GetFullPath(args[0]) : Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../.."));
+            var at = rest.IndexOf("--content");
+            var content = at >= 0 && at + 1 < rest.Count ? Path.GetFullPath(rest[at + 1]) : null;
+            if (content != null) rest.RemoveRange(at, 2);
+            var root = rest.Count > 0 ? Path.GetFullPath(rest[0]) : Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../.."));
             var work = Path.Combine(root, ".artifacts", "host");
             HostSetup.Configure(root, work);
             using var server = offline ? null : HostSetup.StartContentServer(root, work, content);

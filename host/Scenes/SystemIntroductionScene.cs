@@ -34,8 +34,9 @@ namespace Zallabex.TrainingApp.Host.Scenes
             var information = Child<ScrollBoxTextContentController>(canvas, "Information", box => Set(box.GetComponent<ScrollableBox>(), "rectTransform", box.transform));
             information.gameObject.SetActive(false);
             var screens = Child<HotspotScreensContainer>(canvas, "HotspotScreens", s => Set(s, "_information", information));
-            // the hotspot holds its Toggle first: the style's RequireComponent(Selectable) would add a plain Selectable
-            var pool = Child<HotspotPool>(screens.transform, "HotspotPool", p => Set(p, "_hotspotTemplate",
+            // the hotspot holds its Toggle first: the style's RequireComponent(Selectable) would add a plain Selectable; the
+            // pool stays active, so that its group is taken (Awake) before the first module shows
+            var pool = Child<HotspotPool>(canvas, "HotspotPool", p => Set(p, "_hotspotTemplate",
                 Prefab<Hotspot>(h => Set(h.GetComponent<HotspotStyle>(), "_styles", HotspotStyles()), typeof(Toggle))));
             pool.GetComponent<ToggleGroup>().allowSwitchOff = true;
             Child<HotspotScreenContainer>(screens.transform, "Screen", s => Set(s, "_hotspotPool", pool));

@@ -158,8 +158,13 @@ namespace UnityEngine
             Input.SetMouse(position, leftButton, rightButton, middleButton);
         public static void SetAxis(string axisName, float value) => Input.SetAxis(axisName, value);
 
-        // Sends OnApplicationQuit to every object, as Unity does when the player quits.
-        public static void Quit() => Lifecycle.Broadcast(i => i.OnApplicationQuit);
+        // As Unity does when the player quits: sends OnApplicationQuit to every object, then destroys the scenes' objects
+        // (OnDisable, OnDestroy).
+        public static void Quit()
+        {
+            Lifecycle.Broadcast(i => i.OnApplicationQuit);
+            SceneManager.DestroyAll();
+        }
     }
 
     // Unity's main-thread SynchronizationContext: async/await continuations posted from any thread run in the player loop.

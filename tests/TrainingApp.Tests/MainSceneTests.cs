@@ -72,20 +72,23 @@ namespace TrainingApp.Tests
         }
 
         [Fact]
-        public void LoggingOutLeadsBackToTheLogin()
+        public void LoggingOutLeadsBackToTheLoginWithoutThePassword()
         {
-            using var app = new App(true);
+            using var app = new App();
+            Click("Canvas/Login/DataConsent", 0.1f);
+            LogIn(Start.Demo, Start.DemoPassword);
             var offered = Shown(Feedback);
             Click(Menu);
             Click("Canvas/UserMenu/LogOut/Button");
 
             Assert.True(offered);
             Assert.Equal((true, false, false, false), (Shown(Login), Shown(Dashboard), Shown(Menu), Shown(Feedback)));
+            Assert.Equal("", ScreenDump.Find("Canvas/Login/PasswordField").GetComponentInChildren<UnityEngine.UI.InputField>().text);
             Assert.Equal(AuthenticationState.NotAuthenticated, app.Main.Resolve<ISessionProvider>().CurrentSession.Authenticated);
         }
 
         [Fact]
-        public void OfflineTheStoredUserGoesOnToTheDashboardButACredentialsLoginStaysAtTheForm()
+        public void OfflineTheStoredUserGoesOnToTheDashboardButACredentialsLoginIsToldSoAndStaysAtTheForm()
         {
             using var app = new App(true, offline: true);
             var restored = (Shown(Dashboard), app.Main.Resolve<ISessionProvider>().CurrentSession.Authenticated);
@@ -95,6 +98,7 @@ namespace TrainingApp.Tests
 
             Assert.Equal((true, AuthenticationState.Offline), restored);
             Assert.Equal((true, false), (Shown(Login), Shown(Dashboard)));
+            Assert.Equal("Offline: only installed content is available.", Text("Canvas/Notifications/Message"));
         }
 
         [Fact]

@@ -72,12 +72,11 @@ namespace TrainingApp.Tests
 
         // Job 19.
         [Fact]
-        public void APhasePlaysItsImageHotspotsInstructionsAndVideoSliceAndTheNextPhasesSimulationStepHoldsNext()
+        public void APhasePlaysItsImageHotspotsInstructionsAndVideoSliceTheNextPhasesSimulationStepHoldsNextAndBackLeadsToThePreviousPhase()
         {
             using var app = new App(true, true);
             Open();
             Click(Phase + "[1]/WorkflowButton");
-            var back = ScreenDump.Find(Player + "Navigation/BackButton").GetComponent<Button>().interactable;
             var image = (Text(Icon + "/LabelView/text"), Text(Image + "/Hotspots/WorkflowHotspotFrameView(Clone)/LabelView/text"),
                          Text(Player + "ImageInstructions/instructions/Instructions/Container/WorkflowPopOutInstructionView(Clone)/Number"));
             Click(Icon);
@@ -87,13 +86,15 @@ namespace TrainingApp.Tests
             Tap(Next, Hold);
             var phase = Text(Player + "StepInformation/phaseTitle");
             Click(Next);
+            var target = (Text(Instructions), ScreenDump.Find(Next).GetComponent<Button>().interactable);
+            Click(Player + "Navigation/BackButton");
+            Click(Player + "Navigation/BackButton");
 
-            Assert.False(back);
             Assert.Equal(("Table control", "Detector", "  1."), image);
             Assert.Equal(("Watch how the table is lowered.", 2250f), (video, seeked));
             Assert.Equal("C-arm", phase);
-            Assert.Equal("Rotate the C-arm to 45°.", Text(Instructions));
-            Assert.False(ScreenDump.Find(Next).GetComponent<Button>().interactable);
+            Assert.Equal(("Rotate the C-arm to 45°.", false), target);
+            Assert.Equal(("Preparation", "Find the table control."), (Text(Player + "StepInformation/phaseTitle"), Text(Instructions)));
         }
 
         // Job 20: the hotspot phase, then the C-arm phase (never assessed) whose last sub-step is a simulation target.

@@ -157,6 +157,13 @@ namespace UnityEngine.SceneManagement
             sceneUnloaded?.Invoke(new Scene(data));
         }
 
+        // When the player quits: the objects of every scene destroyed, the last loaded first, then the DontDestroyOnLoad ones.
+        internal static void DestroyAll()
+        {
+            foreach (var data in s_Scenes.ToArray().Reverse().Append(s_DontDestroyOnLoad))
+                foreach (var root in data?.roots.ToArray() ?? Array.Empty<GameObject>()) Lifecycle.DestroyNow(root);
+        }
+
         internal static void Reset()
         {
             s_Pending.Clear();

@@ -28,6 +28,7 @@ namespace Zallabex.TrainingApp
         protected override void OnEnter()
         {
             ForgotPassword = false;
+            View.Clear();
             View.ForgotPassword += HandleForgotPassword;
         }
 

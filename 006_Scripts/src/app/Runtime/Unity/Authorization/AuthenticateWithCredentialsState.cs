@@ -90,6 +90,11 @@ namespace Zallabex.TrainingApp
                 return LoginResult.UnknownError;
             }
 
+            if (session.Authenticated == AuthenticationState.Offline)
+            {
+                return LoginResult.Offline;
+            }
+
             return LoginResult.LoginSuccessful;
         }
     

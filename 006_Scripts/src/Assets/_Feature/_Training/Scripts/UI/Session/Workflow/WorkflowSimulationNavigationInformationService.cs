@@ -19,7 +19,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
 		
 		public event Action CanNavigateChanged;
 
-		public bool CanNavigateBack => _infoService.CanNavigateBack;
+		public bool CanNavigateBack => true;
 
         public bool CanNavigateForward => !_hasTargetPosition || _currentState != AxisTargetState.NotReached;
 
