@@ -3,9 +3,9 @@
 // the menu items' template), the runner of MainState, the window's minimum size, the services found in the hierarchy
 // (notification endpoint manager, fallback translations), the workflows' messages, and on the canvas the views the
 // installer finds: login, data consent, legal pages, navigation bar, secondary navigation, dashboard, user menu (user
-// information, languages, legal pages, log out), section switch, loading screen, software update, download and removal
-// confirmations, notifications, and the workflows' continue-or-restart question, assessment summary and feedback
-// dialog. Labels are localized by the keys of settings/Translations.json.
+// information, the app's and the product's version, languages, legal pages, log out), section switch, loading screen,
+// software update, download and removal confirmations, notifications, and the workflows' continue-or-restart question,
+// assessment summary and feedback dialog. Labels are localized by the keys of settings/Translations.json.
 using System;
 using TMPro;
 using UnityEngine;
@@ -89,6 +89,12 @@ namespace Zallabex.TrainingApp.Host.Scenes
             Engine.FillSerializedFields(view.gameObject, 6);
             foreach (var field in new[] { "_passwordField", "_passwordRepeatField" })
                 Get<TextInputField>(view, field).GetComponentInChildren<InputField>().contentType = InputField.ContentType.Password;
+            // The password's caption, which SwitchPasswordLabel changes to the new password's when a reset is asked for.
+            var caption = view.gameObject.AddComponent<SwitchPasswordLabel>();
+            Set(caption, "loginView", view);
+            Set(caption, "localizedText", Label(Get<TextInputField>(view, "_passwordField").transform, "login/password"));
+            Engine.FillSerializedFields(view.gameObject, 0);
+            Key(caption, "_translation", "login/password/new");
         });
 
         // The data consent asked after the first login, and the legal pages (built from the server's, and the fixed one).
@@ -148,10 +154,11 @@ namespace Zallabex.TrainingApp.Host.Scenes
             Set(view, "_technicianTrainingTile", view.transform.Find("TechnicianTraining").gameObject);
         });
 
-        // The menu the bar's menu button opens: the user's information, the languages, the legal pages, log out.
+        // The menu the bar's menu button opens: the user's information, the versions, the languages, the legal pages, log out.
         private static void UserMenu(Transform canvas) => Child<UserMenuView>(canvas, "UserMenu", menu =>
         {
             Child<UserInformationView>(menu.transform, "UserInformation");
+            Child<FrontendVersionLabel>(menu.transform, "Version");
             SubMenu<UserMenuLanguageView>(menu.transform, "Language", "menu/language");
             SubMenu<UserMenuLegalPagesView>(menu.transform, "Legal", "menu/legal");
             Child<LogOutView>(menu.transform, "LogOut", view => Set(view, "_button", Button(view.transform, "Button", "menu/logout")));
@@ -176,7 +183,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
             return button;
         }
 
-        private static void Label(Transform parent, string key) =>
+        private static LocalizedText Label(Transform parent, string key) =>
             Child<LocalizedText>(parent, "Label", text => Key(text, "_translation", key), typeof(TextMeshProUGUI), typeof(TextMeshProTextAdapter));
 
         // The assessment's notification and instruction texts, the feedback's custom explanation, the completion state.

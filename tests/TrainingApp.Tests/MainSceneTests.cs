@@ -114,11 +114,17 @@ namespace TrainingApp.Tests
             Click(Menu);
             Click("Canvas/UserMenu/Legal/Button");
             Click("Canvas/UserMenu/Legal/Items/SelectableItemView(Clone)[1]");
+            var page = Text("Canvas/LegalPages/Contents/PageTabContentEntry(Clone)[1]/text");
+            Click("Canvas/LegalPages/Close");
+            Click("Canvas/LegalPagesFixed/Close");
+            var closed = Shown("Canvas/LegalPages");
+            Click("Canvas/UserMenu/Legal/Items/SelectableItemView(Clone)[1]");
 
             Assert.Equal("Data consent", asked);
             Assert.True(Shown(Dashboard));
             Assert.Equal(DataConsent.Accepted, app.Main.Resolve<ISessionProvider>().CurrentSession.UserInformation.DataConsent);
-            Assert.Contains("Demo catalogue of the content server stand-in.", Text("Canvas/LegalPages/Contents/PageTabContentEntry(Clone)[1]/text"));
+            Assert.Contains("Demo catalogue of the content server stand-in.", page);
+            Assert.Equal((false, true), (closed, Shown("Canvas/LegalPages")));
         }
 
         [Fact]

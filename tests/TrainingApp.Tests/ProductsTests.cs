@@ -127,7 +127,7 @@ namespace TrainingApp.Tests
             using var app = new App(true, true);
             OpenBiplane();
             var trainings = Titles(Trainings);
-            Click(Titled("System introduction"), 2f);
+            Click(Titled("System Introduction"), 2f);
             var loaded = (SceneManager.GetSceneByName("SystemIntroduction").isLoaded, Text(Module + "/title"));
             Click(Back, 2f);
             var left = SceneManager.GetSceneByName("SystemIntroduction").isLoaded;
@@ -137,7 +137,7 @@ namespace TrainingApp.Tests
             Click("Canvas/NavigationBar/LoggedIn/SitePlanner", 2f);
             Click("Canvas/Contexts/CustomerArea", 2f);
 
-            Assert.Equal(new[] { "Simulation", "System introduction" }, trainings.Order());
+            Assert.Equal(new[] { "Simulation", "System Introduction" }, trainings.Order());
             Assert.Equal((true, "Overview"), loaded);
             Assert.False(left);
             Assert.True(list);
@@ -150,7 +150,7 @@ namespace TrainingApp.Tests
         {
             using var app = new App(true, true);
             OpenBiplane();
-            Click(Titled("System introduction"), 2f);
+            Click(Titled("System Introduction"), 2f);
             Click(Module);
             var first = Hotspots();
             Click(Hotspot("Information"));

@@ -27,7 +27,7 @@ namespace TrainingApp.Tests
         private const string Image = Player + "ImageInstructions/image/Image", Icon = Image + "/Hotspots/WorkflowHotspotIconView(Clone)";
         private const string Floor = "BiplaneSystem/FloorArm/LowerSwivel/UpperSwivel/ArcRotation", Tilt = Floor + "/ArcTilt";
         private const string Table = "BiplaneSystem/Table/LowerHeight/MiddleHeight/UpperHeight", Rack = "BiplaneSystem/CeilingArm/Rack";
-        private const string Unit = "ControlUnitSiemens/", Hold = "TouchDisplay/PatientTransfer/Hold";
+        private const string Unit = "ControlUnitSiemens/", Hold = "TouchDisplay/PatientTransfer/Hold", Switch = "ConfigurationSetup/ConfigurationButton";
 
         // Job 17.
         [Fact]
@@ -51,7 +51,7 @@ namespace TrainingApp.Tests
             Assert.Equal(first, Text("Canvas/Overview/Viewport/WorkflowOverviewPageView(Clone)[1]/WorkflowTextBlockView(Clone)"));
         }
 
-        // Job 18.
+        // Job 18, the table switched to the Siemens one in the simulation.
         [Fact]
         public void TheTableChosenAndThePhaseStartInTheModeChosenAndAPhaseLeftMidwayRestartsWhenAsked()
         {
@@ -59,6 +59,9 @@ namespace TrainingApp.Tests
             Open(table: "Magnus");
             Tap(Phase + "[2]/WorkflowButton", Hold);
             var learning = (Text(Instructions), Shown(Player + "Navigation/question"));
+            Click(Switch);
+            Tap(Switch + "/ConfigurationBox/SiemensTableLaunchButton", Unit + "Home");
+            var switched = (Shown("BiplaneSystem/Table"), Shown("BiplaneSystem/MagnusTable"), app.Main.Resolve<CurrentDeviceConfiguration>().currentTableType);
             Click(Next);
             Tap("Canvas/NavigationBar/LoggedIn/Home", "Canvas/Dashboard/Workflows");
             Open(false, "Magnus");
@@ -67,6 +70,7 @@ namespace TrainingApp.Tests
 
             Assert.Equal("magnus", app.Main.Resolve<CurrentDeviceConfiguration>().currentTableType);
             Assert.Equal(("Bring the system into the patient transfer position.", false), learning);
+            Assert.Equal((true, false, "siemens"), switched);
             Assert.Equal(("Bring the system into the patient transfer position.", "1 / 3"), (Text(Instructions), Text(Player + "Progress/Label")));
         }
 

@@ -14,7 +14,9 @@ namespace Zallabex.TrainingApp.UI
         [Inject]
         private UserMenuLegalPagesPresenter _presenter;
 
-        public void AddItem(IImmediateTranslations title, Action action) => GetComponent<SimpleSubMenu>().AddItem(title, action);
+        // An item opens its page and turns itself off again, so that a page closed opens again with one click.
+        public void AddItem(IImmediateTranslations title, Action action) =>
+            ((SelectableItemView)GetComponent<SimpleSubMenu>().AddItem(title, action)).gameObject.AddComponent<ForceToggleOff>();
 
         public void Clear() => GetComponent<SimpleSubMenu>().Clear();
 
