@@ -30,6 +30,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
 
             var system = systemNode.AddComponent<BiplaneSystem>();
             Scheduler(system);
+            ViewCamera();
             Table(systemNode.transform, Vector3.zero);
             FloorArm(systemNode.transform);
             CeilingArm(systemNode.transform);

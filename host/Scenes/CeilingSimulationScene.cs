@@ -24,6 +24,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
 
             var system = systemNode.AddComponent<CeilingSystem>();
             Scheduler(system);
+            ViewCamera();
             Table(systemNode.transform, Vector3.zero);
             CeilingArm(systemNode.transform);
 

@@ -21,6 +21,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
             var controller = new GameObject("ControlUnit").AddComponent<FloorController>();
             var system = systemNode.AddComponent<FloorSystem>();
             Scheduler(system);
+            ViewCamera();
             Table(systemNode.transform, Vector3.zero);
             BiplaneSimulationScene.FloorArm(systemNode.transform);
 

@@ -50,7 +50,9 @@ namespace Zallabex.TrainingApp.Host.Scenes
             Login(canvas);
             Consent(canvas);
             NavigationBar(canvas);
-            Child<SecondaryNavigationView>(canvas, "SecondaryNavigation");
+            // The bars across the top of the screen, so that the view below them takes a drag (a simulation's view camera).
+            SectionParts.Anchor((RectTransform)canvas.Find("NavigationBar"), 0f, 0.92f, 1f, 1f);
+            SectionParts.Anchor((RectTransform)Child<SecondaryNavigationView>(canvas, "SecondaryNavigation").transform, 0f, 0.84f, 1f, 0.92f);
             Dashboard(canvas);
             UserMenu(canvas);
             Child<SectionSwitchView>(canvas, "SectionSwitch");

@@ -34,6 +34,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
             var controller = new GameObject("ControlUnit").AddComponent<MultitomRaxController>();
             var system = systemNode.AddComponent<MultitomRaxSystem>();
             Scheduler(system);
+            ViewCamera();
             Table(systemNode.transform, Vector3.zero);
             Device(systemNode.transform);
             ControlUnit(controller, system);

@@ -22,6 +22,7 @@ namespace Zallabex.TrainingApp.Host.Scenes
             var controller = new GameObject("ControlUnit").AddComponent<PhenoController>();
             var system = systemNode.AddComponent<PhenoSystem>();
             Scheduler(system);
+            ViewCamera();
             Table(systemNode.transform, Vector3.zero);
             PhenoArm(systemNode.transform);
 

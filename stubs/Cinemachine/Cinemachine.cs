@@ -1,5 +1,6 @@
 // Stand-in for Cinemachine (Unity package): virtual cameras hold priority, follow/look-at targets, orbits and axis
-// values; the free-look camera integrates its axes' input each frame. No camera is driven (no CinemachineBrain).
+// values; the free-look camera integrates its axes' input each frame. A tracked dolly places its own object (the Camera
+// beside it) on its path, an open polyline through the path's waypoints; no other camera is driven (no CinemachineBrain).
 using System;
 using UnityEngine;
 
@@ -107,12 +108,58 @@ namespace Cinemachine
 
         public abstract float PathLength { get; }
         public abstract bool Looped { get; }
+
+        // The world position at that distance along the path, clamped to its ends.
+        internal abstract Vector3 PositionAt(float distance);
     }
 
+    // Straight segments from waypoint to waypoint (positions local to the path's transform); PathLength is their length.
+    public sealed class CinemachinePath : CinemachinePathBase
+    {
+        [Serializable]
+        public struct Waypoint
+        {
+            public Vector3 position;
+        }
+
+        public Waypoint[] m_Waypoints;
+
+        public override float PathLength
+        {
+            get
+            {
+                var length = 0f;
+                for (var i = 1; i < m_Waypoints.Length; i++) length += Vector3.Distance(m_Waypoints[i - 1].position, m_Waypoints[i].position);
+                return length;
+            }
+        }
+
+        public override bool Looped => false;
+
+        internal override Vector3 PositionAt(float distance)
+        {
+            for (var i = 1; i < m_Waypoints.Length; i++)
+            {
+                var (from, to) = (m_Waypoints[i - 1].position, m_Waypoints[i].position);
+                var segment = Vector3.Distance(from, to);
+                if (distance <= segment || i == m_Waypoints.Length - 1)
+                    return transform.TransformPoint(Vector3.Lerp(from, to, distance / segment));
+                distance -= segment;
+            }
+            return transform.TransformPoint(m_Waypoints[0].position);
+        }
+    }
+
+    // Moves the virtual camera's object to m_PathPosition (distance units) along the path each frame.
     public sealed class CinemachineTrackedDolly : CinemachineComponentBase
     {
         public CinemachinePathBase m_Path;
         public float m_PathPosition;
         public CinemachinePathBase.PositionUnits m_PositionUnits = CinemachinePathBase.PositionUnits.PathUnits;
+
+        private void LateUpdate()
+        {
+            transform.position = m_Path.PositionAt(m_PathPosition);
+        }
     }
 }

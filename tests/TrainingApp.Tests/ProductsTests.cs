@@ -197,6 +197,24 @@ namespace TrainingApp.Tests
             Assert.All(moved, position => Assert.True(position > 0.52f));
         }
 
+        // A simulation's view camera on its dolly (Floor F4's), dragged over the view (the update and feedback dialogs closed
+        // first): sideways along its path, then up in height, up to its limit (1.5 m).
+        [Fact]
+        public void ADragOverASimulationsViewMovesItsCameraAlongItsPathAndInHeight()
+        {
+            using var app = new App(true, true);
+            Click("Canvas/SoftwareUpdate/No");
+            Click("Canvas/FeedbackDialog/CancelButton");
+            Click("Canvas/Dashboard/Products", 2f);
+            Download(Items + "[3]");
+            Click(Items + "[3]/StartButton");
+            Click(Trainings, 2f);
+            var positions = new[] { "drag SimulationCamera -64 0 1", "drag SimulationCamera 0 -1080 1" }
+                .Select(drag => { Program.Execute(drag); return ScreenDump.Find("SimulationCamera").transform.position.ToString(); }).ToArray();
+
+            Assert.Equal(new[] { "(1.00, 1.25, -4.00)", "(1.00, 1.50, -4.00)" }, positions);
+        }
+
         // Download and confirmation; the progress bar's fill at each frame until the item can be started.
         private static List<float> Download(string item)
         {

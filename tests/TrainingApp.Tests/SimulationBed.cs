@@ -23,7 +23,7 @@ namespace TrainingApp.Tests
     /// A simulation scene as the host builds it, loaded under a parent container that binds what the Main scene gives
     /// it: the device configuration, the axis repository (in memory: the device setups a test pushes), the axis target
     /// listener, the foot-pedal commands, the AR mode (off), the current sub-step's simulation setup and what the table
-    /// configuration takes.
+    /// configuration takes; and Main's event system (the view camera's controller asks it where the pointer is).
     /// Logged errors fail the test.
     /// </summary>
     internal sealed class SimulationBed : IAxisRepository, IAxisTargetStateListener, IControllerWarlock, IARSimulationService, IDisposable
@@ -57,6 +57,7 @@ namespace TrainingApp.Tests
             SceneContext.ParentContainers = new[] { parent };
             SceneManager.LoadScene(scene);
             Engine.RunFrames(2);
+            new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
         }
 
         public event Action<BiplaneSystemPosition> Command { add { } remove { } }

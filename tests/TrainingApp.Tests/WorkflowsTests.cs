@@ -291,9 +291,6 @@ namespace TrainingApp.Tests
         public void WithArOnTheSimulationStepPlacesTheSystemOnTheDetectedFloorAndArOffPutsItBack()
         {
             using var app = new App(true, true);
-            var phase = Path.Combine(app.Backend.Data, "eg", "workflows", "positioning", "phases", "c-arm.json");
-            var (data, at) = (File.ReadAllText(phase), File.ReadAllText(phase).IndexOf("MainCamera"));
-            File.WriteAllText(phase, data[..at] + "SIMULATION" + data[(at + 10)..]);
             var ar = app.Main.Resolve<IARSimulationService>();
             ar.EnableAR();
             Simulation();
