@@ -41,6 +41,17 @@ namespace Zallabex.ALRAREL.Components
             SetVisible(false);
         }
 
+        private void OnEnable()
+        {
+            if (!_showing && _pending.Count > 0) StartCoroutine(ShowPending());
+        }
+
+        private void OnDisable()
+        {
+            StopAllCoroutines();
+            _showing = false;
+        }
+
         private float GetSeconds(NotificationDuration duration)
         {
             switch (duration)
@@ -78,11 +89,12 @@ namespace Zallabex.ALRAREL.Components
             _showing = true;
             while (_pending.Count > 0)
             {
-                var notification = _pending.Dequeue();
+                var notification = _pending.Peek();
                 Show(notification);
                 _closed = false;
                 var end = Time.time + GetSeconds(notification.Duration);
                 yield return new WaitUntil(() => _closed || Time.time >= end);
+                _pending.Dequeue();
             }
             SetVisible(false);
             _showing = false;
