@@ -52,6 +52,10 @@ namespace Zallabex.ALRAREL.Components
 
 		public void SetRelativePosition(Vector2 position)
 		{
+			if (_transform is null)
+			{
+				Wire();
+			}
 			_transform.anchorMax = _transform.anchorMin = position;
 			_transform.anchoredPosition = Vector2.zero;
 		}
