@@ -55,7 +55,7 @@ namespace Zallabex.ALRAREL.StyleComponents
             base.OnUpdate();
             if (_transform is null) _transform = transform;
             var vector = _transform.localEulerAngles;
-            vector.z -= Time.deltaTime / _turnDuration;
+            vector.z -= 360f * Time.deltaTime / _turnDuration;
             _transform.localEulerAngles = vector;
         }
     }
