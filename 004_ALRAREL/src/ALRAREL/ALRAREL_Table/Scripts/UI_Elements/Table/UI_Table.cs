@@ -102,7 +102,8 @@ namespace ALRAREL {
 			bool movingLeft = actualDeltaX > 0;
 			bool movingRight = actualDeltaX < 0;
 			if (movingLeft || movingRight) {
-				_columnWidths[index] = newLeftCellWidth;
+				_columnWidths[index] = _columnWidths[index] + actualDeltaX;
+				_columnWidths[index + 1] = newRightCellWidth;
 			}
 
 			UpdateCellWidths();
