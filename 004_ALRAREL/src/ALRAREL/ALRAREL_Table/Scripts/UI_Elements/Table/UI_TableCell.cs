@@ -68,7 +68,7 @@ namespace ALRAREL {
 			var dropdown = _cellContentGameObject.GetComponent<ALRAREL_Dropdown>();
 			dropdown.SetTitle("");
 			dropdown.SetOptions(options);
-			dropdown.SetCurrent(options[value]);
+			dropdown.SetCurrent(enumDefinition[value]);
 			dropdown.SetReadonly(readOnly);
 			dropdown.SetCondensed(true);
 		}
