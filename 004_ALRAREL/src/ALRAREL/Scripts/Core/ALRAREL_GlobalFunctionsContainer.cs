@@ -72,7 +72,7 @@ namespace ALRAREL
             _iconSize = iconSize;
 
             if (_elementReference != null && _elementReference.Count > 0)
-                foreach (var element in _elementReference) element.SetIconSize(_iconSize);
+                foreach (var element in _elementReference) if (element != null) element.SetIconSize(_iconSize);
         }
 
         public ALRAREL_Icon.IconSize GetIconSize()
