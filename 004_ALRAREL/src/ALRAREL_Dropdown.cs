@@ -789,6 +789,10 @@ namespace ALRAREL
             {
                 bool flag = eventData.scrollDelta.y < 0f;
                 List<string> options = GetOptions();
+                if (options.Count == 0)
+                {
+                    return;
+                }
                 int num = flag ? (_currentIndex + 1) : (_currentIndex - 1);
                 num = Mathf.Clamp(num, 0, options.Count - 1);
                 SetCurrent(num);
