@@ -325,7 +325,7 @@ namespace ALRAREL
                 return;
             }
 
-            if (_switchToggles.Count > index)
+            if (index >= 0 && _switchToggles.Count > index)
             {
                 var btn = _switchToggles[index];
                 if(ignoreListeners)
