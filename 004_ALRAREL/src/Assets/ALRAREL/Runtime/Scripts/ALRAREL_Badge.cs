@@ -136,6 +136,7 @@ namespace ALRAREL
         {
             _counter = counter;
             SetCounterText(_counter);
+            ChangeIconSize(_type);
             ToggleCounterText();
         }
 
