@@ -58,6 +58,8 @@ namespace ALRAREL
 
         private WindowsCursor _currentHardwareCursor;
 
+        private static IntPtr _originalArrow = IntPtr.Zero;   //copy of the system arrow taken before it is first replaced
+
         [DllImport("user32.dll", EntryPoint = "SetCursor")]
         public static extern IntPtr SetCursor(IntPtr hCursor);
 
@@ -207,10 +209,11 @@ namespace ALRAREL
         {
             if (Application.isPlaying)
             {
-                if (_currentHardwareCursor != 0)
-                    SetSystemCursor(LoadCursor(IntPtr.Zero, (int) _currentHardwareCursor), 0x7F00);
+                if (_originalArrow == IntPtr.Zero)
+                    _originalArrow = CopyIcon(LoadCursor(IntPtr.Zero, (int) WindowsCursor.NORMAL));
 
-                SetSystemCursor(LoadCursor(IntPtr.Zero, (int) cursor), 32512);
+                IntPtr source = cursor == WindowsCursor.NORMAL ? _originalArrow : LoadCursor(IntPtr.Zero, (int) cursor);
+                SetSystemCursor(CopyIcon(source), 32512);
             }
 
             _currentHardwareCursor = cursor;
