@@ -25,6 +25,16 @@ namespace ALRAREL
             if (children != null)
             {
                 _childrenRows = children;
+                _childrenRows.ForEach(AdoptChild);
+            }
+        }
+
+        private void AdoptChild(ITableRow child)
+        {
+            var row = child as TableRow;
+            if (row != null)
+            {
+                row._parent = this;
             }
         }
 
@@ -51,17 +61,20 @@ namespace ALRAREL
         {
             Ensure.ArgumentNotNull(children, "children");
             _childrenRows = children;
+            children.ForEach(AdoptChild);
         }
 
         public void AddChildrenRows(List<ITableRow> children)
         {
             Ensure.ArgumentNotNull(children, "children");
             _childrenRows.AddRange(children);
+            children.ForEach(AdoptChild);
         }
 
         public void AddChildRow(ITableRow child, int index = -1)
         {
             Ensure.ArgumentNotNull(child, "child");
+            AdoptChild(child);
             if (index == -1)
             {
                 _childrenRows.Add(child);
