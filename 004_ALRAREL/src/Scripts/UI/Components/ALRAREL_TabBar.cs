@@ -245,7 +245,7 @@ namespace ALRAREL
 
             // Layout group must be changed
             if (_vertical && HLG || !_vertical && VLG)
-                GameObject.Destroy(_tabButtonContainer.GetComponent<LayoutGroup>());
+                GameObject.DestroyImmediate(_tabButtonContainer.GetComponent<LayoutGroup>());
 
             HorizontalOrVerticalLayoutGroup hvlg = null;
             var sv = _scrollViewport.GetComponent<LayoutGroup>();
