@@ -111,7 +111,7 @@ namespace TrainingApp.Tests
             PointerInput.Drag(button.gameObject, centre, centre, holdSeconds: 0.4f);
             Assert.Equal(0, clicks);
             PointerInput.Drag(button.gameObject, centre, centre, holdSeconds: 0.6f);
-            Assert.True(clicks > 0);
+            Assert.Equal(1, clicks);
         }
 
         [Fact]

@@ -27,6 +27,7 @@ namespace ALRAREL
 
         private float _holdActivateAccumulateTime;
         private bool _holdingDown;
+        private bool _holdActivated;
 
         private Image _backgroundImage;
         #endregion
@@ -56,6 +57,11 @@ namespace ALRAREL
 
         private void OnClick()
         {
+            if (_holdActivated)
+            {
+                _holdActivated = false;
+                return;
+            }
             if (!_disabled)
             {
                 _onClicked.Invoke();
@@ -370,11 +376,18 @@ namespace ALRAREL
 
         public void Update()
         {
-            if (_holdingDown && _holdActivateTimeInSec > 0f)
+            if (_holdingDown && !_holdActivated && _holdActivateTimeInSec > 0f)
             {
                 _holdActivateAccumulateTime += Time.unscaledDeltaTime;
                 if (_holdActivateAccumulateTime > _holdActivateTimeInSec)
-                    _onClicked.Invoke();
+                {
+                    OnClick();
+                    _holdActivated = true;
+                }
+            }
+            else if (!_holdingDown)
+            {
+                _holdActivated = false;
             }
         }
         public void OnPointerUp(PointerEventData eventData)
