@@ -283,6 +283,10 @@ namespace ALRAREL
                         {
                             SetLaserPointerActive(_laserPointerActivated);
                         }
+                        else if (_xrInteractorLineVisual != null)
+                        {
+                            _xrInteractorLineVisual.enabled = false;
+                        }
                     }
                     else if (_xrInteractorLineVisual != null)
                     {
