@@ -35,7 +35,7 @@ namespace ALRAREL
                 _rotationTarget = gameObject;
             }
 
-            _initialRotation = _rotationTarget.transform.rotation;
+            _initialRotation = _rotationTarget.transform.localRotation;
         }
 
         private void Update()
