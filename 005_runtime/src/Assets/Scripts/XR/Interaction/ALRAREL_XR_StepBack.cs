@@ -41,9 +41,22 @@ namespace ALRAREL
             Ensure.ArgumentNotNull(_xrOrigin, nameof(_xrOrigin));
 
             if(_stepBackActionLeft.action != null)
-                _stepBackActionLeft.action.performed += actionContext => OnStepBack();
+                _stepBackActionLeft.action.performed += OnStepBackPerformed;
             if(_stepBackActionRight.action != null)
-                _stepBackActionRight.action.performed += actionContext => OnStepBack();
+                _stepBackActionRight.action.performed += OnStepBackPerformed;
+        }
+
+        private void OnDestroy()
+        {
+            if(_stepBackActionLeft.action != null)
+                _stepBackActionLeft.action.performed -= OnStepBackPerformed;
+            if(_stepBackActionRight.action != null)
+                _stepBackActionRight.action.performed -= OnStepBackPerformed;
+        }
+
+        private void OnStepBackPerformed(InputAction.CallbackContext actionContext)
+        {
+            OnStepBack();
         }
 
         internal void OnStepBack()
