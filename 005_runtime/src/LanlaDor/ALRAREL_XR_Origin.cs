@@ -124,8 +124,8 @@ namespace ALRAREL
 
         public void ShowControllerHints(float? duration)
         {
-            ShowControllerHints(_leftController, _leftControllerHints, duration.HasValue ? duration.Value : _leftControllerHints.GetDuration());
-            ShowControllerHints(_rightController, _rightControllerHints, duration.HasValue ? duration.Value : _rightControllerHints.GetDuration());
+            if (_leftControllerHints != null) ShowControllerHints(_leftController, _leftControllerHints, duration.HasValue ? duration.Value : _leftControllerHints.GetDuration());
+            if (_rightControllerHints != null) ShowControllerHints(_rightController, _rightControllerHints, duration.HasValue ? duration.Value : _rightControllerHints.GetDuration());
         }
 
         /// <summary>
