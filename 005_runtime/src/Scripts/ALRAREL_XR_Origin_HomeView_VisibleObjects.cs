@@ -76,7 +76,15 @@ namespace ALRAREL
             if (_visibleWhenHomeViewActive != null && _visibleWhenHomeViewActive.Contains(obj) && _gameObjectOriginalLayerDictionary.ContainsKey(obj))
             {
                 _visibleWhenHomeViewActive.Remove(obj);
-                _gameObjectOriginalLayerDictionary.Remove(obj);
+                foreach (Transform child in obj.GetComponentsInChildren<Transform>(true))
+                {
+                    int originalLayer;
+                    if (_gameObjectOriginalLayerDictionary.TryGetValue(child.gameObject, out originalLayer))
+                    {
+                        child.gameObject.layer = originalLayer;
+                        _gameObjectOriginalLayerDictionary.Remove(child.gameObject);
+                    }
+                }
                 foreach(ALRAREL_XR_ChildObserver childObserver in obj.GetComponentsInChildren<ALRAREL_XR_ChildObserver>(true))
                 {
                     childObserver.RemoveListenerOnChildrenChanged((gameObj, childCount) => UpdateLayerDictionary(gameObj));
