@@ -92,11 +92,11 @@ namespace ALRAREL
         {
             if (_controllerType == ControllerType.Left)
             {
-                _grip._transform.localPosition += new Vector3(GRIP_PRESSED_OFFSET, 0, 0);
+                _grip._transform.localPosition = _initialGripPosition + new Vector3(GRIP_PRESSED_OFFSET, 0, 0);
             }
             else
             {
-                _grip._transform.localPosition -= new Vector3(GRIP_PRESSED_OFFSET, 0, 0);
+                _grip._transform.localPosition = _initialGripPosition - new Vector3(GRIP_PRESSED_OFFSET, 0, 0);
             }
         }
 
