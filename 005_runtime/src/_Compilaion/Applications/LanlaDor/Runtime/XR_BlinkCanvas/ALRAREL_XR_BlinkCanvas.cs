@@ -25,6 +25,15 @@ namespace ALRAREL
         }
 
         /// <summary>
+        /// Method called when the object becomes disabled; running coroutines are stopped, so the blink state is reset.
+        /// </summary>
+        private void OnDisable()
+        {
+            _isBlinking = false;
+            SetToDefault();
+        }
+
+        /// <summary>
         /// Resets the canvas to its default state by disabling the canvas and setting the alpha of the image to 0.
         /// </summary>
         public void SetToDefault()
