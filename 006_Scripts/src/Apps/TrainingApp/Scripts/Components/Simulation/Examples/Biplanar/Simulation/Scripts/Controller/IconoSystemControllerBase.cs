@@ -110,6 +110,7 @@ namespace Zallabex.TrainingApp.Content.Biplanar.Simulation.Controller
             _currentSelectedSequence = position;
             _lastAutomatedSequenceInput = Time.time;
             _lockAutomatedMenuSwitching = false;
+            biplaneSequenceCheck = true;
         }
 
         internal void SetMinimumAutomatedSequenceSpeed(float speed)
