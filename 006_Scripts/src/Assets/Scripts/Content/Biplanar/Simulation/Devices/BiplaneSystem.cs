@@ -601,12 +601,13 @@ namespace Zallabex.TrainingApp.Content.Biplanar.Simulation.Devices
 
             internal TrainingApp.Simulation.IClip CreateBiplaneLeftLateral()
             {
-                CreateBiplanarHeadSideAnimation();
+                var prepare = CreateBiplanarHeadSideAnimation();
                 var parallel = new TrainingApp.Simulation.Sequence.ParallelClipCollection();
                 parallel.JoinClip(new TrainingApp.Simulation.Sequence.SystemPositionClip<IconoFloorArmDevicePosition>(_floorArm, IconoFloorArmDevicePosition.Lao100degree));
                 parallel.JoinClip(new TrainingApp.Simulation.Sequence.SystemPositionClip<BiplaneCeilingArmDevicePosition>(_ceilingArm, BiplaneCeilingArmDevicePosition.Lao100degree));
 
                 var sequence = new TrainingApp.Simulation.Sequence.SequentialClipCollection();
+                sequence.AppendClip(prepare);
                 sequence.AppendClip(parallel);
                 return sequence;
             }
@@ -619,8 +620,9 @@ namespace Zallabex.TrainingApp.Content.Biplanar.Simulation.Devices
                 parallel1.JoinClip(new TrainingApp.Simulation.Sequence.SystemPositionClip<BiplaneCeilingArmDevicePosition>(_ceilingArm, BiplaneCeilingArmDevicePosition.Home));
                 sequence.AppendClip(parallel1);
                 
-                parallel1.JoinClip(new TrainingApp.Simulation.Sequence.AxisClip(_ceilingArm.RackTranslation, 0));
-                sequence.AppendClip(parallel1);
+                var parallel2 = new TrainingApp.Simulation.Sequence.ParallelClipCollection();
+                parallel2.JoinClip(new TrainingApp.Simulation.Sequence.AxisClip(_ceilingArm.RackTranslation, 0));
+                sequence.AppendClip(parallel2);
                 return sequence;
             }
 
@@ -715,8 +717,9 @@ namespace Zallabex.TrainingApp.Content.Biplanar.Simulation.Devices
                 parallel1.JoinClip(new TrainingApp.Simulation.Sequence.SystemPositionClip<BiplaneCeilingArmDevicePosition>(_ceilingArm, BiplaneCeilingArmDevicePosition.Home));
                 sequence.AppendClip(parallel1);
                 
-                parallel1.JoinClip(new TrainingApp.Simulation.Sequence.AxisClip(_ceilingArm.RackTranslation, 0));
-                sequence.AppendClip(parallel1);
+                var parallel2 = new TrainingApp.Simulation.Sequence.ParallelClipCollection();
+                parallel2.JoinClip(new TrainingApp.Simulation.Sequence.AxisClip(_ceilingArm.RackTranslation, 0));
+                sequence.AppendClip(parallel2);
                 sequence.AppendClip(new TrainingApp.Simulation.Sequence.SystemPositionClip<IconoFloorArmDevicePosition>(_floorArm, IconoFloorArmDevicePosition.Lao100degree));
                 
                 return sequence;
@@ -754,8 +757,9 @@ namespace Zallabex.TrainingApp.Content.Biplanar.Simulation.Devices
                 parallel1.JoinClip(new TrainingApp.Simulation.Sequence.SystemPositionClip<BiplaneCeilingArmDevicePosition>(_ceilingArm, BiplaneCeilingArmDevicePosition.Home));
                 sequence.AppendClip(parallel1);
                 
-                parallel1.JoinClip(new TrainingApp.Simulation.Sequence.SystemPositionClip<IconoFloorArmDevicePosition>(_floorArm, IconoFloorArmDevicePosition.FloorRao110Degrees));
-                sequence.AppendClip(parallel1);
+                var parallel2 = new TrainingApp.Simulation.Sequence.ParallelClipCollection();
+                parallel2.JoinClip(new TrainingApp.Simulation.Sequence.SystemPositionClip<IconoFloorArmDevicePosition>(_floorArm, IconoFloorArmDevicePosition.FloorRao110Degrees));
+                sequence.AppendClip(parallel2);
                 return sequence;
             }
 
