@@ -84,7 +84,7 @@ namespace Zallabex.TrainingApp.Simulation.Axis
 
             Quaternion colliderOrientation = objectTransform.rotation;
             Vector3 colliderPosition =
-                objectTransform.position + colliderOrientation * boxCollider.center;
+                objectTransform.TransformPoint(boxCollider.center);
             Quaternion orientation = colliderOrientation;
 
             Vector3 scale = objectTransform.lossyScale;
