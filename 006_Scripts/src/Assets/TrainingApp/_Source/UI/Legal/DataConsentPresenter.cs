@@ -13,6 +13,7 @@ namespace Zallabex.TrainingApp.UI.Legal
     {
         private readonly IDataConsentView _view;
         [NotNull] private readonly IRepository<LegalPage> _legalRepository;
+        [NotNull] private readonly ISessionProvider _sessionProvider;
 
         [CanBeNull] private IDisposable _subscription;
 
@@ -30,12 +31,15 @@ namespace Zallabex.TrainingApp.UI.Legal
 
             _view = view ?? throw new ArgumentNullException(nameof(view));
             _legalRepository = legalRepository ?? throw new ArgumentNullException(nameof(legalRepository));
+            _sessionProvider = sessionProvider;
             sessionProvider.SessionChanged += HandleSessionChanged;
         }
 
         public void Dispose()
         {
+            _sessionProvider.SessionChanged -= HandleSessionChanged;
             _subscription?.Dispose();
+            _subscription = null;
         }
 
         private void HandleSessionChanged([NotNull] IUserSession session)
