@@ -15,6 +15,7 @@ namespace Zallabex.TrainingApp.UI.Legal
         private readonly ILegalPageViewHardcoded _view;
         [NotNull] private readonly IDisposable _selectionSubscription;
         private readonly ISessionProvider _currentSession;
+        [NotNull] private readonly ILegalPagesReloadEvent _reloadEvent;
 
         [NotNull]
         public string DataConsentKey { get; set; } = "data consent";
@@ -44,12 +45,14 @@ namespace Zallabex.TrainingApp.UI.Legal
             _view.AcceptedTermsOfUse += HandleAcceptedTermsOfUse;
             _legalRepository = repository ?? throw new ArgumentNullException(nameof(repository));
             _selectionSubscription = pageSelection.Subscribe(HandlePageSelection);
-            reloadEvent.ReloadTriggered += HandleReloadTriggered;
+            _reloadEvent = reloadEvent;
+            _reloadEvent.ReloadTriggered += HandleReloadTriggered;
         }
 
         public void Dispose()
         {
             _selectionSubscription.Dispose();
+            _reloadEvent.ReloadTriggered -= HandleReloadTriggered;
             _buildSubscription?.Dispose();
             _buildSubscription = null;
         }
