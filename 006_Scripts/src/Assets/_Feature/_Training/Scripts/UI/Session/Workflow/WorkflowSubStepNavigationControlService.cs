@@ -21,6 +21,8 @@ namespace Zallabex.TrainingApp.UI.Workflows
         [NotNull]
         private readonly IWorkflowStatusService _workflowStatus;
 
+        private readonly ICurrentEntityProvider<WorkflowSubStep> _subStepService;
+
         public WorkflowSubStepNavigationPresenter(
             [NotNull] IWorkflowSubStepNavigationView view,
             [NotNull] IWorkflowSubStepNavigationControlService navigationControl,
@@ -31,6 +33,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
         {
             _backNavigation = backNavigation ?? throw new ArgumentNullException(nameof(backNavigation));
             _workflowStatus = workflowStatus ?? throw new ArgumentNullException(nameof(workflowStatus));
+            _subStepService = subStepService;
             _view = view ?? throw new ArgumentNullException(nameof(view));
 
             view.SetBackNavigationAvailable(navigationInformation.CanNavigateBack);
@@ -75,6 +78,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
         {
             _subscription?.Dispose();
             _workflowStatus.StateChanged -= HandleWorkflowStatusChange;
+            _subStepService.Changed -= DisplaySubStepInstructions;
         }
 
         private void HandleWorkflowStatusChange(WorkflowState state)
