@@ -21,6 +21,7 @@ namespace Zallabex.TrainingApp
 
             _currentSession = sessionProvider.CurrentSession;
             _currentRepository = GetMatchingRepository(_currentSession.Authenticated);
+            _currentSession.LoggedOut += HandleUserLogOut;
 
             sessionProvider.SessionChanged += HandleSessionChange;
         }
