@@ -14,6 +14,7 @@ namespace Zallabex.TrainingApp.UI.Components
 		private Vector2 _currentTouchPos = Vector2.zero;
 		private Camera _camera;
 		private float _currentHeight;
+		private int _animationVersion;
 		private TouchInformation _currentTouch;
 		private bool _isDragging;
 		private float _lastCanvasDelta;
@@ -76,9 +77,10 @@ namespace Zallabex.TrainingApp.UI.Components
 		private async void AnimateToEndHeight(float targetHeight)
 		{
 			targetHeight = Mathf.Clamp(targetHeight, minHeight, maxHeight);
+			var version = ++_animationVersion;
 
 			if (_currentHeight > targetHeight) // Scroll Down animation
-				while (rectTransform != null && gameObject != null && _currentHeight > targetHeight)
+				while (rectTransform != null && gameObject != null && _currentHeight > targetHeight && version == _animationVersion)
 				{
 					_currentHeight = Mathf.Clamp(_currentHeight - resetSpeed, minHeight, maxHeight);
 					rectTransform.sizeDelta = new Vector2(rectTransform.sizeDelta.x, _currentHeight);
@@ -87,13 +89,15 @@ namespace Zallabex.TrainingApp.UI.Components
 				}
 			else // Scroll Up animation
 				while (rectTransform != null && gameObject != null && _currentHeight < targetHeight &&
-				       !Mathf.Approximately(scrollRect.verticalScrollbar.size, 1f))
+				       !Mathf.Approximately(scrollRect.verticalScrollbar.size, 1f) && version == _animationVersion)
 				{
 					_currentHeight = Mathf.Clamp(_currentHeight + resetSpeed, minHeight, maxHeight);
 					rectTransform.sizeDelta = new Vector2(rectTransform.sizeDelta.x, _currentHeight);
 
 					await new WaitForEndOfFrame();
 				}
+
+			if (version != _animationVersion) return;
 
 			// Reset Layout stuff
 			LayoutRebuilder.ForceRebuildLayoutImmediate(scrollRect.content.GetComponent<RectTransform>());
