@@ -105,7 +105,6 @@ namespace Zallabex.TrainingApp.UI.Components
 			if (!Physics.Raycast(camera.ScreenPointToRay(screenPosition), out var hit)) return false;
 
 			var hitTransform = hit.collider.transform;
-			var transformRoot = hitTransform.root;
 
 			// Do while to check if collider itself or any upward object is the target object
 			do
@@ -113,7 +112,7 @@ namespace Zallabex.TrainingApp.UI.Components
 				if (hitTransform.gameObject == targetObject) return true;
 				hitTransform = hitTransform.parent;
 			}
-			while (hitTransform != null && !(hitTransform == transformRoot));
+			while (hitTransform != null);
 
 			return false;
 		}
