@@ -9,12 +9,16 @@ namespace Zallabex.TrainingApp
     {
         public override bool ValidateAsset(Object obj)
         {
+#if UNITY_EDITOR
+            return obj is UnityEditor.SceneAsset;
+#else
             return false;
+#endif
         }
 
         public override bool ValidateAsset(string path)
         {
-            return false;
+            return path != null && path.EndsWith(".unity", StringComparison.OrdinalIgnoreCase);
         }
     }
 }
