@@ -89,7 +89,7 @@ namespace Zallabex.TrainingApp.CameraController
 
             _zoomOutAnimationTime = 0f;
             _rotateOnLoadTime = 0f;
-            _freeLook.m_XAxis.m_InputAxisValue = _freelookCameraPositiveMinValue;
+            _freeLook.m_XAxis.Value = _freelookCameraPositiveMinValue;
         }
 
 
