@@ -129,6 +129,7 @@ namespace Zallabex.TrainingApp.UI
                     {
                         _cacheContentHandler.CacheContentUpdated(_entityType, downloadedEntities);
                         var items = _cacheContentHandler.LoadEntitiesFromCache(_entityType);
+                        _view.Clear();
                         foreach (var item in items)
                         {
                             AddEntityToView(item as T);
