@@ -20,7 +20,7 @@ namespace Zallabex.TrainingApp.UI
 
         private void Awake()
         {
-            _items = GetComponentsInChildren<CanvasGroup>().ToList();
+            _items = GetComponentsInChildren<CanvasGroup>().Where(item => item.gameObject != gameObject).ToList();
         }
 
         private void Start()
