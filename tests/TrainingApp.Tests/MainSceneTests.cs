@@ -159,10 +159,11 @@ namespace TrainingApp.Tests
         {
             using var app = new App(true);
             Click(Menu);
-            var shown = (Text("Canvas/UserMenu/UserInformation/Email"), Text("Canvas/UserMenu/UserInformation/Name"));
+            var shown = (Text("Canvas/UserMenu/UserInformation/Email"), Text("Canvas/UserMenu/UserInformation/Name"),
+                         Text("Canvas/UserMenu/UserInformation/Organization"));
             Click(Menu);
 
-            Assert.Equal((Start.Demo, "Demo User"), shown);
+            Assert.Equal((Start.Demo, "Demo User", "Zallabex Demo Clinic"), shown);
             Assert.False(Shown("Canvas/UserMenu"));
         }
 

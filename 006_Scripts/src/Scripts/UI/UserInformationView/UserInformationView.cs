@@ -28,7 +28,7 @@ namespace Zallabex.TrainingApp.UI
             SetText( _name, userName );
         }
 
-        public void SetOrganization(string organization) { SetText( _organization, null ); }
+        public void SetOrganization(string organization) { SetText( _organization, organization ); }
 
         private static void SetText([NotNull] Text label, [CanBeNull] string text)
         {
