@@ -425,7 +425,7 @@ namespace Zallabex.TrainingApp.Content.Biplanar.Simulation.Devices
 				result.AppendClip(
 						new Simulation.Sequence.AxisClip(
 								this._arm.LaoRaoAxis,
-								CalculateCurrentPositionForRotationAxisBasedOnAngle(_arm.LaoRaoAxis, 100f)
+								CalculateCurrentPositionForRotationAxisBasedOnAngle(_arm.LaoRaoAxis, -100f)
 						));
 				return result;
 			}
