@@ -405,10 +405,10 @@ namespace Zallabex.TrainingApp.Content.Biplanar.Simulation.Devices
 
                 float distanceToLeftSide =
                     ClampLoopedAxisPosition(
-                        UnityEngine.Mathf.Abs(lowerYRotationAxis.CurrentPosition - leftSide));
+                        UnityEngine.Mathf.Abs(UnityEngine.Mathf.DeltaAngle(lowerYRotationAxis.CurrentPosition * 360f, leftSide * 360f)) / 360f);
                 float distanceToHeadSide =
                     ClampLoopedAxisPosition(
-                        UnityEngine.Mathf.Abs(lowerYRotationAxis.CurrentPosition - headSide));
+                        UnityEngine.Mathf.Abs(UnityEngine.Mathf.DeltaAngle(lowerYRotationAxis.CurrentPosition * 360f, headSide * 360f)) / 360f);
 
                 if (UnityEngine.Mathf.Min(distanceToLeftSide, distanceToHeadSide) > 0.01f)
                 {
