@@ -9,6 +9,7 @@ namespace Zallabex.TrainingApp.UI.Workflows
         [NotNull] private readonly WorkflowSimulationNavigationInformationService _workflowInformationService;
         [NotNull] private readonly AssessmentSimulationNavigationInformationService _assessmentInformationService;
         [NotNull] private IWorkflowSubStepNavigationInformationService _current;
+        private Action _canNavigateChanged;
 
         public SwitchingSimulationNavigationInformationService(
             [NotNull] WorkflowSimulationNavigationInformationService workflowInformationService,
@@ -24,14 +25,15 @@ namespace Zallabex.TrainingApp.UI.Workflows
             _assessmentInformationService = assessmentInformationService ?? throw new ArgumentNullException(nameof(assessmentInformationService));
             statusService.StateChanged += HandleStatusChange;
             _current = GetCurrent(statusService.CurrentState);
+            _current.CanNavigateChanged += RaiseCanNavigateChanged;
         }
         
         // IWorkflowSubStepNavigationInformationService IMPLEMENTATION
 
         public event Action CanNavigateChanged
         {
-            add => _current.CanNavigateChanged += value;
-            remove => _current.CanNavigateChanged -= value;
+            add => _canNavigateChanged += value;
+            remove => _canNavigateChanged -= value;
         }
 
         public bool CanNavigateBack => _current.CanNavigateBack;
@@ -53,7 +55,14 @@ namespace Zallabex.TrainingApp.UI.Workflows
 
         private void HandleStatusChange(WorkflowState state)
         {
+            _current.CanNavigateChanged -= RaiseCanNavigateChanged;
             _current = GetCurrent(state);
+            _current.CanNavigateChanged += RaiseCanNavigateChanged;
+        }
+
+        private void RaiseCanNavigateChanged()
+        {
+            _canNavigateChanged?.Invoke();
         }
     }
 }
