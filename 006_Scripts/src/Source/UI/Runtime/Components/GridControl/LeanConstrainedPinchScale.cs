@@ -144,14 +144,18 @@ namespace Zallabex.TrainingApp.UI.Components
                 if (relative == true)
                 {
                     var pinchScreenCenter = LeanGesture.GetScreenCenter(fingers);
+                    var currentMagnitude = transform.localScale.magnitude;
+                    var appliedPinchScale = currentMagnitude > 0.0f
+                        ? Mathf.Clamp(currentMagnitude * pinchScale, MinimumScale.magnitude, MaximumScale.magnitude) / currentMagnitude
+                        : pinchScale;
 
                     if (transform is RectTransform)
                     {
-                        TranslateUI(pinchScale, pinchScreenCenter);
+                        TranslateUI(appliedPinchScale, pinchScreenCenter);
                     }
                     else
                     {
-                        Translate(pinchScale, pinchScreenCenter);
+                        Translate(appliedPinchScale, pinchScreenCenter);
                     }
                 }
 
