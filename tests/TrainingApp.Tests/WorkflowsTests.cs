@@ -178,6 +178,23 @@ namespace TrainingApp.Tests
                             File.ReadAllText(Path.Combine(app.Backend.Data, "eg", "feedback")));
         }
 
+        // Job 22: an explanation chosen for one rating is not sent with another rating chosen after it.
+        [Fact]
+        public void AnExplanationChosenBeforeAnotherRatingIsNotSentWithIt()
+        {
+            using var app = new App(true);
+            const string Dialog = "Canvas/FeedbackDialog/";
+            Click(Dialog + "Ratings/Container/SwitchItem(Clone)[4]");
+            Click(Dialog + "Explanations");
+            Click(Dialog + "Explanations/Popup/DropdownItem(Clone)[1]");
+            Click(Dialog + "Ratings/Container/SwitchItem(Clone)[2]");
+            Click(Dialog + "SendButton");
+
+            var sent = File.ReadAllText(Path.Combine(app.Backend.Data, "eg", "feedback"));
+            Assert.Contains("\"Rating\":2", sent);
+            Assert.DoesNotContain("I want more content.", sent);
+        }
+
         // Job 23 (and 25's locks).
         [Fact]
         public void TheJoystickTurnsTheUnlockedAxisToItsTargetWhileTheStepsLockedAxesStay()

@@ -109,6 +109,7 @@ namespace Zallabex.TrainingApp.UI.Feedback
 
         private void HandleRatingSelected([NotNull] FeedbackRating rating)
         {
+            _selectedExplanation = null;
             _view.ClearExplanations();
             foreach (var explanation in rating.Explanations)
             {
