@@ -90,7 +90,9 @@ namespace Zallabex.TrainingApp.Simulation.Input
                 isMlPreview = false;
             }
 
-            _locked = setup?.GetControlLockState(_controlKey, isMlPreview) == LockState.Locked;
+            Boolean locked = setup?.GetControlLockState(_controlKey, isMlPreview) == LockState.Locked;
+            if (locked && IsPressed) Release();
+            _locked = locked;
         }
 
         #region MonoBehaviour
