@@ -15,6 +15,8 @@ namespace Zallabex.TrainingApp.UI.Legal
         private readonly ITermsOfUseConsentView _view;
         [NotNull, UsedImplicitly]
         private readonly IRepository<LegalPage> _legalRepository;
+        [NotNull]
+        private readonly ISessionProvider _sessionProvider;
 
         [CanBeNull]
         private IDisposable _subscription;
@@ -35,12 +37,15 @@ namespace Zallabex.TrainingApp.UI.Legal
             _view = view ?? throw new ArgumentNullException(nameof(view));
             _legalRepository = legalRepository ?? throw new ArgumentNullException(nameof(legalRepository));
 
-            sessionProvider.SessionChanged += HandleSessionChanged;
+            _sessionProvider = sessionProvider;
+            _sessionProvider.SessionChanged += HandleSessionChanged;
         }
 
         public void Dispose()
         {
+            _sessionProvider.SessionChanged -= HandleSessionChanged;
             _subscription?.Dispose();
+            _subscription = null;
         }
 
         private void HandleSessionChanged([NotNull] IUserSession session)
