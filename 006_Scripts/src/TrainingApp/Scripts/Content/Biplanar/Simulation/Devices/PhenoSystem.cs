@@ -30,6 +30,7 @@ namespace Zallabex.TrainingApp.Content.Biplanar.Simulation.Devices
             !Mathf.Approximately(ArmTranslateYSpeedFactor, 0) ||
             !Mathf.Approximately(ArmRollZSpeedFactor, 0) ||
             !Mathf.Approximately(ArmRollXSpeedFactor, 0) ||
+            !Mathf.Approximately(ArmSwivelSpeedFactor, 0) ||
             !Mathf.Approximately(SensorTranslateSpeedFactor, 0);
 
         protected override void OnInitialize(ClipScheduler scheduler)
