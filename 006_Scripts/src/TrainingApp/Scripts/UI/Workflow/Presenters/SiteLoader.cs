@@ -405,7 +405,7 @@ namespace Zallabex.TrainingApp.UI.SitePlanner
             _loadedAssetBundle = bundleLoadRequest.assetBundle;
             if (_loadedAssetBundle == null)
             {
-                yield return null;
+                yield break;
             }
 
             if (_siteDataFileFound) {
