@@ -69,6 +69,10 @@ namespace Zallabex.TrainingApp.UI.SitePlanner
                     {
                         _view.DisableRestrictedContent(false);
                     }
+                    else
+                    {
+                        _view.DisableRestrictedContent(true);
+                    }
                     return;
                 case AuthenticationState.NotAuthenticated:
                     _view.DisableRestrictedContent(false);
