@@ -1,6 +1,23 @@
 // Stand-in for UniRx.Triggers (Reactive Extensions for Unity): a component's Update messages (and its trigger exits,
 // which no physics here sends) as observables, raised by trigger components added to its GameObject; they complete when
-// that component is destroyed.
+// that component is destroyed. Also UniRx's AddTo, which disposes a subscription when a component's GameObject is destroyed.
+namespace UniRx
+{
+    using System;
+    using UnityEngine;
+
+    public static class DisposableExtensions
+    {
+        public static T AddTo<T>(this T disposable, Component component) where T : IDisposable
+        {
+            var trigger = component.GetComponent<Triggers.ObservableDestroyTrigger>();
+            if (trigger == null) trigger = component.gameObject.AddComponent<Triggers.ObservableDestroyTrigger>();
+            trigger.Disposables.Add(disposable);
+            return disposable;
+        }
+    }
+}
+
 namespace UniRx.Triggers
 {
     using System;
@@ -32,5 +49,12 @@ namespace UniRx.Triggers
         internal readonly Subject<Collider> Exits = new Subject<Collider>();
 
         private void OnDestroy() => Exits.OnCompleted();
+    }
+
+    internal sealed class ObservableDestroyTrigger : MonoBehaviour
+    {
+        internal readonly CompositeDisposable Disposables = new CompositeDisposable();
+
+        private void OnDestroy() => Disposables.Dispose();
     }
 }

@@ -22,7 +22,7 @@ namespace Zallabex.TrainingApp.UI.SitePlanner
             _isCoroutineRunning = false;
 
             //Update every frame to listen if screen size has changed
-            Observable.EveryUpdate().Subscribe(HandleScreenOrientationCheck);
+            Observable.EveryUpdate().Subscribe(HandleScreenOrientationCheck).AddTo(this);
 
             //Call once in start to initialize
             HandleScreenOrientationCheck(0);
