@@ -68,7 +68,7 @@ namespace Zallabex.TrainingApp.Content.Biplanar.Simulation.Controller.TouchDispl
 
         private void UpdateTable()
         {
-            if (Mathf.Abs(_table.TransversalPosition) > 0.09f)
+            if (_tableSpeed != 0 && Mathf.Abs(_table.TransversalPosition) > 0.09f)
             {
                 var tableTargetSpeedSign = Mathf.Sign(_tableSpeed);
                 var tableConfigSpeed = Mathf.Abs(_table.ZTranslationSpeedFactor);
