@@ -92,6 +92,11 @@ namespace Zallabex.TrainingApp.UI.Workflows
             }
         }
 
+        private void OnDisable()
+        {
+            _pressed = false;
+        }
+
         #endregion
 
     }
