@@ -232,6 +232,12 @@ public class JoystickInterceptor : MonoBehaviour
         {
             hand.transform.localScale = new Vector3(-1, 1, 1);
         }
+        else
+        {
+            var scale = hand.transform.localScale;
+            scale.x = Mathf.Abs(scale.x);
+            hand.transform.localScale = scale;
+        }
     }
 
     //removes the listeners from the interactable
