@@ -3,11 +3,13 @@ using System.Linq;
 using UnityEngine;
 using Zallabex.Common.Localization;
 using Zallabex.TrainingApp.Data;
+using Zallabex.TrainingApp.Data.Workflows;
 using Xunit;
 
 namespace TrainingApp.Tests
 {
-    /// <summary>Against ContentServer: the server's translations and legal pages kept for offline use.</summary>
+    /// <summary>Against ContentServer: the server's translations and legal pages kept for offline use; an assessment's points kept for
+    /// the user who scored them.</summary>
     [Collection("Engine")]
     public sealed class AppDataTests : IDisposable
     {
@@ -37,6 +39,20 @@ namespace TrainingApp.Tests
             Assert.True(Engine.RunUntil(() => translations.GetText(Downloading) == "Downloading technician training…", 10));
             Assert.Equal(new[] { "terms of use", "data consent" }, pages.Select(p => p.Key));
             Assert.StartsWith("<Style=\"h1\">Nutzungsbedingungen</Style>", pages[0].Content.GetText("de"));
+        }
+
+        // Job 20's previous score: the points stored for the signed-in user are not read once the session is another's.
+        [Fact]
+        public void AnAssessmentsPointsAreReadOnlyForTheUserWhoScoredThem()
+        {
+            var b = _backend;
+            var repository = new AssessmentRepository(b.Local, b.Exporter, b.Session, "Assessment.json");
+            Backend.Run(repository.Store("workflow", "phase", "step", "sub-step", 3f));
+            var own = Backend.Run(repository.Retrieve("workflow", "phase"));
+            b.Session.LogOut();
+
+            Assert.Equal(new[] { 3f }, own);
+            Assert.Empty(Backend.Run(repository.Retrieve("workflow", "phase")));
         }
     }
 }

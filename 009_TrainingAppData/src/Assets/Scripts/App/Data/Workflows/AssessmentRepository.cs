@@ -41,7 +41,7 @@ namespace Zallabex.TrainingApp.Data.Workflows
 
         public IObservable<float> Retrieve(string workflow, string phase)
         {
-            var address = new WorkflowPhaseAddress(workflow, phase);
+            var address = new WorkflowPhaseAddress(workflow, phase) {User = _user};
 
             return LoadRepository()
                 .Where(address.DoesMatch)
@@ -104,7 +104,7 @@ namespace Zallabex.TrainingApp.Data.Workflows
         private IEnumerable<AssessmentData> UpdateAssessments([NotNull] AssessmentData[] assessments, 
             string workflow, string phase, string step, string subStep, float points)
         {
-            var address = new WorkflowPhaseAddress(workflow, phase);
+            var address = new WorkflowPhaseAddress(workflow, phase) {User = _user};
             var entry = assessments.SingleOrDefault(address.DoesMatch) ?? BuildAssessmentData(workflow, phase);
             entry.Steps = UpdateAssessmentSteps(entry.Steps ?? throw new InvalidOperationException(), step, subStep,
                 points).ToArray();
@@ -129,6 +129,8 @@ namespace Zallabex.TrainingApp.Data.Workflows
 
             private readonly string _phase;
 
+            internal string User { get; set; }
+
             public WorkflowPhaseAddress(string workflow, string phase)
             {
                 _workflow = workflow;
@@ -137,7 +139,8 @@ namespace Zallabex.TrainingApp.Data.Workflows
 
             internal bool DoesMatch([NotNull] AssessmentData data)
             {
-                return string.Equals(data.Workflow, _workflow, StringComparison.OrdinalIgnoreCase) &&
+                return string.Equals(data.User, User, StringComparison.Ordinal) &&
+                       string.Equals(data.Workflow, _workflow, StringComparison.OrdinalIgnoreCase) &&
                        string.Equals(data.Phase, _phase, StringComparison.OrdinalIgnoreCase);
             }
 
