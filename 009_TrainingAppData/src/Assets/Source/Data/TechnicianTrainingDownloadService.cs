@@ -57,7 +57,8 @@ namespace Zallabex.TrainingApp.Data
                                       .DoOnTerminate(observer.OnCompleted)
                                       .Subscribe();
             }
-            return null;
+            observer.OnError(new FileNotFoundException("Installer file not found.", _localMsiPath));
+            return Disposable.Empty;
         }
 
         public void DeleteInstaller()
