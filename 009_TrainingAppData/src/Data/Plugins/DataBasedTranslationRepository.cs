@@ -38,6 +38,7 @@ namespace Zallabex.TrainingApp.Data
                 .ToArray()
                 .SelectMany(ConvertToTranslationData)
                 .SingleOrDefault(data => MatchingKey(data, key))
+                .Where(data => data != null)
                 .Select(BuildTranslation);
         }
         
