@@ -50,7 +50,7 @@ namespace Zallabex.TrainingApp.Data
                 throw new NetworkErrorException(relativePath, "Connection not available");
             }
 
-            return Observable.FromCoroutine<Unit>(observer => UploadDataCoroutine(relativePath, data, observer));
+            return Observable.FromCoroutine<Unit>(observer => UploadDataCoroutine(_basePath + relativePath, data, observer));
         }
 
         public IObservable<Unit> StoreText(string relativePath, string text, IProgress<float> progress)
@@ -60,7 +60,7 @@ namespace Zallabex.TrainingApp.Data
                 throw new NetworkErrorException(relativePath, "Connection not available");
             }
 
-            return Observable.FromCoroutine<Unit>(observer => UploadTextCoroutine(relativePath, text, observer));
+            return Observable.FromCoroutine<Unit>(observer => UploadTextCoroutine(_basePath + relativePath, text, observer));
         }
 
         [NotNull]
@@ -73,6 +73,13 @@ namespace Zallabex.TrainingApp.Data
             UnityWebRequest request = _connection.CreatePutRequest(fullPath, data);
             yield return request.SendWebRequest();
 
+            if (!string.IsNullOrEmpty(request.error))
+            {
+                observer.OnError(new NetworkErrorException(fullPath, request.error));
+                yield break;
+            }
+
+            observer.OnNext(Unit.Default);
             observer.OnCompleted();
         }
 
@@ -88,6 +95,13 @@ namespace Zallabex.TrainingApp.Data
 
             yield return request.SendWebRequest();
 
+            if (!string.IsNullOrEmpty(request.error))
+            {
+                observer.OnError(new NetworkErrorException(fullPath, request.error));
+                yield break;
+            }
+
+            observer.OnNext(Unit.Default);
             observer.OnCompleted();
         }
     }
