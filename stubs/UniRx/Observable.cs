@@ -121,9 +121,6 @@ namespace UniRx
         /// <summary>Ends the sequence without error when the source fails.</summary>
         public static IObservable<T> CatchIgnore<T>(this IObservable<T> source) => Rx.Catch(source, Rx.Empty<T>());
 
-        /// <summary>Resubscribes to the source each time it fails.</summary>
-        public static IObservable<T> OnErrorRetry<T>(this IObservable<T> source) => Rx.Retry(source);
-
         public static IObservable<T> Timeout<T>(this IObservable<T> source, TimeSpan dueTime) =>
             Rx.Timeout(source, dueTime, Scheduler.MainThread);
 

@@ -32,7 +32,7 @@ namespace Zallabex.TrainingApp.Data
 
         private IObservable<T> Store([NotNull] T[] entities)
         {
-            return _exporter.Store(_relativePath, entities).OnErrorRetry().Select(_ => entities).SelectMany(e => e);
+            return _exporter.Store(_relativePath, entities).Select(_ => entities).SelectMany(e => e);
         }
     }
 }
