@@ -38,6 +38,7 @@ namespace Zallabex.TrainingApp.Data
 
             return _loader.LoadDataArray<AxisCategoryData>(_pathResolver.ResolveRelativePath(installedEntity) + "/axes.json")
                           .SingleOrDefault(category => string.Equals(category.Key?.Trim(), device, StringComparison.OrdinalIgnoreCase))
+                          .Where(category => category != null)
                           .Select(BuildSetup);
         }
 
