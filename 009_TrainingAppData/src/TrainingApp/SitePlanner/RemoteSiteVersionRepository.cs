@@ -24,7 +24,10 @@ namespace Zallabex.TrainingApp.Data.SitePlanner
         public IObservable<SiteAssetData> GetAll(SiteData key) =>
             Observable.Create<SiteAssetData>(observer =>
             {
-                observer.OnNext(key.Assets.OrderByDescending(p => p.VersionNo).FirstOrDefault());
+                observer.OnNext(key.Assets
+                    .OrderByDescending(p => p.VersionNo?.Length ?? 0)
+                    .ThenByDescending(p => p.VersionNo, StringComparer.Ordinal)
+                    .FirstOrDefault());
                 observer.OnCompleted();
                 return Disposable.Empty;
             });
