@@ -125,8 +125,12 @@ namespace Zallabex.TrainingApp.Data.Workflows
             var negationKeyword = stepCount > 0 ? string.Empty : "not ";
             Debug.Log($"Simulation is {negationKeyword}required.");
 
-            _loadSubscription?.Dispose();
-            _loadSubscription = null;
+            var isLoadPending = _isSimulationSceneLoaded && !_loadedScene.isLoaded;
+            if (!isLoadPending)
+            {
+                _loadSubscription?.Dispose();
+                _loadSubscription = null;
+            }
             if (hasSimulation && _simulationScene is not null && !_isSimulationSceneLoaded)
             {
                 _loadSubscription = _sceneLoader.LoadScene(_simulationScene)
