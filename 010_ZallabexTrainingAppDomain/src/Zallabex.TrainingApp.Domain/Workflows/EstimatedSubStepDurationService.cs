@@ -22,7 +22,7 @@ namespace Zallabex.TrainingApp.Domain.Workflows
         public IObservable<TimeSpan> GetDuration(WorkflowSubStep entity)
         {
             return Observable.Return(entity.Assets.Select(EstimateAssetDuration)
-                                            .Aggregate((s, t) => s.Add(t)));
+                                            .Aggregate(TimeSpan.Zero, (s, t) => s.Add(t)));
         }
 
         private TimeSpan EstimateAssetDuration(WorkflowAssetBase asset)
