@@ -62,7 +62,7 @@ namespace Zallabex.TrainingApp.Domain.Workflows
         [CanBeNull]
         private Subject<TResponse> TakeSubject([NotNull] TRequest request)
         {
-            return _subjects.TryGetValue(request, out var subject)
+            return _subjects.TryGetValue(request, out var subject) && _subjects.Remove(request)
                 ? subject
                 : null;
         }
