@@ -36,10 +36,18 @@ namespace ALRAREL
             
             foreach (InputActionProperty action in _openCloseActions)
             {
-                action.action.performed += actionContext => OnOpenClose(actionContext);
+                action.action.performed += OnOpenClose;
             }
         }
         
+        private void OnDestroy()
+        {
+            foreach (InputActionProperty action in _openCloseActions)
+            {
+                action.action.performed -= OnOpenClose;
+            }
+        }
+
         public void Start()
         {
             SetActivated(false);
