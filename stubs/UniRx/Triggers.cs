@@ -10,9 +10,7 @@ namespace UniRx
     {
         public static T AddTo<T>(this T disposable, Component component) where T : IDisposable
         {
-            var trigger = component.GetComponent<Triggers.ObservableDestroyTrigger>();
-            if (trigger == null) trigger = component.gameObject.AddComponent<Triggers.ObservableDestroyTrigger>();
-            trigger.Disposables.Add(disposable);
+            Triggers.ObservableTriggerExtensions.Trigger<Triggers.ObservableDestroyTrigger>(component).Disposables.Add(disposable);
             return disposable;
         }
     }
@@ -31,7 +29,7 @@ namespace UniRx.Triggers
         public static IObservable<Collider> OnTriggerExitAsObservable(this Component component) =>
             component == null ? Observable.Empty<Collider>() : Trigger<ObservableTriggerTrigger>(component).Exits;
 
-        private static T Trigger<T>(Component component) where T : Component =>
+        internal static T Trigger<T>(Component component) where T : Component =>
             component.GetComponent<T>() ?? component.gameObject.AddComponent<T>();
     }
 

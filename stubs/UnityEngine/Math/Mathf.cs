@@ -37,11 +37,7 @@ namespace UnityEngine
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-        public static float DeltaAngle(float current, float target)
-        {
-            var delta = ((target - current) % 360f + 360f) % 360f;
-            return delta > 180f ? delta - 360f : delta;
-        }
+        public static float DeltaAngle(float current, float target) { var d = ((target - current) % 360f + 360f) % 360f; return d > 180f ? d - 360f : d; }
         public static float InverseLerp(float a, float b, float value) => a != b ? Clamp01((value - a) / (b - a)) : 0f;
         public static bool Approximately(float a, float b) =>
             Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
