@@ -24,10 +24,7 @@ namespace Zallabex.TrainingApp.Data.SitePlanner
         public IObservable<SiteAssetData> GetAll(SiteData key) =>
             Observable.Create<SiteAssetData>(observer =>
             {
-                observer.OnNext(key.Assets
-                    .OrderByDescending(p => p.VersionNo?.Length ?? 0)
-                    .ThenByDescending(p => p.VersionNo, StringComparer.Ordinal)
-                    .FirstOrDefault());
+                observer.OnNext(key.Assets.OrderByDescending(p => ((Domain.IVersionData) p).ContentVersion).FirstOrDefault());
                 observer.OnCompleted();
                 return Disposable.Empty;
             });
