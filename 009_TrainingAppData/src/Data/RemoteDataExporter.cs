@@ -73,14 +73,7 @@ namespace Zallabex.TrainingApp.Data
             UnityWebRequest request = _connection.CreatePutRequest(fullPath, data);
             yield return request.SendWebRequest();
 
-            if (!string.IsNullOrEmpty(request.error))
-            {
-                observer.OnError(new NetworkErrorException(fullPath, request.error));
-                yield break;
-            }
-
-            observer.OnNext(Unit.Default);
-            observer.OnCompleted();
+            Report(request, fullPath, observer);
         }
 
         [NotNull]
@@ -95,10 +88,15 @@ namespace Zallabex.TrainingApp.Data
 
             yield return request.SendWebRequest();
 
+            Report(request, fullPath, observer);
+        }
+
+        private static void Report([NotNull] UnityWebRequest request, [NotNull] string fullPath, [NotNull] IObserver<Unit> observer)
+        {
             if (!string.IsNullOrEmpty(request.error))
             {
                 observer.OnError(new NetworkErrorException(fullPath, request.error));
-                yield break;
+                return;
             }
 
             observer.OnNext(Unit.Default);
