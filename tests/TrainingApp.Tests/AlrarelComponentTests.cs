@@ -84,6 +84,27 @@ namespace TrainingApp.Tests
         }
 
         [Fact]
+        public void BadgeIconTakesItsNewTypesColour()
+        {
+            var badge = Create<ALRAREL_Badge>(go =>
+            {
+                new GameObject("Icon", typeof(RectTransform), typeof(Image), typeof(LayoutElement)).transform.SetParent(go.transform);
+                var counter = new GameObject("Counter", typeof(RectTransform));
+                counter.transform.SetParent(go.transform);
+                ALRAREL_Prefabs.Text(counter);
+                go.AddComponent<LayoutElement>();
+                go.AddComponent<ALRAREL_Badge>();
+            });
+            Engine.RunFrame();
+            var icon = badge.transform.GetChild(0).GetComponent<Image>();
+            Assert.Equal(Colors.UI0_Light, icon.color);
+
+            badge.SetBadgeType(ALRAREL_Badge.Type.ERROR);
+
+            Assert.Equal(Color.white, icon.color);
+        }
+
+        [Fact]
         public void ButtonClickInvokesItsListenersUnlessDisabled()
         {
             var button = Create<ALRAREL_Button>(ALRAREL_Prefabs.Button);

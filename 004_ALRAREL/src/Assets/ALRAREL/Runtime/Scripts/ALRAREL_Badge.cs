@@ -123,6 +123,7 @@ namespace ALRAREL
         public void SetBadgeType(Type type)
         {
             _type = type;
+            SetColors(ALRAREL._instance != null ? ALRAREL._instance.GetScheme() : SchemeType.DARK);
             ChangeIcon(_type);
             ToggleCounterText();
         }
