@@ -41,14 +41,15 @@ namespace Zallabex.Common
             return instance;
         }
 
-        private void OnDestroy()
+        // Unity sends these messages to components only: the component holding the reference forwards its own.
+        public void OnDestroy()
         {
             if (_instance != _asset || !Instances.Remove(_key)) return;
 
             Debug.Log($"Unregistering master for '{_key}'.");
         }
 
-        private void OnValidate()
+        public void OnValidate()
         {
             if (Application.isEditor && !Application.isPlaying)
                 UpdateKey();
@@ -56,7 +57,7 @@ namespace Zallabex.Common
             Initialize();
         }
 
-        private void Reset()
+        public void Reset()
         {
             UpdateKey();
         }
